@@ -1,0 +1,489 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Threading;
+using CoreGraphics;
+using Foundation;
+using ObjCRuntime;
+using UIKit;
+
+namespace Proxy.Mono.IOS.Master;
+
+using Proxy.NetClient;
+
+[Register("DataDrivenKeyboardView", true)]
+public class DataDrivenKeyboardView : UIView, IModifierKeyContainer, IUIInputViewAudioFeedback, INativeObject, IDisposable
+{
+	private EventHandler<int> contextButtonActionEvent;
+
+	private EventHandler dismissEvent;
+
+	private bool keyDefinitionsParsed;
+
+	private string resourceName;
+
+	private NSDictionary rootDef;
+
+	private NSArray keyDefinitions;
+
+	private NSDictionary keyboardSettings;
+
+	private List<ToggleButton> toggleButtons;
+
+	private UISegmentedControl contextControl;
+
+	private UIButton dismissButton;
+
+	private int buttonWidth;
+
+	private int buttonHeight;
+
+	private int buttonSpacing;
+
+	private int buttonSpacingVertical;
+
+	private int leftMargin;
+
+	private int topMargin;
+
+	private int homeIndicatorMargin;
+
+	private int viewHeight;
+
+	private bool autoCenter;
+
+	private UIColor buttonTextColor;
+
+	private UIColor buttonBackgroundColor;
+
+	private int maxRow;
+
+	private int maxColumn;
+
+	private KeyboardSender keySender;
+
+	private List<UIButton> allButtons;
+
+	private UIDeviceOrientation lastDeviceOrientation;
+
+	private NSObject orientationObserver;
+
+	public event EventHandler<int> ContextButtonActionEvent
+	{
+		add
+		{
+			object obj = contextButtonActionEvent;
+			EventHandler<int> eventHandler;
+			do
+			{
+				eventHandler = (EventHandler<int>)obj;
+				EventHandler<int> value2 = (EventHandler<int>)Delegate.Combine(eventHandler, value);
+				obj = Interlocked.CompareExchange(ref contextButtonActionEvent, value2, eventHandler);
+			}
+			while (obj != eventHandler);
+		}
+		remove
+		{
+			object obj = contextButtonActionEvent;
+			EventHandler<int> eventHandler;
+			do
+			{
+				eventHandler = (EventHandler<int>)obj;
+				EventHandler<int> value2 = (EventHandler<int>)Delegate.Remove(eventHandler, value);
+				obj = Interlocked.CompareExchange(ref contextButtonActionEvent, value2, eventHandler);
+			}
+			while (obj != eventHandler);
+		}
+	}
+
+	public event EventHandler DismissEvent
+	{
+		add
+		{
+			object obj = dismissEvent;
+			EventHandler eventHandler;
+			do
+			{
+				eventHandler = (EventHandler)obj;
+				EventHandler value2 = (EventHandler)Delegate.Combine(eventHandler, value);
+				obj = Interlocked.CompareExchange(ref dismissEvent, value2, eventHandler);
+			}
+			while (obj != eventHandler);
+		}
+		remove
+		{
+			object obj = dismissEvent;
+			EventHandler eventHandler;
+			do
+			{
+				eventHandler = (EventHandler)obj;
+				EventHandler value2 = (EventHandler)Delegate.Remove(eventHandler, value);
+				obj = Interlocked.CompareExchange(ref dismissEvent, value2, eventHandler);
+			}
+			while (obj != eventHandler);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public DataDrivenKeyboardView(string ResourceName, KeyboardSender KeySender, UIInterfaceOrientation Orientation, bool IsAccessory = false)
+	{
+		DoInit(ResourceName, KeySender);
+		lastDeviceOrientation = UIDeviceOrientation.Unknown;
+		string item = string.Format("{0}/{1}", NSBundle.MainBundle.BundlePath, $"{resourceName}.plist");
+		keyboardSettings = NSDictionary.FromFile(item);
+		maxColumn = 0;
+		NSArray nSArray = (NSArray)keyboardSettings.ObjectForKey((NSString)"PageLayoutArray");
+		if (nSArray.Count > 1)
+		{
+			NSNumber nums = nSArray.GetItem<NSNumber>(0u);
+			NSNumber num = nSArray.GetItem<NSNumber>((nSArray.Count > 2) ? 2u : 1u);
+			maxColumn = nums.Int32Value + ((num != null) ? num.Int32Value : 0) - 1;
+		}
+		maxRow = ((NSNumber)keyboardSettings.ValueForKey((NSString)"MaxRow")).Int32Value;
+		GetKeyPosition(((NSNumber)keyboardSettings.ValueForKey((NSString)"DismissButton")).Int32Value, out var _, out var _);
+		ParseSettings(keyboardSettings);
+		this.IsAccessory = IsAccessory;
+		UpdateFrameSize();
+		UpdateContextControlPosition();
+	}
+
+	public bool IsAccessory { get; protected set; }
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private void OrientationDidChange(NSNotification Notification)
+	{
+		UIDeviceOrientation uIDeviceOrientation = UIDevice.CurrentDevice.Orientation;
+		if (uIDeviceOrientation == UIDeviceOrientation.Portrait || uIDeviceOrientation == UIDeviceOrientation.LandscapeLeft || uIDeviceOrientation == UIDeviceOrientation.LandscapeRight)
+		{
+			Reload();
+			lastDeviceOrientation = uIDeviceOrientation;
+			return;
+		}
+		uIDeviceOrientation = lastDeviceOrientation;
+		if (uIDeviceOrientation != UIDeviceOrientation.Unknown)
+		{
+			UIDevice.CurrentDevice.SetValueForKey(NSNumber.FromInt32((int)uIDeviceOrientation), new NSString("orientation"));
+		}
+	}
+
+	[Export("enableInputClicksWhenVisible")]
+	public bool EnableInputClicksWhenVisible
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		get
+		{
+			return true;
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void ClearSelectedKeys()
+	{
+		foreach (UIButton allButton in allButtons)
+		{
+			(allButton as KeyButton).Selected = false;
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void ApplySelectedKeys(List<KeyInfo> keys)
+	{
+		foreach (KeyInfo key in keys)
+		{
+			int Row = key.Row;
+			int column = keys.Find((KeyInfo x) => x.Row == Row)?.Column ?? (-1);
+			foreach (UIButton current in allButtons.Where((UIButton x) => (x as KeyButton).Row == Row && (x as KeyButton).Column == column))
+			{
+				((KeyButton)current).Selected = true;
+				return;
+			}
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void SelectContextButton(int Id)
+	{
+		contextControl.SelectedSegment = Id;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public override void LayoutSubviews()
+	{
+		base.LayoutSubviews();
+	}
+
+	public override bool Hidden
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		set
+		{
+			if (!value)
+			{
+				ClearSelectedKeys();
+			}
+			base.Hidden = value;
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void LoadResource()
+	{
+		DoInit(resourceName, keySender);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private void DoInit(string ResourceName, KeyboardSender KeySender)
+	{
+		resourceName = ResourceName;
+		keyDefinitionsParsed = false;
+		keySender = KeySender;
+		autoCenter = false;
+		BackgroundColor = null;
+		contextControl = null;
+		dismissButton = null;
+		toggleButtons = new List<ToggleButton>();
+		allButtons = new List<UIButton>();
+		rootDef = NSDictionary.FromFile(NSBundle.MainBundle.PathForResource(resourceName, "plist"));
+		keyDefinitions = (NSArray)rootDef.ObjectForKey((NSString)"KeyDefinitions");
+		keyboardSettings = (NSDictionary)rootDef.ObjectForKey((NSString)"KeyboardSettings");
+		if (orientationObserver != null)
+		{
+			NSNotificationCenter.DefaultCenter.RemoveObserver(orientationObserver);
+		}
+		orientationObserver = NSNotificationCenter.DefaultCenter.AddObserver(new NSString("UIDeviceOrientationDidChangeNotification"), OrientationDidChange);
+		bool shouldAutorotate = true;
+		if (NSBundle.MainBundle.InfoDictionary.ContainsKey((NSString)"UISupportedInterfaceOrientations"))
+		{
+			UIInterfaceOrientationMask num = 0;
+			{
+				foreach (NSString key in NSBundle.MainBundle.InfoDictionary.ObjectForKey((NSString)"UISupportedInterfaceOrientations") as NSArray)
+				{
+					switch (key.ToString())
+					{
+					case "UIInterfaceOrientationPortrait":
+						num |= UIInterfaceOrientationMask.Portrait;
+						break;
+					case "UIInterfaceOrientationLandscapeLeft":
+						num |= UIInterfaceOrientationMask.LandscapeLeft;
+						break;
+					case "UIInterfaceOrientationLandscapeRight":
+						num |= UIInterfaceOrientationMask.LandscapeRight;
+						break;
+					case "UIInterfaceOrientationPortraitUpsideDown":
+						num |= UIInterfaceOrientationMask.PortraitUpsideDown;
+						break;
+					}
+				}
+			}
+			shouldAutorotate = (num & UIInterfaceOrientationMask.All) != 0;
+		}
+		if (KeySender != null)
+		{
+			KeySender.ShouldAutorotate = shouldAutorotate;
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	public void Reload()
+	{
+		int num = 0;
+		while (true)
+		{
+			if (num < Subviews.Length)
+			{
+				if (Subviews[num].Handle != contextControl.Handle)
+				{
+					if (Subviews[num].Handle != dismissButton.Handle)
+					{
+						Subviews[num].RemoveFromSuperview();
+						num--;
+					}
+				}
+				num++;
+				continue;
+			}
+			break;
+		}
+		toggleButtons.Clear();
+		allButtons.Clear();
+		NSNotificationCenter.DefaultCenter.RemoveObserver(orientationObserver);
+		orientationObserver = NSNotificationCenter.DefaultCenter.AddObserver(new NSString("UIDeviceOrientationDidChangeNotification"), OrientationDidChange);
+		LoadResource();
+		UpdateFrameSize();
+		UpdateContextControlPosition();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private void KeyPressAction(object sender, EventArgs e)
+	{
+		if (!(sender is KeyButton keyButton) || keyButton.Key == null)
+		{
+			return;
+		}
+		if ((keyButton.Key.Flags & 0x20) == 32)
+		{
+			ToggleButton current = toggleButtons.FirstOrDefault((ToggleButton x) => x.ToggleGroup == keyButton.Key.ToggleGroup);
+			if (current != null && current.ToggleState != 0)
+			{
+				current.ToggleState = 0;
+			}
+			keyButton.ToggleState = 1;
+			keySender.MayRepeat = false;
+			keySender.PressDown((ushort)keyButton.Key.KeyCode, null, isPersistent: true);
+			keySender.PressUp((ushort)keyButton.Key.KeyCode, null);
+		}
+		else if ((keyButton.Key.Flags & 0x10) == 16)
+		{
+			switch (keyButton.ToggleState)
+			{
+			case 0:
+				keySender.MayRepeat = false;
+				keySender.PressDown((ushort)keyButton.Key.KeyCode, null, isPersistent: true);
+				keySender.PressUp((ushort)keyButton.Key.KeyCode, null);
+				keyButton.ToggleState = 2;
+				break;
+			case 2:
+				keySender.MayRepeat = false;
+				keySender.PressDown((ushort)keyButton.Key.KeyCode, null);
+				keyButton.ToggleState = 1;
+				break;
+			default:
+				keySender.MayRepeat = false;
+				keySender.PressUp((ushort)keyButton.Key.KeyCode, null);
+				keyButton.ToggleState = 0;
+				break;
+			}
+		}
+		else
+		{
+			keySender.MayRepeat = true;
+			keySender.PressDown((ushort)keyButton.Key.KeyCode, null, isPersistent: true);
+		}
+		if (keyButton.KeyStyle.ClickSound != null)
+		{
+			Sound.Load(keyButton.KeyStyle.ClickSound).Play();
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private void OnContextButtonAction(object sender, EventArgs e)
+	{
+		NotifyContextButtonActionEvent((int)contextControl.SelectedSegment);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private void OnDismissButtonAction(object sender, EventArgs e)
+	{
+		NotifyDismissEvent();
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private void GetKeyPosition(int KeyTag, out int Row, out int Column)
+	{
+		Column = KeyTag % 1000;
+		Row = (KeyTag - Column) / 1000;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private void ParseSettings(NSDictionary PropertyDict)
+	{
+		buttonHeight = ((NSNumber)PropertyDict.ObjectForKey((NSString)"ButtonHeight")).Int32Value;
+		buttonWidth = ((NSNumber)PropertyDict.ObjectForKey((NSString)"ButtonWidth")).Int32Value;
+		buttonSpacing = ((NSNumber)PropertyDict.ObjectForKey((NSString)"ButtonSpacing")).Int32Value;
+		buttonSpacingVertical = ((PropertyDict.ObjectForKey((NSString)"ButtonSpacingVertical") == null) ? buttonSpacing : ((NSNumber)PropertyDict.ObjectForKey((NSString)"ButtonSpacingVertical")).Int32Value);
+		leftMargin = ((NSNumber)PropertyDict.ObjectForKey((NSString)"StartX")).Int32Value;
+		topMargin = ((NSNumber)PropertyDict.ObjectForKey((NSString)"StartY")).Int32Value;
+		viewHeight = ((NSNumber)PropertyDict.ObjectForKey((NSString)"ViewHeight")).Int32Value;
+		if (PropertyDict.ObjectForKey((NSString)"HomeIndicatorMargin") != null)
+		{
+			homeIndicatorMargin = ((NSNumber)PropertyDict.ObjectForKey((NSString)"HomeIndicatorMargin")).Int32Value;
+		}
+		autoCenter = PropertyDict.ObjectForKey((NSString)"AutoCenter") != null && ((NSNumber)PropertyDict.ValueForKey((NSString)"AutoCenter")).BoolValue;
+		ExtractColorSetting(PropertyDict, "ButtonTextColor", UIColor.White, out buttonTextColor);
+		ExtractColorSetting(PropertyDict, "ButtonColor", UIColor.Black, out buttonBackgroundColor);
+		ExtractColorSetting(PropertyDict, "BackgroundColor", UIColor.Clear, out var OutColor);
+		BackgroundColor = OutColor;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private void ExtractColorSetting(NSDictionary KeyboardSettings, string KeyName, UIColor DefaultColor, out UIColor OutColor)
+	{
+		if (KeyboardSettings.ObjectForKey((NSString)KeyName) != null)
+		{
+			NSDictionary nSDictionary = (NSDictionary)KeyboardSettings.ObjectForKey((NSString)KeyName);
+			double red = ((NSNumber)nSDictionary.ObjectForKey((NSString)"Red")).DoubleValue;
+			double green = ((NSNumber)nSDictionary.ObjectForKey((NSString)"Green")).DoubleValue;
+			double blue = ((NSNumber)nSDictionary.ObjectForKey((NSString)"Blue")).DoubleValue;
+			double alpha = ((NSNumber)nSDictionary.ObjectForKey((NSString)"Alpha")).DoubleValue;
+			OutColor = UIColor.FromRGBA((NFloat)red, (NFloat)green, (NFloat)blue, (NFloat)alpha);
+		}
+		else
+		{
+			OutColor = DefaultColor;
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private void ParseKeyDefinitions(NSDictionary PropertyDict)
+	{
+		keyDefinitionsParsed = false;
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private void NotifyContextButtonActionEvent(int Id)
+	{
+		EventHandler<int> eventHandler = contextButtonActionEvent;
+		eventHandler?.Invoke(this, Id);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private void NotifyDismissEvent()
+	{
+		EventHandler eventHandler = dismissEvent;
+		eventHandler?.Invoke(this, new EventArgs());
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private void UpdateContextControlPosition()
+	{
+		if (contextControl != null)
+		{
+			CGSize cGSize = contextControl.SizeThatFits(CGSize.Empty);
+			int num = ((cGSize.Width > base.Bounds.Width) ? ((int)base.Bounds.Width) : ((int)cGSize.Width));
+			contextControl.Center = new CGPoint((float)num / 2f + 10f, (float)(viewHeight + topMargin) + (float)(int)cGSize.Height / 2f + 1f);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private void UpdateDismissControlPosition()
+	{
+		if (dismissButton != null)
+		{
+			dismissButton.SizeToFit();
+			int num = ((NSProcessInfo.ProcessInfo.OperatingSystemVersion.Major >= 12) ? ((int)(base.Bounds.Width - dismissButton.Bounds.Width) - 24) : ((int)(base.Bounds.Width - dismissButton.Bounds.Width) / 2));
+			dismissButton.Frame = new CGRect(num, viewHeight + topMargin, dismissButton.Bounds.Width + 24f, dismissButton.Bounds.Height + 10f);
+		}
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	private void UpdateFrameSize()
+	{
+		NSDictionary nSDictionary = (NSDictionary)keyboardSettings.ObjectForKey((NSString)"KeyboardSettings");
+		if (UIApplication.SharedApplication != null)
+		{
+			int num = ((nSDictionary.ObjectForKey((NSString)"DismissButton") != null) ? 40 : 0);
+			int num2 = ((keyboardSettings.ObjectForKey((NSString)"ViewHeight") != null) ? ((NSNumber)keyboardSettings.ObjectForKey((NSString)"ViewHeight")).Int32Value : (buttonHeight + buttonSpacingVertical));
+			int num3 = ((keyboardSettings.ObjectForKey((NSString)"HomeIndicatorMargin") != null) ? ((NSNumber)keyboardSettings.ObjectForKey((NSString)"HomeIndicatorMargin")).Int32Value : 0);
+			CGRect frame = Frame;
+			NSDictionary nSDictionary2 = keyboardSettings.ObjectForKey((NSString)"RelativeWidthMultipliers") as NSDictionary;
+			int num4 = ((nSDictionary2 == null) ? (((maxColumn + 1) * buttonWidth + maxColumn * buttonSpacing + leftMargin * 2) * 2) : ((int)((float)((int)nSDictionary2.Values.Cast<NSNumber>().Sum((NSNumber x) => x.Int32Value) * 2 - 1) * UIScreen.MainScreen.Bounds.Width)));
+			frame.Width = (float)num4;
+			frame.Height = (float)(maxRow * (buttonHeight + buttonSpacingVertical) + topMargin + num + num3 - buttonSpacingVertical);
+			Frame = frame;
+			UpdateDismissControlPosition();
+			UpdateContextControlPosition();
+		}
+	}
+}

@@ -1,0 +1,97 @@
+using System;
+using Foundation;
+using System.Collections.Generic;
+
+namespace Proxy.Mono.IOS.Master
+	{
+	public class WebConsoleList
+		{
+		private List<Dictionary<string, string>> webConsoles;
+
+		public WebConsoleList ()
+			{
+			LoadWebConsoleList ();
+			}
+
+		public void Refresh ()
+			{
+			LoadWebConsoleList ();
+			}
+
+		public void Add (string Name, string Url, string Version)
+			{
+			var WC = new Dictionary<string, string> ();
+			WC["Name"] = Name;
+			WC["Url"] = Url;
+			WC["Version"] = Version;
+			webConsoles.Add (WC);
+			}
+
+		public void AddByConnectionUrl (NSUrl ConnectionUrl)
+			{
+			NSUrl webConsoleUrl;
+			ParseConnectionUrl (ConnectionUrl, out webConsoleUrl);
+			Add (webConsoleUrl.ToString (), webConsoleUrl.ToString (), "1.3.7");
+			}
+
+		public void Remove (string Name)
+			{
+			foreach (var WC in webConsoles)
+				{
+				if (WC["Name"] == Name)
+					{
+					webConsoles.Remove (WC);
+					return;
+					}
+				}
+			}
+
+		public void Remove (int Index)
+			{
+			if (webConsoles.Count > Index)
+				webConsoles.RemoveAt (Index);
+			}
+
+		public void Update (int Index, string Name, string Url, string Version)
+			{
+			if (webConsoles.Count > Index)
+				{
+				var WC = webConsoles[Index];
+				WC["Name"] = Name;
+				WC["Url"] = Url;
+				WC["Version"] = Version;
+				}
+			}
+
+		public int Count
+			{
+			get { return webConsoles.Count; }
+			}
+
+		private void LoadWebConsoleList ()
+			{
+			webConsoles = new List<Dictionary<string, string>> ();
+			Add ("Main", "this is my url", "1.3.0");
+			Add ("Sam's lab", "another url", "1.9b1");
+			Add ("Test Install", "yet another url", "1.2.5");
+			}
+
+		private void ParseConnectionUrl (NSUrl ConnectionUrl, out NSUrl WebConsoleUrl)
+			{
+			string UrlString = ConnectionUrl.ToString ();
+			UrlString = UrlString.Replace ("cc4i://", "");
+			WebConsoleUrl = new NSUrl (UrlString);
+			}
+
+		public class WebConsoleParams
+			{
+			public WebConsoleParams (string name) { Name = name; }
+			private string m_Name;
+			private string m_Version;
+			private string m_Url;
+			public string Name { get { return m_Name; } private set { m_Name = value; } }
+			public string Url { get { return m_Url; } set { m_Url = value; } }
+			public string Version { set { m_Version = value; } }
+			}
+		}
+	}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace Proxy.Mono.IOS.Master
+{
+    public interface IModifierKeyContainer
+    {
+        List<KeyInfo> GetSelectedKeys();
+
+        void ClearSelectedKeys();
+    }
+}

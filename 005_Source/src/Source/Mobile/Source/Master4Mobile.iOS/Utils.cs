@@ -1,0 +1,29 @@
+using System.Threading;
+using WebKit;
+
+namespace Proxy.Mono.IOS.Master
+{
+	public class Utils
+	{
+		public static string UserAgent
+		{
+			get
+			{
+				var wvjs = new WKWebView(UIKit.UIScreen.MainScreen.Bounds, new WKWebViewConfiguration());
+				string userAgent = null;
+				bool done = false;
+				wvjs.EvaluateJavaScript(
+					(Foundation.NSString)"navigator.userAgent",
+					(Foundation.NSObject result, Foundation.NSError err) =>
+					{
+						userAgent = (string)(Foundation.NSString)result;
+						done = true;
+					}
+				);
+				while (!done)
+					Thread.Sleep(100);
+				return userAgent;
+			}
+		}
+	}
+}

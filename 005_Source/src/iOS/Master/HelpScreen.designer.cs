@@ -1,0 +1,27 @@
+// WARNING
+//
+// This file has been generated automatically by Xamarin Studio from the outlets and
+// actions declared in your storyboard file.
+// Manual changes to this file will not be maintained.
+//
+using Foundation;
+using System.CodeDom.Compiler;
+using UIKit;
+
+namespace Proxy.Mono.IOS.Master
+{
+    partial class HelpScreen
+    {
+    	[Outlet]
+    	[GeneratedCode ("iOS Designer", "1.0")]
+    	WebKit.WKWebView WebContentView { get; set; }
+
+    	void ReleaseDesignerOutlets ()
+    	{
+    		if (WebContentView != null) {
+    			WebContentView.Dispose ();
+    			WebContentView = null;
+    		}
+    	}
+    }
+}

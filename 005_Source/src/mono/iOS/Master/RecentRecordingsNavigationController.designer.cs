@@ -1,0 +1,12 @@
+using Foundation;
+
+namespace Proxy.Mono.IOS.Master
+{
+    [Register("RecentRecordingsNavigationController")]
+    partial class RecentRecordingsNavigationController
+    {
+        void ReleaseDesignerOutlets()
+        {
+        }
+    }
+}

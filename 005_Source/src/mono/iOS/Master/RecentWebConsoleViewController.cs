@@ -1,0 +1,116 @@
+using System;
+using System.Linq;
+using Foundation;
+using UIKit;
+
+using Proxy.Mono.Common.Cache;
+using Proxy.Mono.Common.Security.Cache;
+using Proxy.Mono.Common.Web;
+using Proxy.Mono.IOS.WebViewControl;
+
+namespace Proxy.Mono.IOS.Master
+{
+
+    public partial class RecentWebConsoleViewController : UITableViewController, IWebViewControllerUrlSchemeHandler
+    {
+
+        #region Override Methods		
+        public override void ViewDidLoad()
+        {
+            base.ViewDidLoad();
+        }
+
+        public override void ViewWillAppear(bool animated)
+		{
+			base.ViewWillAppear(animated);
+
+            //Update table with latest data
+            TableView.ReloadData();
+		}
+
+        public override void ViewDidAppear(bool animated)
+        {
+            base.ViewDidAppear(animated);
+
+            //Clear the splitviewcontroller navigation bar in iPhone mode
+            if(NavigationController.ViewControllers.Length == 2)
+            {
+                //We are in "gateway" splitview controller mode - clear the first tab
+                ((UINavigationController)NavigationController.ViewControllers[0]).PopToRootViewController(false);
+            }
+        }
+
+        public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
+		{
+			RecentWebConsoleCacheEntry recentWebConsoleCacheEntry = RecentWebConsoleCacheArray.RecentWebConsoleCacheArray[indexPath.Row];
+
+            var proxyWebViewController = this.CreateProxyWebViewController(new Uri(recentWebConsoleCacheEntry.Uri), forceNoCaching: false);
+            proxyWebViewController.OnLoaded += delegate {
+
+                NavigationController.ClearCurrentNavBar();
+
+                //Push our proxy webview onto the stack
+                NavigationController.PushViewController(proxyWebViewController, true);
+            };
+		}
+
+
+        public override void CommitEditingStyle(UITableView tableView, UITableViewCellEditingStyle editingStyle, NSIndexPath indexPath)
+		{
+			var uri = RecentWebConsoleCacheArray.RecentWebConsoleCacheArray[indexPath.Row].Uri;
+
+			RecentWebConsoleCacheArray.RecentWebConsoleCacheArray.RemoveAt(indexPath.Row);
+
+            //Save the entire cache structure            
+			try
+			{
+				RecentWebConsoleCacheArray.PersistableCacheArray = RecentWebConsoleCacheArray.RecentWebConsoleCacheArray.ToArray();
+			}
+			catch(Exception e)
+			{
+				Console.WriteLine("RecentWebConsoleViewController:CommitEditingStyle:Exception:" + e.StackTrace.ToString());
+			}
+            tableView.DeleteRows(new NSIndexPath[] { indexPath }, UITableViewRowAnimation.Fade);
+
+            ClearCachedProxyWebViewController(uri);
+		}
+
+        public override void PrepareForSegue(UIStoryboardSegue segue, NSObject sender)
+        {
+            //This is now handled in RowSelected
+	    }
+		#endregion
+
+		#region Private Methods
+
+        private void ClearCachedProxyWebViewController(String WebConsoleUrl)
+        {
+            LoadCachedUrl cachedUrl = new LoadCachedUrl(WebConsoleUrl, WebUtils.GetUserAgentString(), forceNoCaching: false);
+            
+            LoadCachedUrlController.Instance.ClearCachedUrl(cachedUrl);
+        }
+
+        partial void EnterEditMode(NSObject sender)
+        {
+            if (TableView.Editing)
+            {
+                TableView.SetEditing(false, true);
+                NavigationItem.LeftBarButtonItem = UIButton.FromType(UIButtonType.InfoLight).ToBarButtonItem(UIControlEvent.TouchUpInside, EnterEditMode);
+                NavigationItem.LeftBarButtonItem.Image = null;
+                NavigationItem.LeftBarButtonItem.SystemItem = UIBarButtonSystemItem.Edit;
+                NavigationItem.LeftBarButtonItem.Title = "Edit";
+            }
+            else
+            {
+                TableView.SetEditing(true, true);
+                NavigationItem.LeftBarButtonItem = UIButton.FromType(UIButtonType.InfoLight).ToBarButtonItem(UIControlEvent.TouchUpInside, EnterEditMode);
+                NavigationItem.LeftBarButtonItem.Image = null;
+                NavigationItem.LeftBarButtonItem.SystemItem = UIBarButtonSystemItem.Done;
+                NavigationItem.LeftBarButtonItem.Title = "Done";
+            }
+        }
+
+        #endregion
+    }
+
+}
