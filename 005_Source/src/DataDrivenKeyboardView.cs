@@ -30,7 +30,7 @@ public class DataDrivenKeyboardView : UIView, IModifierKeyContainer, IUIInputVie
 
 	private NSDictionary keyboardSettings;
 
-	private List<ToggleButton> toggleButtons;
+	private List<KeyButton> toggleButtons;
 
 	private UISegmentedControl contextControl;
 
@@ -187,6 +187,11 @@ public class DataDrivenKeyboardView : UIView, IModifierKeyContainer, IUIInputVie
 		}
 	}
 
+	public List<KeyInfo> GetSelectedKeys()
+	{
+		return allButtons.OfType<KeyButton>().Where((KeyButton x) => x.Selected).Select((KeyButton x) => new KeyInfo { WinKeyCode = x.Key?.KeyCode ?? 0, Row = x.Row, Column = x.Column }).ToList();
+	}
+
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void ApplySelectedKeys(List<KeyInfo> keys)
 	{
@@ -243,7 +248,7 @@ public class DataDrivenKeyboardView : UIView, IModifierKeyContainer, IUIInputVie
 		BackgroundColor = null;
 		contextControl = null;
 		dismissButton = null;
-		toggleButtons = new List<ToggleButton>();
+		toggleButtons = new List<KeyButton>();
 		allButtons = new List<UIButton>();
 		rootDef = NSDictionary.FromFile(NSBundle.MainBundle.PathForResource(resourceName, "plist"));
 		keyDefinitions = (NSArray)rootDef.ObjectForKey((NSString)"KeyDefinitions");
@@ -324,7 +329,7 @@ public class DataDrivenKeyboardView : UIView, IModifierKeyContainer, IUIInputVie
 		}
 		if ((keyButton.Key.Flags & 0x20) == 32)
 		{
-			ToggleButton current = toggleButtons.FirstOrDefault((ToggleButton x) => x.ToggleGroup == keyButton.Key.ToggleGroup);
+			KeyButton current = toggleButtons.FirstOrDefault((KeyButton x) => x.ToggleGroup == keyButton.Key.ToggleGroup);
 			if (current != null && current.ToggleState != 0)
 			{
 				current.ToggleState = 0;

@@ -13,6 +13,19 @@ public class KeyButton : UIButton, INativeObject
 {
 	private Dictionary<UIControlState, UIColor> backgroundColorForState;
 
+	public KeyDefinition Key { get; set; }
+
+	public KeyStyle KeyStyle { get; set; }
+
+	public int Row { get; set; }
+
+	public int Column { get; set; }
+
+	public int ToggleGroup => Key?.ToggleGroup ?? 0;
+
+	// 0: off, 1: held down (locked), 2: pressed once (sticky)
+	public int ToggleState { get; set; }
+
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public KeyButton()
 	{

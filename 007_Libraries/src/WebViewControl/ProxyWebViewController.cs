@@ -127,7 +127,7 @@ namespace Proxy.Mono.IOS.WebViewControl
 		public void RegisterUrlSchemeHandler(string Scheme, IWebViewControllerUrlSchemeHandler Handler)
 		{
 			// Needs to be called pre-navigation.
-			WebView.Configuration.SetUrlSchemeHandler(Handler, Scheme);
+			WebView.Configuration.SetUrlSchemeHandler(new UrlSchemeHandler(Handler), Scheme);
 		}
 
 		public void Refresh()
@@ -161,6 +161,14 @@ namespace Proxy.Mono.IOS.WebViewControl
 			ShowError(Message, ActAsAuthDialog);
 		}
 
+		void OnControlEvent(object sender, EventArgs e)
+		{
+		}
+
+		void OnCookiesReceived(NSHttpCookie[] cookies)
+		{
+		}
+
 		private void OnWebViewLoadStarted()
 		{
 			UpdateUIState(UIState.Working);
@@ -169,6 +177,7 @@ namespace Proxy.Mono.IOS.WebViewControl
 		private void OnWebViewLoadFinished()
 		{
 			UpdateUIState(UIState.Ready);
+			NotifyLoaded();
 		}
 
 		#region WebView Callback Handlers

@@ -1,7 +1,6 @@
 using System.Runtime.CompilerServices;
 using Proxy.Mono.Utility.PrxCom;
 using Proxy.Mono.Utility.PrxLog;
-using Proxy.Mono.Utility.PrxSecCertificates;
 
 namespace Proxy.Mono.Utility.PrxSecSSL
 {

@@ -1,12 +1,8 @@
 using System;
-using Proxy.Common.Interface;
-using Proxy.Xamarin.iOS;
-using Proxy.Xamarin.iOS.Master;
 using UIKit;
 using Foundation;
 using CoreGraphics;
 using ObjCRuntime;
-using PlaybackSpeedEnum = Proxy.Common.Interface.PlaybackSpeedButtonView.PlaybackSpeedEnum;
 using Proxy.Diagnostics;
 
 namespace Proxy.Mono.IOS.Master;
@@ -101,13 +97,13 @@ public partial class PlaybackControlsView : UIView
 	public override void AwakeFromNib ()
 		{
 		// Setup the event properties.
-		PlaybackControlButton.ValueChanged += PlaybackControlChangeAction;
-		PlaybackSlider.TouchDown += PlaybackSliderTouchDownAction;
-		PlaybackSlider.TouchCancel += PlaybackSliderTouchCancelAction;
-		PlaybackSlider.TouchUpInside += PlaybackSliderTouchUpInsideAction;
-		PlaybackSlider.TouchUpOutside += PlaybackSliderTouchUpOutsideAction;
-		PlaybackSlider.ValueChanged += PositionSliderChangedAction;
-		PlaybackSpeedButton.ValueChanged += PlaybackSpeedChangedAction;
+		PlaybackControlButton.ValueChanged += (sender, e) => PlaybackControlChangeAction ((NSObject)sender);
+		PlaybackSlider.TouchDown += (sender, e) => PlaybackSliderTouchDownAction ((NSObject)sender);
+		PlaybackSlider.TouchCancel += (sender, e) => PlaybackSliderTouchCancelAction ((NSObject)sender);
+		PlaybackSlider.TouchUpInside += (sender, e) => PlaybackSliderTouchUpInsideAction ((NSObject)sender);
+		PlaybackSlider.TouchUpOutside += (sender, e) => PlaybackSliderTouchUpOutsideAction ((NSObject)sender);
+		PlaybackSlider.ValueChanged += (sender, e) => PositionSliderChangedAction ((NSObject)sender);
+		PlaybackSpeedButton.ValueChanged += (sender, e) => PlaybackSpeedChangedAction ((NSObject)sender);
 		}
 
 	/// <summary>

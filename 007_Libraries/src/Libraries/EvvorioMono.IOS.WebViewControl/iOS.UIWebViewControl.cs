@@ -10,8 +10,10 @@ namespace Proxy.Mono.IOS.WebViewControl;
 
 internal static class Debug
 {
-	public static Proxy.Mono.Utility.EvvorioLog.Logger Log;
+	public static Proxy.Mono.Utility.PrxLog.Logger Log;
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	static Debug() { }
+
+	public static void WriteLine(string Message) => (Log ??= new Proxy.Mono.Utility.PrxLog.Logger("WebViewControl")).Debug(Message);
 }

@@ -1,6 +1,7 @@
 using System;
 using Foundation;
 using ObjCRuntime;
+using Proxy.NetClient;
 using UIKit;
 
 namespace Proxy.Mono.IOS.Master
@@ -72,6 +73,19 @@ namespace Proxy.Mono.IOS.Master
 			this.RightButton.SetNeedsDisplay();
 			this.MiddleButton.Selected = false;
 			this.MiddleButton.SetNeedsDisplay();
+		}
+		
+		// The modifier keys selected, as Windows key codes (VK_SHIFT, VK_CONTROL, VK_MENU).
+		public System.Collections.Generic.List<KeyInfo> GetSelectedKeys()
+		{
+			var keys = new System.Collections.Generic.List<KeyInfo>();
+			if (this.ShiftKey.Selected)
+				keys.Add(new KeyInfo { WinKeyCode = 0x10 });
+			if (this.ControlKey.Selected)
+				keys.Add(new KeyInfo { WinKeyCode = 0x11 });
+			if (this.AltKey.Selected)
+				keys.Add(new KeyInfo { WinKeyCode = 0x12 });
+			return keys;
 		}
 		
 		public void ClearSelectedKeys()

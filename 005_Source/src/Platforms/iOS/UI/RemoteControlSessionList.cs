@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Proxy.Mono.PrxConfig_IOS;
 
 namespace Proxy.Mono.IOS.Master
 {

@@ -6,7 +6,7 @@ using CoreGraphics;
 using UIKit;
 using Tizen = Proxy.Mono.LogServices.Tizen;
 using Proxy.Mono.ClientSDK.PrxRC;
-using Proxy.Mono.PlatformInformation;
+using Proxy.NetClient;
 using Foundation;
 using ObjCRuntime;
 

@@ -24,19 +24,25 @@ namespace Proxy.Mono.IOS.Master
 		public override void DidEnterBackground (UIApplication application)
 			{
 			// App is now running in the background
-			var vc = (UINavigationController)Window.RootViewController;
+			var vc = (UITabBarController)Window.RootViewController;
+
+			var nv = vc.SelectedViewController as UINavigationController;
+			if (nv?.TopViewController is RemoteControlScreen)
+				{
+				((RemoteControlScreen)nv.TopViewController).OnUIApplicationDidEnterBackgroundNotification (null);
+				}
 			}
 
 		public override void WillEnterForeground (UIApplication application)
 			{
 			// App is now running in the foreground
-			var vc = (UINavigationController)Window.RootViewController;
+			var vc = (UITabBarController)Window.RootViewController;
 
-			var nv = (UINavigationController)vc.TopViewController;
-			if (nv.TopViewController is SessionWindowView)
+			var nv = vc.SelectedViewController as UINavigationController;
+			if (nv?.TopViewController is RemoteControlScreen)
 				{
-				var svw = (SessionWindowView)nv.TopViewController;
-				svw.MoveSessionViewerToClick (null, null);
+				var svw = (RemoteControlScreen)nv.TopViewController;
+				svw.OnUIApplicationWillEnterForegroundNotification (null);
 				}
 			}
 

@@ -1,5 +1,5 @@
 using CoreGraphics;
-using CommonControls;
+using Proxy.Mono.IOS.CommonControls;
 using Foundation;
 using UIKit;
 using ObjCRuntime;

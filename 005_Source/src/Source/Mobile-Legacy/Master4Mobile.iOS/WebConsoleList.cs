@@ -6,6 +6,8 @@ namespace Proxy.Mono.IOS.Master
 	{
 	public class WebConsoleList
 		{
+		private const string ConfigKey = "WebConsoleList";
+
 		private List<Dictionary<string, string>> webConsoles;
 
 		public WebConsoleList ()
@@ -66,6 +68,21 @@ namespace Proxy.Mono.IOS.Master
 		public int Count
 			{
 			get { return webConsoles.Count; }
+			}
+
+		public WebConsoleParams this[int Index]
+			{
+			get
+				{
+				var WC = webConsoles[Index];
+				return new WebConsoleParams (WC["Name"]) { Url = WC["Url"], Version = WC["Version"] };
+				}
+			}
+
+		// Keeps the list in the app's configuration.
+		public void Save ()
+			{
+			StaticConfig.Set (ConfigKey, System.Text.Json.JsonSerializer.Serialize (webConsoles));
 			}
 
 		private void LoadWebConsoleList ()

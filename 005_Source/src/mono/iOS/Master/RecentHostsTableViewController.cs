@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Foundation;
 using UIKit;
 
@@ -18,9 +19,9 @@ namespace Proxy.Mono.IOS.Master
 
         public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
 		{
-            RecentServerCacheEntry recentServerCacheEntry = RecentServerCache.Instance.GetRecientServerCacheEntry(indexPath.Row);
+            RemoteControlSessionInfo recentServerCacheEntry = RemoteControlSessionList.RecentHosts[RemoteControlSessionList.RecentHosts.Keys.ElementAt((int)indexPath.Row)];
 
-            NavigationController.PushViewController(new StreamingViewController(recentServerCacheEntry.GatewayName, recentServerCacheEntry.Username), true);
+            ((MainTabBarController)TabBarController).OpenSessionDirect(recentServerCacheEntry);
 		}
 
         public override void ViewDidAppear(bool animated)
@@ -50,10 +51,10 @@ namespace Proxy.Mono.IOS.Master
 
         public override void CommitEditingStyle(UITableView tableView, UITableViewCellEditingStyle editingStyle, NSIndexPath indexPath)
         {
-            if(indexPath.Row < RecentServerCache.Instance.RecentServerCacheArray.Count)
-                RecentServerCache.Instance.RecentServerCacheArray.RemoveAt(indexPath.Row);
+            if(indexPath.Row < RemoteControlSessionList.RecentHosts.Keys.Count())
+                RemoteControlSessionList.RecentHosts.Remove(RemoteControlSessionList.RecentHosts.Keys.ElementAt((int)indexPath.Row));
 
-            RecentServerCache.Instance.Save();
+            RemoteControlSessionList.RecentHosts.Save();
 
             tableView.DeleteRows(new NSIndexPath[] { indexPath }, UITableViewRowAnimation.Fade);
         }

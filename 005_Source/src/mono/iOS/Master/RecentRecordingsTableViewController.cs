@@ -1,9 +1,9 @@
 using System;
+using System.Linq;
 using Foundation;
 using UIKit;
 
 using Proxy.Mono.Common.Util;
-using Proxy.Mono.Common.Recording;
 
 namespace Proxy.Mono.IOS.Master
 {
@@ -19,9 +19,9 @@ namespace Proxy.Mono.IOS.Master
 
         public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
 		{
-            String recordingFile = RecentRecordingCache.Instance.RecentRecordingCacheArray[indexPath.Row].Filename;
+            RemoteControlSessionInfo recordingFile = RemoteControlSessionList.RecentRecordings[RemoteControlSessionList.RecentRecordings.Keys.ElementAt((int)indexPath.Row)];
 
-            NavigationController.PushViewController(new RecordingViewController(recordingFile), true);
+            ((MainTabBarController)TabBarController).OpenSessionDirect(recordingFile);
 		}
 
         public override void ViewDidAppear(bool animated)
@@ -51,7 +51,7 @@ namespace Proxy.Mono.IOS.Master
 
         public override void CommitEditingStyle(UITableView tableView, UITableViewCellEditingStyle editingStyle, NSIndexPath indexPath)
         {
-            RecentRecordingCache.Instance.RemoveRecentRecordingCacheEntry(indexPath.Row);
+            RemoteControlSessionList.RecentRecordings.Remove(RemoteControlSessionList.RecentRecordings.Keys.ElementAt((int)indexPath.Row));
 
             tableView.DeleteRows(new NSIndexPath[] { indexPath }, UITableViewRowAnimation.Fade);
         }

@@ -4,7 +4,6 @@ using Foundation;
 using UIKit;
 
 using Proxy.Mono.Common.Cache;
-using Proxy.Mono.Common.Security.Cache;
 using Proxy.Mono.Common.Web;
 using Proxy.Mono.IOS.WebViewControl;
 
@@ -42,9 +41,9 @@ namespace Proxy.Mono.IOS.Master
 
         public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
 		{
-			RecentWebConsoleCacheEntry recentWebConsoleCacheEntry = RecentWebConsoleCacheArray.RecentWebConsoleCacheArray[indexPath.Row];
+			WebConsoleList.WebConsoleParams recentWebConsoleCacheEntry = WebConsoles[(int)indexPath.Row];
 
-            var proxyWebViewController = this.CreateProxyWebViewController(new Uri(recentWebConsoleCacheEntry.Uri), forceNoCaching: false);
+            var proxyWebViewController = this.CreateProxyWebViewController(new Uri(recentWebConsoleCacheEntry.Url), forceNoCaching: false);
             proxyWebViewController.OnLoaded += delegate {
 
                 NavigationController.ClearCurrentNavBar();
@@ -57,14 +56,14 @@ namespace Proxy.Mono.IOS.Master
 
         public override void CommitEditingStyle(UITableView tableView, UITableViewCellEditingStyle editingStyle, NSIndexPath indexPath)
 		{
-			var uri = RecentWebConsoleCacheArray.RecentWebConsoleCacheArray[indexPath.Row].Uri;
+			var uri = WebConsoles[(int)indexPath.Row].Url;
 
-			RecentWebConsoleCacheArray.RecentWebConsoleCacheArray.RemoveAt(indexPath.Row);
+			WebConsoles.Remove((int)indexPath.Row);
 
             //Save the entire cache structure            
 			try
 			{
-				RecentWebConsoleCacheArray.PersistableCacheArray = RecentWebConsoleCacheArray.RecentWebConsoleCacheArray.ToArray();
+				WebConsoles.Save();
 			}
 			catch(Exception e)
 			{
@@ -85,7 +84,7 @@ namespace Proxy.Mono.IOS.Master
 
         private void ClearCachedProxyWebViewController(String WebConsoleUrl)
         {
-            LoadCachedUrl cachedUrl = new LoadCachedUrl(WebConsoleUrl, WebUtils.GetUserAgentString(), forceNoCaching: false);
+            LoadCachedUrl cachedUrl = new LoadCachedUrl(WebConsoleUrl, Utils.UserAgent, forceNoCaching: false);
             
             LoadCachedUrlController.Instance.ClearCachedUrl(cachedUrl);
         }

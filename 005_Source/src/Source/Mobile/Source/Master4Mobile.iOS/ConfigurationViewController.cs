@@ -1,5 +1,5 @@
 using System;
-using CommonControls.Common;
+using Proxy.Mono.IOS.CommonControls.Common;
 using Foundation;
 using UIKit;
 

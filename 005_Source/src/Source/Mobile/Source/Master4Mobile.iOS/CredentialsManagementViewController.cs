@@ -2,7 +2,7 @@ using System;
 
 using Foundation;
 using UIKit;
-using Proxy.Mobile.CommonControls;
+using Proxy.Mono.IOS.CommonControls;
 
 
 namespace Proxy.Mono.IOS.Master
@@ -24,7 +24,7 @@ namespace Proxy.Mono.IOS.Master
 			base.ViewDidLoad();
 
             // Set the courier for the background async responses on the UI thread
-            Proxy.Mobile.CommonControls.Courier.Initialize();
+            Proxy.Mono.IOS.CommonControls.Courier.Initialize();
 		}
 
         public override void ViewDidAppear(bool animated)

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using Foundation;
 using UIKit;
-using CommonControls;
+using Proxy.Mono.IOS.CommonControls;
 
 namespace Proxy.Mono.IOS.Master
 {
@@ -46,7 +46,7 @@ namespace Proxy.Mono.IOS.Master
             this.DebugLevelEntry.SelectedSegment = DebugLevelIndex;
 
             // Update display
-            this.DebugLogFilesCell.UpdateDisplay();
+            this.DebugLogFilesCell.ShowLogsSize();
         }
 
         private void DebugLogFilesCell_DeleteLogsClicked(object sender, DebugLogFilesTableViewCell e)
@@ -59,7 +59,7 @@ namespace Proxy.Mono.IOS.Master
                 Global.MobileLogs.DeleteAll();
 
                 // Update display
-                this.DebugLogFilesCell.UpdateDisplay();
+                this.DebugLogFilesCell.ShowLogsSize();
             }, new string[] { "No" } );
         }
 

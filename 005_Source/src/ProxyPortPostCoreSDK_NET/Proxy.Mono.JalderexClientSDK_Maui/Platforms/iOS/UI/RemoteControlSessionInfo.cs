@@ -1,8 +1,7 @@
 #nullable enable
 
 using System;
-using Proxy.Mono.CommonControls;
-using Proxy.Mono.PrxConfig_IOS;
+using Proxy.Mono.IOS.CommonControls;
 using Tizen = Proxy.Mono.LogServices.Tizen;
 
 namespace Proxy.Mono.IOS.Master
@@ -159,6 +158,7 @@ namespace Proxy.Mono.IOS.Master
 
         public DateTime LastConnectTime
         {
+            get { return (lastConnectTime); }
             set
             {
                 lastConnectTime = value;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using CoreGraphics;
 
 namespace Proxy.Mono.IOS.Master
@@ -11,5 +12,7 @@ namespace Proxy.Mono.IOS.Master
         CGPoint CurrentPointerPosition{get;}
 
         void ClearPointer();
+
+        void RenderDisplay(List<CGRect> ChangedRegions);
     }
 }

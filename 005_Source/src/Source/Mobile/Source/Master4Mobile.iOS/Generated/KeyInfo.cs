@@ -1,9 +1,11 @@
 namespace Proxy.Mono.IOS.Master
 {
-    public struct KeyInfo
+    public class KeyInfo
     {
         public int ScanCode;
         public int WinKeyCode;
         public KeyInfo[] Modifiers;
+        public int Row;
+        public int Column;
     }
 }

@@ -6,8 +6,7 @@ using Foundation;
 using UIKit;
 using Proxy.Mono.IOS.CommonControls;
 using Proxy.Mono.ClientSDK.PrxRC;
-using Proxy.Mono.Transport;
-using Proxy.Kernel.Log;
+using PrxNetClient = Proxy.Mono.Transport.PrxNetClient;
 
 namespace Proxy.Mono.IOS.Master
 {

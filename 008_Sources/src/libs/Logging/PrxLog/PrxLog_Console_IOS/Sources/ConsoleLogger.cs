@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using System.Text;
-using Proxy.Mono.ProxyPort;
 
 namespace Proxy.Mono.Utility.PrxLog;
 

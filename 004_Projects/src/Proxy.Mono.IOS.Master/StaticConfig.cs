@@ -1,0 +1,13 @@
+using Foundation;
+
+namespace Proxy.Mono.IOS.Master
+{
+	// The app's configuration values, kept in the user defaults.
+	public static class StaticConfig
+	{
+		public static void Set(string Key, string Value)
+		{
+			NSUserDefaults.StandardUserDefaults.SetString(Value, Key);
+		}
+	}
+}

@@ -1,0 +1,79 @@
+using System.Collections.Generic;
+using CoreAnimation;
+using CoreGraphics;
+using UIKit;
+
+namespace Proxy.Mono.IOS.Master
+{
+	public partial class PrxGraphicsDisplayIOS
+	{
+		// The layers that show the host's screen, on the view they fill.
+		public class DisplayScreen
+		{
+			private readonly List<CALayer> layers = new List<CALayer>();
+			private UIView view;
+
+			public void AddLayer(CALayer Layer)
+			{
+				layers.Add(Layer);
+				if (view != null)
+					Show(Layer);
+			}
+
+			internal void SetView(UIView View)
+			{
+				view = View;
+				foreach (var layer in layers)
+					Show(layer);
+			}
+
+			private void Show(CALayer Layer)
+			{
+				Layer.Frame = view.Bounds;
+				view.Layer.AddSublayer(Layer);
+			}
+		}
+
+		public DisplayScreen Screen { get; } = new DisplayScreen();
+
+		// Size of the host's screen, in host pixels.
+		public int Width => context == null ? 0 : (int)context.Width;
+
+		public int Height => context == null ? 0 : (int)context.Height;
+
+		// Host pixels per point of the view showing them.
+		public double Scale => controller.View.Frame.Width == 0 || Width == 0 ? 1.0 : Width / (double)controller.View.Frame.Width;
+
+		public void AddRenderSurface(IRemoteControlSurface Surface)
+		{
+			rcSurface = Surface;
+			if (context != null)
+				Surface.SetOffscreenContext(context);
+		}
+
+		public void SetFullScreen(UIView View)
+		{
+			Screen.SetView(View);
+		}
+
+		private void SetCursor(int ShapeID)
+		{
+			currentCursorShape = ShapeID;
+		}
+
+		private void DoSetCursor(int ShapeID)
+		{
+			if (!cursorCache.TryGetValue(ShapeID, out var cursor))
+				return;
+			SetCursor(ShapeID);
+			rcSurface?.SetPointer(currentCursorPosition, false, cursor.MaskImage, cursor.CursorImage, cursor.HotX, cursor.HotY);
+		}
+
+		private void DoMoveCursor(int X, int Y, bool FlagSameAsMaster)
+		{
+			currentCursorPosition = new CGPoint(X, Y);
+			if (rcSurface != null && cursorCache.TryGetValue(currentCursorShape, out var cursor))
+				rcSurface.SetPointer(currentCursorPosition, FlagSameAsMaster, cursor.MaskImage, cursor.CursorImage, cursor.HotX, cursor.HotY);
+		}
+	}
+}

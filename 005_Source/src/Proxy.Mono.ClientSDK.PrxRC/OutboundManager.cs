@@ -1,0 +1,28 @@
+using Proxy.Mono.IOS.Master;
+
+namespace Proxy.Mono.ClientSDK.PrxRC
+{
+	// Sends the user's input to the host of a session.
+	public partial class OutboundManager
+	{
+		public void SendPointerPress(SSP2007Protocol.POINT Position, PointerPopupView.MouseButtons Button, PointerPopupView.MouseButtons ButtonsHeld)
+		{
+		}
+
+		public void SendPointerRelease(SSP2007Protocol.POINT Position, PointerPopupView.MouseButtons Button, PointerPopupView.MouseButtons ButtonsHeld)
+		{
+		}
+
+		public void SendPointerDrag(SSP2007Protocol.POINT Position, PointerPopupView.MouseButtons Button, PointerPopupView.MouseButtons ButtonsHeld)
+		{
+		}
+
+		public void SendPointerMove(SSP2007Protocol.POINT Position)
+		{
+		}
+
+		public void SendModifierKeys(byte ModifierKeys)
+		{
+		}
+	}
+}

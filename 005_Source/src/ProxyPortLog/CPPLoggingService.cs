@@ -1,0 +1,85 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using Proxy.Mono.Utility.PrxLog;
+
+namespace ProxyPortLog.Logging
+{
+	// The logging service: writes the log lines to the day's log file in the log folder.
+	public class CPPLoggingService : IPrxLog
+	{
+		static CPPLoggingService instance;
+
+		private readonly List<string> pending = new List<string>();
+
+		public static CPPLoggingService Instance() => instance ??= new CPPLoggingService();
+
+		public string LogFileName => Path.Combine(LogConstants.LOG_PATH, "Master4Mobile" + MobileConstants.LOG_EXTENSION + "-" + DateTime.Now.ToString("yyyyMMdd") + ".log");
+
+		public IntPtr LoggerContext { set { } }
+
+		public void WriteError(string module, int threadId, string format, params object[] arguments) => Add("E", module, threadId, format, arguments);
+
+		public void WriteDebug(string module, int threadId, string format, params object[] arguments) => Add("D", module, threadId, format, arguments);
+
+		public void WriteInfo(string module, int threadId, string format, params object[] arguments) => Add("I", module, threadId, format, arguments);
+
+		public void WriteWarning(string module, int threadId, string format, params object[] arguments) => Add("W", module, threadId, format, arguments);
+
+		public void WriteException(string module, int threadId, Exception ex) => Add("E", module, threadId, "{0}", new object[] { ex });
+
+		private void Add(string level, string module, int threadId, string format, object[] arguments)
+		{
+			var text = string.Format(format, arguments);
+			foreach (var constant in Legacy.NotificationMessage.ConstantList ?? new Dictionary<string, string>())
+				text = text.Replace("{" + constant.Key + "}", constant.Value);
+			lock (pending)
+				pending.Add($"{DateTime.Now:yyyy-MM-dd HH:mm:ss.fff} {level} [{threadId}] {module}: {text}");
+		}
+
+		public void Flush()
+		{
+			lock (pending)
+			{
+				if (pending.Count == 0)
+					return;
+				File.AppendAllLines(LogFileName, pending, Encoding.UTF8);
+				pending.Clear();
+			}
+		}
+	}
+
+	public static class LoggingConstants
+	{
+		// The values that log lines name in braces.
+		public static Dictionary<string, string> GetLogLineConstants() => new Dictionary<string, string>
+		{
+			["AppName"] = "Master4Mobile",
+			["ProcessId"] = Environment.ProcessId.ToString(),
+			["Runtime"] = Environment.Version.ToString()
+		};
+	}
+}
+
+namespace ProxyPortLog.Legacy
+{
+	public static class NotificationMessage
+	{
+		public static Dictionary<string, string> ConstantList { get; set; }
+	}
+}
+
+namespace ProxyPortLog
+{
+	public static class MobileConstants
+	{
+		public const string LOG_EXTENSION = "_M4M";
+
+		public static readonly LogNamePattern PRIMARY_LOG_PATTERN = new LogNamePattern("Master4Mobile" + LOG_EXTENSION + "-*.log");
+
+		public static readonly LogNamePattern EXTENSION_LOG_PATTERN = new LogNamePattern("*" + LOG_EXTENSION + "-*.log");
+
+		public static readonly LogZipPattern ZIP_LOG_PATTERN = new LogZipPattern("*" + LOG_EXTENSION + "-*.log.zip");
+	}
+}

@@ -1,0 +1,49 @@
+// Stand-in for iOS (CoreAnimation): layers that keep their geometry and sublayers and draw into a
+// bitmap context when they are displayed.
+using System.Collections.Generic;
+using CoreGraphics;
+using Foundation;
+
+namespace CoreAnimation
+{
+	public class CALayer : NSObject
+	{
+		readonly List<CALayer> sublayers = new List<CALayer>();
+
+		public CGRect Frame { get; set; }
+
+		public CGRect Bounds { get => new CGRect(CGPoint.Empty, Frame.Size); set => Frame = new CGRect(Frame.Location, value.Size); }
+
+		public CGPoint Position { get; set; }
+
+		public nfloat CornerRadius { get; set; }
+
+		public CGColor BorderColor { get; set; }
+
+		public nfloat BorderWidth { get; set; }
+
+		public CGColor BackgroundColor { get; set; }
+
+		public float Opacity { get; set; } = 1;
+
+		public CALayer SuperLayer { get; private set; }
+
+		public CALayer[] Sublayers => sublayers.ToArray();
+
+		public bool NeedsDisplay { get; private set; }
+
+		public void AddSublayer(CALayer layer)
+		{
+			layer.SuperLayer = this;
+			sublayers.Add(layer);
+		}
+
+		public void SetNeedsDisplay() => NeedsDisplay = true;
+
+		public void SetNeedsDisplayInRect(CGRect rect) => NeedsDisplay = true;
+
+		public void LayoutIfNeeded() { }
+
+		public virtual void DrawInContext(CGContext ctx) { }
+	}
+}

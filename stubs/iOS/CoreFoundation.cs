@@ -1,0 +1,34 @@
+// Stand-in for iOS (CoreFoundation): the main run loop, which runs what is posted to the main thread.
+using System;
+using System.Collections.Concurrent;
+using System.Threading;
+
+namespace CoreFoundation
+{
+	public class CFRunLoop
+	{
+		readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
+		Thread thread;
+		volatile bool stopped;
+
+		public static CFRunLoop Main { get; } = new CFRunLoop();
+
+		internal bool IsCurrent => thread == Thread.CurrentThread;
+
+		internal bool IsRunning => thread != null && !stopped;
+
+		internal void Post(Action action) => queue.Add(action);
+
+		// Runs what is posted, on this thread, until Stop.
+		public void Run()
+		{
+			thread = Thread.CurrentThread;
+			stopped = false;
+			while (!stopped)
+				if (queue.TryTake(out var action, 50))
+					action();
+		}
+
+		public void Stop() => stopped = true;
+	}
+}
