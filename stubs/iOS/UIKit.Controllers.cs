@@ -95,9 +95,12 @@ namespace UIKit
 		// The screen this controller shows: itself, or the screen of what it contains or presents.
 		internal virtual UIViewController ShownController => PresentedViewController?.ShownController ?? this;
 
+		// Shows the view, in its container's view or the window, with the lifecycle calls.
 		internal void Appear(bool animated)
 		{
 			var loaded = View;
+			if (loaded.Superview == null)
+				(ParentViewController?.View ?? UIApplication.SharedApplication.KeyWindow ?? new UIWindow(UIScreen.MainScreen.Bounds)).AddSubview(loaded);
 			ViewWillAppear(animated);
 			ViewWillLayoutSubviews();
 			ViewDidLayoutSubviews();
@@ -108,6 +111,7 @@ namespace UIKit
 		internal void Disappear(bool animated)
 		{
 			ViewWillDisappear(animated);
+			View.RemoveFromSuperview();
 			ViewDidDisappear(animated);
 		}
 
@@ -312,6 +316,9 @@ namespace UIKit
 		public UITableViewCell(NSCoder coder) : base(coder) { }
 
 		public string ReuseIdentifier { get; internal set; }
+
+		// The segue a tap on the cell performs (storyboard).
+		internal Action SegueOnTap { get; set; }
 	}
 
 	public partial class UITableView : UIScrollView
@@ -376,13 +383,18 @@ namespace UIKit
 				TableView = new UITableView(UIScreen.MainScreen.Bounds);
 		}
 
-		public virtual nint NumberOfSections(UITableView tableView) => 1;
+		// A table with static content answers with its cells.
+		public virtual nint NumberOfSections(UITableView tableView) => Math.Max(1, tableView.StaticSections.Count);
 
-		public virtual nint RowsInSection(UITableView tableView, nint section) => 0;
+		public virtual nint RowsInSection(UITableView tableView, nint section) => section < tableView.StaticSections.Count ? tableView.StaticSections[(int)section].Count : 0;
 
-		public virtual UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath) => null;
+		public virtual UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath) => tableView.StaticSections[(int)indexPath.Section][(int)indexPath.Row];
 
-		public virtual void RowSelected(UITableView tableView, NSIndexPath indexPath) { }
+		public virtual void RowSelected(UITableView tableView, NSIndexPath indexPath)
+		{
+			if (indexPath.Section < tableView.StaticSections.Count)
+				tableView.StaticSections[(int)indexPath.Section][(int)indexPath.Row].SegueOnTap?.Invoke();
+		}
 
 		public virtual void CommitEditingStyle(UITableView tableView, UITableViewCellEditingStyle editingStyle, NSIndexPath indexPath) { }
 

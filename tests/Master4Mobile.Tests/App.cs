@@ -1,0 +1,42 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Foundation;
+using UIKit;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Master4Mobile.Tests
+{
+	// Drives the app the way its user does, through the stand-in iOS.
+	static class App
+	{
+		// Starts the app as Main does: its delegate, Main.storyboard and the tab bar.
+		public static UITabBarController Start()
+		{
+			UIApplication.Start();
+			return (UITabBarController)UIApplication.SharedApplication.KeyWindow.RootViewController;
+		}
+
+		public static UIViewController Shown => UIApplication.SharedApplication.ShownViewController;
+
+		public static T Tab<T>(int Index) where T : UIViewController
+		{
+			var tabs = (UITabBarController)UIApplication.SharedApplication.KeyWindow.RootViewController;
+			tabs.SelectedIndex = Index;
+			return Assert.IsAssignableFrom<T>(Shown);
+		}
+
+		// Every outlet of the view or controller, and of the views it holds, is set.
+		public static void AssertOutletsSet(object Target)
+		{
+			foreach (var property in Target.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+				.Where(p => p.GetCustomAttribute<OutletAttribute>() != null))
+				Assert.True(property.GetValue(Target) != null, $"{Target.GetType().Name}.{property.Name} is not set");
+			var view = Target is UIViewController controller ? controller.View : Target as UIView;
+			foreach (var subview in view?.Subviews ?? new UIView[0])
+				AssertOutletsSet(subview);
+		}
+	}
+}
