@@ -11,7 +11,8 @@ namespace UIKit
 {
 	public partial class UIViewController : UIResponder
 	{
-		UIView view;
+		internal UIView view;
+		bool loaded;
 		UINavigationItem navigationItem;
 
 		public UIViewController() { }
@@ -27,9 +28,11 @@ namespace UIKit
 		{
 			get
 			{
-				if (view == null)
+				if (!loaded)
 				{
-					LoadView();
+					loaded = true;
+					if (view == null)
+						LoadView();
 					view ??= new UIView(UIScreen.MainScreen.Bounds);
 					ViewDidLoad();
 				}
@@ -38,7 +41,7 @@ namespace UIKit
 			set => view = value;
 		}
 
-		public bool IsViewLoaded => view != null;
+		public bool IsViewLoaded => loaded;
 
 		public virtual string Title { get; set; }
 
@@ -192,6 +195,7 @@ namespace UIKit
 			var top = stack[^1];
 			stack.RemoveAt(stack.Count - 1);
 			top.Disappear(animated);
+			top.ParentViewController = null;
 			TopViewController.Appear(animated);
 			return top;
 		}
@@ -204,6 +208,7 @@ namespace UIKit
 				popped.Add(stack[^1]);
 				stack.RemoveAt(stack.Count - 1);
 				popped[^1].Disappear(animated);
+				popped[^1].ParentViewController = null;
 			}
 			if (popped.Count > 0)
 				TopViewController.Appear(animated);
@@ -234,6 +239,8 @@ namespace UIKit
 		}
 
 		public UIViewController SelectedViewController => selected < controllers.Length ? controllers[(int)selected] : null;
+
+		public UITabBar TabBar { get; } = new UITabBar();
 
 		internal override UIViewController ShownController => PresentedViewController?.ShownController ?? SelectedViewController?.ShownController ?? this;
 
@@ -266,6 +273,10 @@ namespace UIKit
 	}
 
 	public class UIActivity : NSObject
+	{
+	}
+
+	public class UITabBar : UIView
 	{
 	}
 
@@ -373,14 +384,13 @@ namespace UIKit
 			set
 			{
 				value.Controller = this;
-				View = value;
+				view = value;
 			}
 		}
 
 		public override void LoadView()
 		{
-			if (!IsViewLoaded)
-				TableView = new UITableView(UIScreen.MainScreen.Bounds);
+			TableView = new UITableView(UIScreen.MainScreen.Bounds);
 		}
 
 		// A table with static content answers with its cells.

@@ -21,6 +21,27 @@ namespace Master4Mobile.Tests
 
 		public static UIViewController Shown => UIApplication.SharedApplication.ShownViewController;
 
+		// Waits (10 s at most) for what the app does on its own threads.
+		public static void Until(Func<bool> Condition, string What)
+		{
+			var end = DateTime.Now.AddSeconds(10);
+			while (!Condition())
+			{
+				Assert.True(DateTime.Now < end, "timed out waiting for " + What);
+				System.Threading.Thread.Sleep(20);
+			}
+		}
+
+		// The alert shown now, and the tap on its button.
+		public static UIAlertController Alert(string Containing)
+		{
+			UIAlertController alert = null;
+			Until(() => (alert = Shown as UIAlertController) != null && alert.Message.Contains(Containing), "an alert saying " + Containing);
+			return alert;
+		}
+
+		public static void Tap(UIAlertController Alert, string Button) => Alert.Actions.First(a => a.Title == Button).Tap(Alert);
+
 		public static T Tab<T>(int Index) where T : UIViewController
 		{
 			var tabs = (UITabBarController)UIApplication.SharedApplication.KeyWindow.RootViewController;

@@ -61,6 +61,10 @@ namespace Proxy.Mono.IOS.Master
         }
 		public bool FormsAuthAutoLogon
         {
+            get
+            {
+                return bool.Parse(StaticConfig.Get(FormsAuthAutoLogonConfigKey, DefaultFormsAuthAutoLogon.ToString()));
+            }
             set
             {
                 StaticConfig.Set(FormsAuthAutoLogonConfigKey, value.ToString());

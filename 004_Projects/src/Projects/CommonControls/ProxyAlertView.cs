@@ -358,6 +358,10 @@ namespace Proxy.Mono.IOS.CommonControls
 
 		public string Username
 		{
+			get
+			{
+				return usernameInput.Text;
+			}
 			set
 			{
 				usernameInput.Text = value;
@@ -366,6 +370,10 @@ namespace Proxy.Mono.IOS.CommonControls
 		
 		public string Password
 		{
+			get
+			{
+				return passwordInput.Text;
+			}
 			set
 			{
 				passwordInput.Text = value;
@@ -400,7 +408,7 @@ namespace Proxy.Mono.IOS.CommonControls
 		{
 			get
 			{
-				return CancelButtonTitle == null ? -1 : -1 + (OtherButtonTitles == null ? 0 : OtherButtonTitles.Length);
+				return CancelButtonTitle == null ? -1 : (OtherButtonTitles == null ? 0 : OtherButtonTitles.Length);
 			}
 		}
 		

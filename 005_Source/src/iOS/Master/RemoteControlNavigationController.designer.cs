@@ -25,6 +25,8 @@ namespace Proxy.Mono.IOS.Master
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void OpenSessionDirect (RemoteControlSessionInfo Session)
 		{
+			Session.Restart ();
+			PushViewController (Session.Screen, true);
 		} // OpenSessionDirect
 
 	} // RemoteControlNavigationController

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using CoreAnimation;
 using CoreGraphics;
@@ -54,6 +55,14 @@ namespace Proxy.Mono.IOS.Master
 		public void SetFullScreen(UIView View)
 		{
 			Screen.SetView(View);
+		}
+
+		// The 16 colours of the text mode (CGA/DOS).
+		private static CGColor[] CreateTextModePalette()
+		{
+			int[] rgb = { 0x000000, 0x0000AA, 0x00AA00, 0x00AAAA, 0xAA0000, 0xAA00AA, 0xAA5500, 0xAAAAAA,
+				0x555555, 0x5555FF, 0x55FF55, 0x55FFFF, 0xFF5555, 0xFF55FF, 0xFFFF55, 0xFFFFFF };
+			return Array.ConvertAll(rgb, c => new CGColor((c >> 16) / 255f, ((c >> 8) & 0xFF) / 255f, (c & 0xFF) / 255f, 1f));
 		}
 
 		private void SetCursor(int ShapeID)

@@ -66,6 +66,7 @@ namespace Proxy.Mono.IOS.Master
 		private void Init(UIViewController Controller)
 		{
 			controller = Controller;
+			TextModePalette = CreateTextModePalette();
 			cursorCache = new Dictionary<int, CursorCacheEntry>();
 		}
 		
@@ -73,7 +74,6 @@ namespace Proxy.Mono.IOS.Master
 		{
 			using CGDataProvider dataProvider = new CGDataProvider(JPEGImageData, 0, JPEGImageData.Length);
 			using CGImage image = CGImage.FromJPEG(dataProvider, null, shouldInterpolate: false, CGColorRenderingIntent.Default);
-			context.ScaleCTM(this.context.Width / controller.View.Frame.Width, (this.context.Height / controller.View.Frame.Height));
 			CGRect targetRect = new CGRect(Rect.left, Rect.top, Rect.Width, Rect.Height);
 			context.DrawImage(targetRect, image);
 			rcSurface?.RenderDisplay(new List<CGRect>(new[]
@@ -89,7 +89,6 @@ namespace Proxy.Mono.IOS.Master
 				Rect.Width * 4, CGColorSpace.CreateDeviceRGB(), (CGBitmapFlags.ByteOrder32Little | CGBitmapFlags.PremultipliedFirst), provider, null, false, CGColorRenderingIntent.Default);
 			using (sourceImage)
 			{
-				context.ScaleCTM(context.Width / controller.View.Frame.Width, context.Height / controller.View.Frame.Height);
 				CGRect targetRect = new CGRect(Rect.left, Rect.top, Rect.Width, Rect.Height);
 				context.DrawImage(targetRect, sourceImage);
 				rcSurface?.RenderDisplay(new List<CGRect>(new []
@@ -182,6 +181,7 @@ namespace Proxy.Mono.IOS.Master
 				case 4:
 					context = new CGBitmapContext(null, Width, Height, 8, Width * BytesPerPixel,
 						CGColorSpace.CreateDeviceRGB(), CGBitmapFlags.ByteOrder32Little | CGBitmapFlags.PremultipliedFirst);
+					rcSurface?.SetOffscreenContext(context);
 					return;
 				default:
 					throw new ApplicationException($"Unsupported bytes per pixel: {BytesPerPixel}");
@@ -206,6 +206,7 @@ namespace Proxy.Mono.IOS.Master
 			textHeight = (int) (ascent * Rows) + 12;
 			context = new CGBitmapContext(null, textWidth, textHeight,
 				8, textWidth * 4, CGColorSpace.CreateDeviceRGB(), CGImageAlphaInfo.NoneSkipFirst);
+			rcSurface?.SetOffscreenContext(context);
 		}
 		
 		public void SetTextScreenData(DOSProtocol.CHARATTR[] ScreenData)

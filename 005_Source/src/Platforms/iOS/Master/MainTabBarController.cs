@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using Foundation;
 using PrxLog_IOS;
 using UIKit;
@@ -12,8 +14,12 @@ namespace Proxy.Mono.IOS.Master
 			base.ViewDidLoad();
 		}
 
+		// Shows the remote-control tab and opens the session there.
 		public void OpenSessionDirect(RemoteControlSessionInfo Session)
 		{
+			var remoteControl = ViewControllers.OfType<RemoteControlNavigationController>().First();
+			SelectedIndex = Array.IndexOf(ViewControllers, remoteControl);
+			remoteControl.OpenSessionDirect(Session);
 		}
 
 		void ReleaseDesignerOutlets()

@@ -75,6 +75,7 @@ namespace Proxy.Mono.IOS.Master
 
         public String Username
         {
+            get { return (username); }
             set
             {
                 username = value;
@@ -83,6 +84,7 @@ namespace Proxy.Mono.IOS.Master
 
         public String Password
         {
+            get { return (password); }
             set
             {
                 password = value;
@@ -206,16 +208,26 @@ namespace Proxy.Mono.IOS.Master
 
         private void StartSession()
         {
+            var screen = (RemoteControlScreen)UIKit.UIStoryboard.FromName("Main", null).InstantiateViewController("RemoteControlScreen");
+            screen.ConnectionBegin += RemoteControlScreenConnectionBegin;
+            screen.ConnectionDone += RemoteControlScreenConnectionDone;
+            screen.Session = this;
+            Screen = screen;
         }
+
+        // The remote-control screen of the session's last start.
+        public RemoteControlScreen Screen { get; private set; }
 
         private void RemoteControlScreenConnectionBegin(object sender, RemoteControlSessionInfo e)
         {
             running = true;
+            NotifyStatusChange();
         }
 
         private void RemoteControlScreenConnectionDone(object sender, RemoteControlSessionInfo e)
         {
             running = false;
+            NotifyStatusChange();
         }
 
         private void NotifyStatusChange()

@@ -124,6 +124,7 @@ namespace Proxy.Mono.IOS.Master
 		[Action ("DisconnectAction:")]
 		void DisconnectAction (NSObject sender)
 		{
+			Disconnect();
 		}
 
 		//
@@ -205,12 +206,42 @@ namespace Proxy.Mono.IOS.Master
 		//
 		public override void ViewDidLoad() 
 		{
+			base.ViewDidLoad();
+			display = new PrxGraphicsDisplayIOS(this);
+			RCView.Display = display;
+			RCView.AddContentView();
+			rcApp = new RemoteControlApplication(display);
+			RCView.RCOutboundManager = rcApp.OutboundManager;
+			rcApp.ConnectProgress += OnSessionConnectProgress;
+			rcApp.ConnectSucceeded += OnSessionConnectSucceeded;
+			rcApp.ConnectFailed += OnSessionConnectFailed;
+			rcApp.GeneralFailureError += OnSessionGeneralFailureError;
+			rcApp.NonFatalError += OnSessionNonFatalError;
+			rcApp.Disconnected += OnSessionDisconnected;
+			rcApp.InputControlChanged += OnSessionInputControlChanged;
+			rcApp.HostMessage += OnSessionHostMessage;
+			rcApp.PlaybackProgress += OnSessionPlaybackProgress;
+			rcApp.PlaybackStateChanged += OnSessionPlaybackStateChanged;
+			rcApp.SeekComplete += OnSessionSeekComplete;
+			rcApp.TrialLicenseInformation += OnSessionTrialLicenseInformation;
+			rcApp.HostServiceFeaturesChanged += OnSessionHostServiceFeaturesChanged;
+			rcApp.SuppressHostConsoleInputChanged += OnSessionSuppressHostConsoleInputChanged;
+			rcApp.BlankHostScreenChanged += OnSessionBlankHostScreenChanged;
+			rcApp.ManagedVisualEffectsChanged += OnManagedVisualEffectsChanged;
+			rcApp.HostVersionAvailable += OnSessionHostVersionAvailable;
+			Title = session?.Hostname;
+			InitializeBusyIndicator();
+			UpdateConnectState(ConnectState.Disconnected);
 		}
 
 		//
 		// Method:  HideTabBar(Boolean hide)
 		//
 		void HideTabBar(Boolean hide) {
+			if (TabBarController != null)
+				TabBarController.TabBar.Hidden = hide;
+			if (NavigationController != null)
+				NavigationController.NavigationBarHidden = hide;
 		}
 
 		//
@@ -218,6 +249,10 @@ namespace Proxy.Mono.IOS.Master
 		//
 		public override void ViewDidAppear(Boolean animated) 
 		{
+			base.ViewDidAppear(animated);
+			HideTabBar(true);
+			if (connectState == ConnectState.Disconnected && session != null)
+				Connect();
 		}
 
 		//
@@ -225,6 +260,8 @@ namespace Proxy.Mono.IOS.Master
 		//
 		public override void ViewDidDisappear(Boolean animated) 
 		{
+			base.ViewDidDisappear(animated);
+			HideTabBar(false);
 		}
 
 		//
@@ -232,6 +269,8 @@ namespace Proxy.Mono.IOS.Master
 		//
 		public void OnUIApplicationDidEnterBackgroundNotification (NSNotification Notification)
 		{
+			// Nothing is drawn while the app is in the background
+			display?.DisableRender();
 		}
 
 		//
@@ -239,12 +278,17 @@ namespace Proxy.Mono.IOS.Master
 		//
 		public void OnUIApplicationWillEnterForegroundNotification (NSNotification Notification)
 		{
+			display?.EnableRender();
+			RCView?.SetNeedsDisplay();
 		}
 
 		//
 		// Method:  SetContentSize(Int32 Width, Int32 Height)
 		//
 		public void SetContentSize(Int32 Width, Int32 Height) {
+			RCView.ContentSize = new CGSize(Width, Height);
+			RCView.LayoutIfNeeded();
+			RCView.RCLayer.Frame = RCView.ContentView.Bounds;
 		}
 
 		//
@@ -260,34 +304,76 @@ namespace Proxy.Mono.IOS.Master
 		// Method:  OnSessionConnectSucceeded(Object sender, RemoteControlApplication.ConnectedEventArgs e)
 		//
 		private void OnSessionConnectSucceeded(Object sender, RemoteControlApplication.ConnectedEventArgs e) {
+			InvokeOnMainThread(() =>
+			{
+				HideBusyIndicator();
+				Title = e.HostName;
+				UpdateConnectState(ConnectState.Connected);
+				if (display.Width > 0)
+					SetContentSize(display.Width, display.Height);
+			});
 		}
 		//
 		// Method:  OnSessionConnectFailed(Object sender, RemoteControlApplication.ErrorEventArgs e)
 		//
 		private void OnSessionConnectFailed(Object sender, RemoteControlApplication.ErrorEventArgs e) {
+			InvokeOnMainThread(() =>
+			{
+				HideBusyIndicator();
+				switch (e.ErrorCode)
+				{
+					case RemoteControlApplication.ErrorCredentialsRequired:
+						AskForCredentials();
+						break;
+					case RemoteControlApplication.ErrorCredentialsRejected:
+						AskForCredentials(true);
+						break;
+					case RemoteControlApplication.ErrorCertificateNotTrusted:
+						CertificateWarning();
+						break;
+					default:
+						UpdateConnectState(ConnectState.Disconnected);
+						NotifyConnectionDone();
+						ShowError(e.Message, true);
+						break;
+				}
+			});
 		}
 
 		private void OnSessionGeneralFailureError(Object sender, RemoteControlApplication.ErrorEventArgs e) 
 		{
+			InvokeOnMainThread(() => ShowError(e.Message, true));
 		}
 
 		private void OnSessionNonFatalError(Object sender, RemoteControlApplication.ErrorEventArgs e) 
 		{
+			InvokeOnMainThread(() => ShowError(e.Message, false));
 		}
 
 		private void OnSessionConnectProgress(Object sender, RemoteControlApplication.ConnectionProgressEventArgs e) {
+			InvokeOnMainThread(() => BusyMessage(session.Hostname, e.Message));
 		}
 
 		//
 		// Method:  OnSessionDisconnected(Object sender, RemoteControlApplication.DisconnectedEventArgs e)
 		//
 		private void OnSessionDisconnected(Object sender, RemoteControlApplication.DisconnectedEventArgs e) {
+			InvokeOnMainThread(() =>
+			{
+				UpdateConnectState(ConnectState.Disconnected);
+				NotifyConnectionDone();
+				if (e.ByHost)
+					ShowError(e.Reason, true);
+				else if (!(PresentedViewController is UIAlertController))
+					CloseScreen();
+			});
 		}
 
 		private void OnSessionInputControlChanged(Object sender, EventArgs e) {
 		}
 
 		private void OnSessionHostMessage(Object sender, RemoteControlApplication.HostMessageEventArgs e) {
+			InvokeOnMainThread(() => ShowHostMessage(e.Caption, e.AllowOk, e.AllowDisconnect, false, "{0}", e.Message));
 		}
 
 		private void OnSessionPlaybackProgress (Object sender, RemoteControlApplication.PlaybackProgressEventArgs e)
@@ -303,9 +389,11 @@ namespace Proxy.Mono.IOS.Master
 		}
 
 		private void OnSessionTrialLicenseInformation(Object sender, RemoteControlApplication.TrialLicenseInformationEventArgs e) {
+			InvokeOnMainThread(() => TrialLicenseWarning(e.ExpirationDate, e.ProductType));
 		}
 
 		private void OnSessionHostServiceFeaturesChanged(Object sender, RemoteControlApplication.HostServiceFeaturesChangedEventArgs e) {
+			HostServiceFeatures = e.Features;
 		}
 
 		private void ApplyInitSettings(UInt32 fFeatures)
@@ -323,6 +411,7 @@ namespace Proxy.Mono.IOS.Master
 
 		private void OnSessionHostVersionAvailable (Object sender, RemoteControlApplication.HostVersionAvailableEventArgs e)
 		{
+			hostVersion = e.Version;
 		}
 		#endregion
 
@@ -384,12 +473,39 @@ namespace Proxy.Mono.IOS.Master
 		// Method:  AskForCredentials()
 		//
 		void AskForCredentials(Boolean askForDifferntCredentials = false) {
+			// Log on with the kept credentials where the user asked for it
+			var kept = NSUrlCredentialStorage.SharedCredentialStorage.GetCredentials(GatewayProtectionSpace);
+			if (!askForDifferntCredentials && GeneralSettings.Instance.FormsAuthAutoLogon && kept != null && kept.Count > 0)
+			{
+				var credential = (NSUrlCredential)kept.Values[0];
+				rcApp.SendCredentials(credential.User, credential.Password);
+				return;
+			}
+			alertView = new ProxyAlertView(session.Hostname,
+				askForDifferntCredentials ? "The user name or password is not correct." : "Log on to " + session.GatewayDisplayString,
+				"Cancel", new[] { "Log On" }, ProxyAlertViewStyle.LoginAndPasswordInput, this);
+			alertView.Username = session.Username;
+			alertView.SwitchTitle = "Remember";
+			alertView.DismissWithButtonIndex += DismissAlertView;
+			alertView.Show();
 		}
 
 		//
 		// Method:  DismissAlertView(ProxyAlertView AlertView, Int32 ButtonIndex)
 		//
 		void DismissAlertView(ProxyAlertView AlertView, Int32 ButtonIndex) {
+			alertView = null;
+			if (ButtonIndex == AlertView.CancelButtonIndex)
+			{
+				ShowError("The log on was canceled.", true);
+				return;
+			}
+			session.Username = AlertView.Username;
+			session.Password = AlertView.Password;
+			if (AlertView.SwitchState)
+				NSUrlCredentialStorage.SharedCredentialStorage.SetCredential(new NSUrlCredential(AlertView.Username, AlertView.Password, NSUrlCredentialPersistence.Permanent), GatewayProtectionSpace);
+			BusyMessage(session.Hostname, "Logging on");
+			rcApp.SendCredentials(AlertView.Username, AlertView.Password);
 		}
 
 		//
@@ -403,36 +519,54 @@ namespace Proxy.Mono.IOS.Master
 		// Method:  CloseScreen()
 		//
 		void CloseScreen() {
+			Disconnect();
+			HideBusyIndicator();
+			if (NavigationController != null && NavigationController.TopViewController == this)
+				NavigationController.PopViewController(true);
 		}
 
 		//
 		// Method:  NotifyConnectionDone()
 		//
 		void NotifyConnectionDone() {
+			ConnectionDone?.Invoke(this, session);
 		}
 
 		//
 		// Method:  NotifyConnectionBegin()
 		//
 		void NotifyConnectionBegin() {
+			ConnectionBegin?.Invoke(this, session);
 		}
 
 		//
 		// Method:  InitializeBusyIndicator()
 		//
 		void InitializeBusyIndicator() {
+			busyIndicator = (BusyViewController)Storyboard.InstantiateViewController("BusyViewController");
 		}
 
 		//
 		// Method:  BusyMessage(String Caption, String SubCaption, String ExtraDetail)
 		//
 		void BusyMessage(String Caption, String SubCaption = "", String ExtraDetail = "") {
+			if (busyIndicator.PresentingViewController == null)
+				PresentViewController(busyIndicator, false, null);
+			busyIndicator.Caption = Caption;
+			busyIndicator.SubCaption = SubCaption;
+			if (!string.IsNullOrEmpty(ExtraDetail))
+				busyIndicator.ExtraInfo = ExtraDetail;
+			busyIndicator.Start();
 		}
 
 		//
 		// Method:  HideBusyIndicator()
 		//
 		void HideBusyIndicator() {
+			if (busyIndicator?.PresentingViewController == null)
+				return;
+			busyIndicator.Stop();
+			busyIndicator.DismissViewController(false, null);
 		}
 #endregion
 
@@ -473,30 +607,57 @@ namespace Proxy.Mono.IOS.Master
 		// Method:  ShowError(String ErrorMessageFmt, Boolean CloseOnDismiss, params Object[] Args)
 		//
 		void ShowError(String ErrorMessageFmt, Boolean CloseOnDismiss, params Object[] Args) {
+			var alert = UIAlertController.Create(strings.Caption_Error, Args.Length == 0 ? ErrorMessageFmt : string.Format(ErrorMessageFmt, Args), UIAlertControllerStyle.Alert);
+			alert.AddAction(UIAlertAction.Create(strings.Button_OK, UIAlertActionStyle.Default, _ =>
+			{
+				if (CloseOnDismiss)
+					CloseScreen();
+			}));
+			PresentViewController(alert, true, null);
 		}
 
 		//
 		// Method:  ShowError(Exception Exc, Boolean CloseOnDismiss)
 		//
 		void ShowError(Exception Exc, Boolean CloseOnDismiss) {
+			ShowError(Exc.Message, CloseOnDismiss);
 		}
 
 		//
 		// Method:  TrialLicenseWarning(DateTime ExpirationDate, ProductTypeEnum ProductType)
 		//
 		void TrialLicenseWarning(DateTime ExpirationDate, PrxNetClient.ProductTypeEnum ProductType) {
+			// An expired trial ends the session
+			if (ExpirationDate <= DateTime.Now)
+			{
+				ShowError("The trial licence of the Proxy {0} expired on {1:d}.", true, ProductType, ExpirationDate);
+				Disconnect();
+				return;
+			}
+			ShowHostMessage("Trial licence", true, false, false, "The Proxy {0} runs on a trial licence that expires on {1:d}.", ProductType, ExpirationDate);
 		}
 
 		//
 		// Method:  CertificateWarning()
 		//
 		void CertificateWarning() {
+			ShowHostMessage("Certificate", false, true, false, "The certificate of {0} is not trusted.", session.GatewayAddress);
 		}
 		
 		//
 		// Method:  ShowHostMessage(String Caption, Boolean AllowOk, Boolean AllowDisconnect, Boolean WaitForConnection, String MessageFmt, params Object[] Args)
 		//
 		void ShowHostMessage(String Caption, Boolean AllowOk, Boolean AllowDisconnect, Boolean WaitForConnection, String MessageFmt, params Object[] Args) {
+			var alert = UIAlertController.Create(Caption, string.Format(MessageFmt, Args), UIAlertControllerStyle.Alert);
+			if (AllowOk)
+				alert.AddAction(UIAlertAction.Create(strings.Button_OK, UIAlertActionStyle.Default, null));
+			if (AllowDisconnect)
+				alert.AddAction(UIAlertAction.Create("Disconnect", UIAlertActionStyle.Destructive, _ =>
+				{
+					Disconnect();
+					CloseScreen();
+				}));
+			PresentViewController(alert, true, null);
 		}
 #endregion
 
@@ -505,18 +666,29 @@ namespace Proxy.Mono.IOS.Master
 		// Method:  Connect()
 		//
 		void Connect() {
+			NotifyConnectionBegin();
+			UpdateConnectState(ConnectState.Connecting);
+			BusyMessage(session.Hostname, "Connecting", session.GatewayDisplayString);
+			rcApp.Connect(session.GatewayAddress, session.GatewayPort, session.Username, session.Password,
+				session.ItemType == RemoteControlSessionInfo.ItemTypeEnum.Recording, session.ItemKey);
 		}
 
 		//
 		// Method:  Disconnect(Boolean Terminate)
 		//
 		public void Disconnect(Boolean Terminate = false) {
+			rcApp?.Disconnect();
 		}
 
 		//
 		// Method:  UpdateConnectState(ConnectState NewState)
 		//
 		void UpdateConnectState(ConnectState NewState) {
+			connectState = NewState;
+			var connected = NewState == ConnectState.Connected;
+			foreach (var button in new[] { DisplayKeyboardButton, MouseToolToolbarButton, RightClickToolbarButton, ToggleMousePointerModeButton,
+				ToggleInputControlButton, ToggleBlankScreenButton, SuppressHostInputButton, ToggleManageVisualEffectsButton })
+				button.Enabled = connected;
 		}
 #endregion
 

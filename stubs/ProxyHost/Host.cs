@@ -1,0 +1,244 @@
+// Stand-in for a Proxy host reached through the Proxy gateway: it keeps a real framebuffer, checks the
+// user name and password, and speaks the remote-control protocol of the app's engine (Proxy.Mono.ClientSDK.PrxRC).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Proxy.Mono.ClientSDK.PrxRC;
+using SkiaSharp;
+
+namespace ProxyHost
+{
+	public class Host : IDisposable
+	{
+		readonly TcpListener listener;
+		readonly List<Stream> clients = new List<Stream>();
+
+		public Host(IPAddress Address, int Port)
+		{
+			listener = new TcpListener(Address, Port);
+			Framebuffer = new byte[Width * Height * 4];
+			for (int y = 0; y < Height; y++)
+				for (int x = 0; x < Width; x++)
+					SetPixel(x, y, (byte)(x * 255 / Width), (byte)(y * 255 / Height), 128);
+		}
+
+		public string Name { get; set; } = "host1";
+
+		public string Version { get; set; } = "12.5.0";
+
+		// The credentials a master must give; none: anybody may connect.
+		public string Username { get; set; }
+
+		public string Password { get; set; }
+
+		public string Message { get; set; }
+
+		public DateTime? TrialExpires { get; set; }
+
+		// Screen updates sent as JPEG instead of raw bitmaps.
+		public bool Jpeg { get; set; }
+
+		public int Width { get; } = 320;
+
+		public int Height { get; } = 240;
+
+		// BGRA, top line first.
+		public byte[] Framebuffer { get; }
+
+		public (int X, int Y) Pointer { get; private set; } = (10, 10);
+
+		public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
+
+		public void Start()
+		{
+			listener.Start();
+			new Thread(() =>
+			{
+				try
+				{
+					while (true)
+					{
+						var client = listener.AcceptTcpClient();
+						new Thread(() => Serve(client)) { IsBackground = true }.Start();
+					}
+				}
+				catch (SocketException)
+				{
+				}
+			}) { IsBackground = true }.Start();
+		}
+
+		public void SetPixel(int X, int Y, byte R, byte G, byte B)
+		{
+			int o = (Y * Width + X) * 4;
+			Framebuffer[o] = B;
+			Framebuffer[o + 1] = G;
+			Framebuffer[o + 2] = R;
+			Framebuffer[o + 3] = 255;
+		}
+
+		// Fills a rectangle of the screen and sends it to the masters.
+		public void Paint(SSP2007Protocol.RECT Rect, byte R, byte G, byte B)
+		{
+			for (int y = Rect.top; y < Rect.bottom; y++)
+				for (int x = Rect.left; x < Rect.right; x++)
+					SetPixel(x, y, R, G, B);
+			Broadcast(s => SendScreen(s, Rect));
+		}
+
+		public void MovePointer(int X, int Y)
+		{
+			Pointer = (X, Y);
+			Broadcast(s => Wire.Write(s, MessageType.CursorMove, w => { w.Write(X); w.Write(Y); }));
+		}
+
+		// Ends every session, telling the masters why.
+		public void DisconnectAll(string Reason)
+		{
+			Broadcast(s =>
+			{
+				Wire.Write(s, MessageType.Bye, w => w.Write(Reason));
+				s.Close();
+			});
+		}
+
+		void Broadcast(Action<Stream> Send)
+		{
+			Stream[] targets;
+			lock (clients)
+				targets = clients.ToArray();
+			foreach (var stream in targets)
+				try
+				{
+					Send(stream);
+				}
+				catch (IOException)
+				{
+				}
+		}
+
+		void Serve(TcpClient Client)
+		{
+			using var stream = Client.GetStream();
+			try
+			{
+				if (!(Wire.Read(stream) is (MessageType.Hello, BinaryReader hello)))
+					return;
+				string user = hello.ReadString(), password = hello.ReadString();
+				bool recording = hello.ReadBoolean();
+				string item = hello.ReadString();
+				while (Password != null && (user != Username || password != Password))
+				{
+					bool given = user.Length > 0 || password.Length > 0;
+					Wire.Write(stream, MessageType.CredentialsRequired, w =>
+					{
+						w.Write(given);
+						w.Write(given ? "The user name or password is not correct." : $"{Name} asks for a user name and password.");
+					});
+					if (!(Wire.Read(stream) is (MessageType.Hello, BinaryReader retry)))
+						return;
+					user = retry.ReadString();
+					password = retry.ReadString();
+				}
+				Welcome(stream);
+				lock (clients)
+					clients.Add(stream);
+				while (Wire.Read(stream) is (MessageType type, BinaryReader fields) && type != MessageType.Goodbye)
+					Apply(stream, type, fields);
+			}
+			catch (IOException)
+			{
+			}
+			finally
+			{
+				lock (clients)
+					clients.Remove(stream);
+			}
+		}
+
+		void Welcome(Stream S)
+		{
+			Wire.Write(S, MessageType.Welcome, w =>
+			{
+				w.Write(Name);
+				w.Write(Features);
+				w.Write(Version);
+			});
+			if (TrialExpires is DateTime expires)
+				Wire.Write(S, MessageType.TrialLicense, w =>
+				{
+					w.Write(expires.Ticks);
+					w.Write((byte)Proxy.Mono.Transport.PrxNetClient.ProductTypeEnum.Host);
+				});
+			if (Message != null)
+				Wire.Write(S, MessageType.HostMessage, w =>
+				{
+					w.Write(Name);
+					w.Write(Message);
+					w.Write(true);
+					w.Write(true);
+				});
+			Wire.Write(S, MessageType.GraphicsMode, w => { w.Write(Width); w.Write(Height); w.Write(4); });
+			SendScreen(S, new SSP2007Protocol.RECT(0, 0, Width, Height));
+			DefineArrow(S);
+			Wire.Write(S, MessageType.CursorSet, w => w.Write(1));
+			Wire.Write(S, MessageType.CursorMove, w => { w.Write(Pointer.X); w.Write(Pointer.Y); });
+			Wire.Write(S, MessageType.ScreenComplete, null);
+		}
+
+		// Host service features: blank screen, suppress input, visual effects, input control.
+		uint Features => 0xF;
+
+		void SendScreen(Stream S, SSP2007Protocol.RECT Rect)
+		{
+			var pixels = new byte[Rect.Width * Rect.Height * 4];
+			for (int y = 0; y < Rect.Height; y++)
+				Array.Copy(Framebuffer, ((Rect.top + y) * Width + Rect.left) * 4, pixels, y * Rect.Width * 4, Rect.Width * 4);
+			if (!Jpeg)
+			{
+				Wire.Write(S, MessageType.Bitmap, w => { w.Write(Rect); w.WriteBytes(pixels); });
+				return;
+			}
+			using var bitmap = new SKBitmap(new SKImageInfo(Rect.Width, Rect.Height, SKColorType.Bgra8888, SKAlphaType.Premul));
+			System.Runtime.InteropServices.Marshal.Copy(pixels, 0, bitmap.GetPixels(), pixels.Length);
+			using var data = bitmap.Encode(SKEncodedImageFormat.Jpeg, 100);
+			Wire.Write(S, MessageType.Jpeg, w => { w.Write(Rect); w.WriteBytes(data.ToArray()); });
+		}
+
+		// A 16x16 arrow: 32-bit colour scans, top line first, and a 1-bit mask (set where the arrow is), bottom line first.
+		void DefineArrow(Stream S)
+		{
+			const int size = 16;
+			Wire.Write(S, MessageType.CursorDefine, w =>
+			{
+				w.Write(1);
+				w.Write(size);
+				w.Write(size);
+				w.Write(32);
+				w.Write(0);
+				w.Write(0);
+				w.Write(true);
+				for (int y = 0; y < size; y++)
+					w.WriteBytes(Enumerable.Range(0, size).SelectMany(x => x <= y ? new byte[] { 0, 0, 0, 255 } : new byte[4]).ToArray());
+				for (int y = size - 1; y >= 0; y--)
+				{
+					var scan = new byte[size / 8];
+					for (int x = 0; x <= y; x++)
+						scan[x / 8] |= (byte)(0x80 >> (x % 8));
+					w.WriteBytes(scan);
+				}
+			});
+		}
+
+		// What the master sends: input and feature toggles (see Apply's cases).
+		void Apply(Stream S, MessageType Type, BinaryReader Fields)
+		{
+		}
+
+		public void Dispose() => listener.Stop();
+	}
+}

@@ -1,0 +1,159 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.InteropServices;
+using Proxy.Mono.ClientSDK.PrxRC;
+using Proxy.Mono.IOS.CommonControls;
+using Proxy.Mono.IOS.Master;
+using ProxyHost;
+using UIKit;
+using Xunit;
+
+namespace Master4Mobile.Tests
+{
+	public class RemoteControlTests : IDisposable
+	{
+		readonly Host host = new Host(IPAddress.Loopback, 0);
+		readonly MainTabBarController tabs;
+
+		public RemoteControlTests()
+		{
+			host.Start();
+			tabs = (MainTabBarController)App.Start();
+		}
+
+		public void Dispose() => host.Dispose();
+
+		RemoteControlScreen Open(string Password = null, int? Port = null)
+		{
+			var session = new RemoteControlSessionInfo("tcp", "127.0.0.1", Port ?? host.Port, RemoteControlSessionInfo.ItemTypeEnum.Host, host.Name, "admin", Password, host.Name, null);
+			tabs.OpenSessionDirect(session);
+			return Assert.IsType<RemoteControlScreen>(session.Screen);
+		}
+
+		static ProxyAlertView LogonPrompt() =>
+			UIApplication.SharedApplication.KeyWindow.Subviews.OfType<ProxyAlertView>().LastOrDefault();
+
+		// The offscreen context's pixels of a rectangle equal the host's framebuffer's (within a JPEG's tolerance).
+		bool ShowsHostScreen(RemoteControlScreen Screen, SSP2007Protocol.RECT Rect, int Tolerance = 0)
+		{
+			var context = Screen.Display.OffscreenContext;
+			if (context == null || context.Width != host.Width)
+				return false;
+			var pixels = new byte[host.Width * host.Height * 4];
+			Marshal.Copy(context.Data, pixels, 0, pixels.Length);
+			for (int y = Rect.top; y < Rect.bottom; y++)
+				for (int x = Rect.left * 4; x < Rect.right * 4; x++)
+					if (Math.Abs(pixels[y * host.Width * 4 + x] - host.Framebuffer[y * host.Width * 4 + x]) > Tolerance)
+						return false;
+			return true;
+		}
+
+		[Fact]
+		public void AnOpenedSessionShowsTheHostsScreenAndPointer()
+		{
+			var screen = Open();
+
+			App.Until(() => screen.ConnectState == ConnectState.Connected, "the connection");
+			App.Until(() => ShowsHostScreen(screen, new SSP2007Protocol.RECT(0, 0, host.Width, host.Height)), "the host's screen");
+			Assert.Same(screen, tabs.SelectedViewController is UINavigationController n ? n.TopViewController : null);
+			Assert.Equal(host.Name, screen.Title);
+
+			host.Jpeg = true;
+			host.Paint(new SSP2007Protocol.RECT(40, 30, 120, 90), 200, 30, 60);
+			App.Until(() => ShowsHostScreen(screen, new SSP2007Protocol.RECT(40, 30, 120, 90), 8), "the JPEG update");
+
+			host.MovePointer(150, 100);
+			App.Until(() => screen.Display.CurrentPointerPosition.X == 150 && screen.Display.CurrentPointerPosition.Y == 100, "the pointer's move");
+		}
+
+		[Fact]
+		public void AWrongPasswordBringsTheLogOnPrompt()
+		{
+			host.Username = "admin";
+			host.Password = "right";
+			var screen = Open("wrong");
+
+			App.Until(() => LogonPrompt() != null, "the log-on prompt");
+			var prompt = LogonPrompt();
+			prompt.Password = "right";
+			prompt.Subviews.SelectMany(v => v.Subviews).OfType<UIButton>().First(b => b.CurrentTitle == "Log On").SendActionForControlEvents(UIControlEvent.TouchUpInside);
+
+			App.Until(() => screen.ConnectState == ConnectState.Connected, "the connection");
+		}
+
+		[Fact]
+		public void ACanceledLogOnShowsTheErrorAndClosesTheScreen()
+		{
+			host.Password = "right";
+			var screen = Open("wrong");
+			App.Until(() => LogonPrompt() != null, "the log-on prompt");
+
+			LogonPrompt().Subviews.SelectMany(v => v.Subviews).OfType<UIButton>().First(b => b.CurrentTitle == "Cancel").SendActionForControlEvents(UIControlEvent.TouchUpInside);
+			App.Tap(App.Alert("canceled"), "OK");
+
+			App.Until(() => screen.NavigationController == null, "the screen to close");
+		}
+
+		[Fact]
+		public void AnUnreachableHostShowsTheConnectError()
+		{
+			var free = new TcpListener(IPAddress.Loopback, 0);
+			free.Start();
+			int port = ((IPEndPoint)free.LocalEndpoint).Port;
+			free.Stop();
+
+			Open(Port: port);
+
+			App.Alert("refused");
+		}
+
+		[Fact]
+		public void TheHostsMessageAndTrialLicenceAreShown()
+		{
+			host.Message = "Maintenance at noon";
+			host.TrialExpires = DateTime.Now.AddDays(10);
+			var screen = Open();
+
+			App.Tap(App.Alert("Maintenance at noon"), "OK");
+			App.Alert("trial licence");
+			Assert.Equal(ConnectState.Connected, screen.ConnectState);
+		}
+
+		[Fact]
+		public void AnExpiredTrialEndsTheSession()
+		{
+			host.TrialExpires = DateTime.Now.AddDays(-1);
+			var screen = Open();
+
+			App.Tap(App.Alert("expired"), "OK");
+
+			App.Until(() => screen.ConnectState == ConnectState.Disconnected && screen.NavigationController == null, "the session to end");
+		}
+
+		[Fact]
+		public void TheHostEndingTheSessionShowsWhyAndClosesTheScreen()
+		{
+			var screen = Open();
+			App.Until(() => screen.ConnectState == ConnectState.Connected, "the connection");
+
+			host.DisconnectAll("The host is shutting down.");
+			App.Tap(App.Alert("shutting down"), "OK");
+
+			App.Until(() => screen.NavigationController == null, "the screen to close");
+		}
+
+		[Fact]
+		public void DisconnectClosesTheScreen()
+		{
+			var screen = Open();
+			App.Until(() => screen.ConnectState == ConnectState.Connected, "the connection");
+
+			screen.Disconnect();
+
+			App.Until(() => screen.NavigationController == null, "the screen to close");
+			Assert.IsType<RecentHostsTableViewController>(App.Shown);
+		}
+	}
+}
