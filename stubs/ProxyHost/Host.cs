@@ -144,9 +144,12 @@ namespace ProxyHost
 					user = retry.ReadString();
 					password = retry.ReadString();
 				}
-				Welcome(stream);
-				lock (clients)
-					clients.Add(stream);
+				lock (stream)
+				{
+					lock (clients)
+						clients.Add(stream);
+					Welcome(stream);
+				}
 				while (Wire.Read(stream) is (MessageType type, BinaryReader fields) && type != MessageType.Goodbye)
 					Apply(stream, type, fields);
 			}
@@ -239,6 +242,10 @@ namespace ProxyHost
 		{
 		}
 
-		public void Dispose() => listener.Stop();
+		public void Dispose()
+		{
+			listener.Stop();
+			Broadcast(s => s.Close());
+		}
 	}
 }

@@ -12,14 +12,36 @@ namespace Master4Mobile.Tests
 	// Drives the app the way its user does, through the stand-in iOS.
 	static class App
 	{
-		// Starts the app as Main does: its delegate, Main.storyboard and the tab bar.
+		static System.Threading.Thread mainThread;
+
+		// Starts the app as Main does (its delegate, Main.storyboard and the tab bar), on the main loop that
+		// the app's events go through, as on a device.
 		public static UITabBarController Start()
 		{
-			UIApplication.Start();
-			return (UITabBarController)UIApplication.SharedApplication.KeyWindow.RootViewController;
+			if (mainThread == null)
+			{
+				mainThread = new System.Threading.Thread(() => CoreFoundation.CFRunLoop.Main.Run()) { IsBackground = true };
+				mainThread.Start();
+				Until(() => Ui(() => System.Threading.Thread.CurrentThread == mainThread), "the main loop");
+			}
+			return Ui(() =>
+			{
+				UIApplication.Start();
+				return (UITabBarController)UIApplication.SharedApplication.KeyWindow.RootViewController;
+			});
 		}
 
-		public static UIViewController Shown => UIApplication.SharedApplication.ShownViewController;
+		// What the user does, done on the main thread.
+		public static void Ui(Action Action) => MainThread.Invoke(Action);
+
+		public static T Ui<T>(Func<T> Function)
+		{
+			T result = default;
+			MainThread.Invoke(() => result = Function());
+			return result;
+		}
+
+		public static UIViewController Shown => Ui(() => UIApplication.SharedApplication.ShownViewController);
 
 		// Waits (10 s at most) for what the app does on its own threads.
 		public static void Until(Func<bool> Condition, string What)
@@ -40,12 +62,11 @@ namespace Master4Mobile.Tests
 			return alert;
 		}
 
-		public static void Tap(UIAlertController Alert, string Button) => Alert.Actions.First(a => a.Title == Button).Tap(Alert);
+		public static void Tap(UIAlertController Alert, string Button) => Ui(() => Alert.Actions.First(a => a.Title == Button).Tap(Alert));
 
 		public static T Tab<T>(int Index) where T : UIViewController
 		{
-			var tabs = (UITabBarController)UIApplication.SharedApplication.KeyWindow.RootViewController;
-			tabs.SelectedIndex = Index;
+			Ui(() => ((UITabBarController)UIApplication.SharedApplication.KeyWindow.RootViewController).SelectedIndex = Index);
 			return Assert.IsAssignableFrom<T>(Shown);
 		}
 

@@ -28,12 +28,15 @@ namespace Master4Mobile.Tests
 		RemoteControlScreen Open(string Password = null, int? Port = null)
 		{
 			var session = new RemoteControlSessionInfo("tcp", "127.0.0.1", Port ?? host.Port, RemoteControlSessionInfo.ItemTypeEnum.Host, host.Name, "admin", Password, host.Name, null);
-			tabs.OpenSessionDirect(session);
+			App.Ui(() => tabs.OpenSessionDirect(session));
 			return Assert.IsType<RemoteControlScreen>(session.Screen);
 		}
 
 		static ProxyAlertView LogonPrompt() =>
-			UIApplication.SharedApplication.KeyWindow.Subviews.OfType<ProxyAlertView>().LastOrDefault();
+			App.Ui(() => UIApplication.SharedApplication.KeyWindow.Subviews.OfType<ProxyAlertView>().LastOrDefault());
+
+		static void TapPrompt(string Button) =>
+			App.Ui(() => LogonPrompt().Subviews.SelectMany(v => v.Subviews).OfType<UIButton>().First(b => b.CurrentTitle == Button).SendActionForControlEvents(UIControlEvent.TouchUpInside));
 
 		// The offscreen context's pixels of a rectangle equal the host's framebuffer's (within a JPEG's tolerance).
 		bool ShowsHostScreen(RemoteControlScreen Screen, SSP2007Protocol.RECT Rect, int Tolerance = 0)
@@ -57,7 +60,7 @@ namespace Master4Mobile.Tests
 
 			App.Until(() => screen.ConnectState == ConnectState.Connected, "the connection");
 			App.Until(() => ShowsHostScreen(screen, new SSP2007Protocol.RECT(0, 0, host.Width, host.Height)), "the host's screen");
-			Assert.Same(screen, tabs.SelectedViewController is UINavigationController n ? n.TopViewController : null);
+			Assert.Same(screen, App.Ui(() => ((UINavigationController)tabs.SelectedViewController).TopViewController));
 			Assert.Equal(host.Name, screen.Title);
 
 			host.Jpeg = true;
@@ -66,6 +69,7 @@ namespace Master4Mobile.Tests
 
 			host.MovePointer(150, 100);
 			App.Until(() => screen.Display.CurrentPointerPosition.X == 150 && screen.Display.CurrentPointerPosition.Y == 100, "the pointer's move");
+			Assert.Equal(150, App.Ui(() => ((RCLayer)screen.View.Subviews.OfType<RemoteControlView>().Single().RCLayer).CurrentPointerPosition.X));
 		}
 
 		[Fact]
@@ -76,9 +80,8 @@ namespace Master4Mobile.Tests
 			var screen = Open("wrong");
 
 			App.Until(() => LogonPrompt() != null, "the log-on prompt");
-			var prompt = LogonPrompt();
-			prompt.Password = "right";
-			prompt.Subviews.SelectMany(v => v.Subviews).OfType<UIButton>().First(b => b.CurrentTitle == "Log On").SendActionForControlEvents(UIControlEvent.TouchUpInside);
+			App.Ui(() => LogonPrompt().Password = "right");
+			TapPrompt("Log On");
 
 			App.Until(() => screen.ConnectState == ConnectState.Connected, "the connection");
 		}
@@ -90,7 +93,7 @@ namespace Master4Mobile.Tests
 			var screen = Open("wrong");
 			App.Until(() => LogonPrompt() != null, "the log-on prompt");
 
-			LogonPrompt().Subviews.SelectMany(v => v.Subviews).OfType<UIButton>().First(b => b.CurrentTitle == "Cancel").SendActionForControlEvents(UIControlEvent.TouchUpInside);
+			TapPrompt("Cancel");
 			App.Tap(App.Alert("canceled"), "OK");
 
 			App.Until(() => screen.NavigationController == null, "the screen to close");
@@ -150,7 +153,7 @@ namespace Master4Mobile.Tests
 			var screen = Open();
 			App.Until(() => screen.ConnectState == ConnectState.Connected, "the connection");
 
-			screen.Disconnect();
+			App.Ui(() => screen.Disconnect());
 
 			App.Until(() => screen.NavigationController == null, "the screen to close");
 			Assert.IsType<RecentHostsTableViewController>(App.Shown);

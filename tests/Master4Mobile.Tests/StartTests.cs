@@ -30,7 +30,7 @@ namespace Master4Mobile.Tests
 			App.Start();
 			var settings = App.Tab<ConfigurationViewController>(4);
 
-			settings.RowSelected(settings.TableView, NSIndexPath.FromRowSection(Row, 0));
+			App.Ui(() => settings.RowSelected(settings.TableView, NSIndexPath.FromRowSection(Row, 0)));
 
 			Assert.IsType(Screen, App.Shown);
 			App.AssertOutletsSet(App.Shown);
@@ -45,9 +45,9 @@ namespace Master4Mobile.Tests
 		public void EveryOtherSceneOpensWithItsOutletsSet(string Identifier)
 		{
 			var tabs = App.Start();
-			var screen = UIStoryboard.FromName("Main", null).InstantiateViewController(Identifier);
+			var screen = App.Ui(() => UIStoryboard.FromName("Main", null).InstantiateViewController(Identifier));
 
-			tabs.PresentViewController(screen, false, null);
+			App.Ui(() => tabs.PresentViewController(screen, false, null));
 
 			Assert.Same(screen, App.Shown);
 			App.AssertOutletsSet(screen);
@@ -58,7 +58,7 @@ namespace Master4Mobile.Tests
 		{
 			App.Start();
 			foreach (var (tab, cell) in new[] { (0, "RecentWebConsoleTableViewCell"), (1, "RecentHostsTableViewCell"), (2, "RunningSessionsTableViewCell"), (3, "RecentRecordingsTableViewCell") })
-				App.AssertOutletsSet(App.Tab<UITableViewController>(tab).TableView.DequeueReusableCell(cell));
+				App.AssertOutletsSet(App.Ui(() => App.Tab<UITableViewController>(tab).TableView.DequeueReusableCell(cell)));
 		}
 	}
 }

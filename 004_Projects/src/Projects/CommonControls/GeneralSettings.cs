@@ -33,6 +33,10 @@ namespace Proxy.Mono.IOS.Master
 		}
 		public int MaximumListSize
         {
+            get
+            {
+                return int.Parse(StaticConfig.Get(MaximumListSizeConfigKey, DefaultMaximumListSize));
+            }
             set
             {
 				StaticConfig.Set(MaximumListSizeConfigKey, value.ToString());

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Concurrent;
+using System.Linq;
 using System.Diagnostics.CodeAnalysis;
 
 using Foundation;
@@ -11,5 +13,32 @@ namespace Proxy.Mono.IOS.Master
 	[SuppressMessage("Interoperability","CA1416:Platform compatibility",Justification="<Pending>")]
 	public partial class RunningSessionsViewController : UITableViewController
 	{
+		public override nint RowsInSection(UITableView tableView, nint section)
+		{
+			return RemoteControlSessionList.RunningSessions.Keys.Count();
+		}
+
+		public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+		{
+			var session = RemoteControlSessionList.RunningSessions[RemoteControlSessionList.RunningSessions.Keys.ElementAt((int)indexPath.Row)];
+			var cell = (RunningSessionsTableViewCell)tableView.DequeueReusableCell("RunningSessionsTableViewCell");
+			cell.Name = session.Hostname;
+			cell.GatewayName = session.GatewayDisplayString;
+			cell.Username = session.Username;
+			return cell;
+		}
+
+		// Back to the session's open screen, in the remote-control tab.
+		public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
+		{
+			var session = RemoteControlSessionList.RunningSessions[RemoteControlSessionList.RunningSessions.Keys.ElementAt((int)indexPath.Row)];
+			var remoteControl = TabBarController.ViewControllers.OfType<RemoteControlNavigationController>().First();
+			TabBarController.SelectedIndex = Array.IndexOf(TabBarController.ViewControllers, remoteControl);
+			if (remoteControl.TopViewController != session.Screen)
+			{
+				remoteControl.PopToRootViewController(false);
+				remoteControl.PushViewController(session.Screen, true);
+			}
+		}
 	}
 }

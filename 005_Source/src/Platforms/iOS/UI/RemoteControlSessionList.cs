@@ -37,6 +37,8 @@ namespace Proxy.Mono.IOS.Master
                 maximumItems = MaxRecentItems;
             else
                 maximumItems = MaximumItems;
+
+            RefreshListFromConfig();
         }
 
         public void AddExisting(RemoteControlSessionInfo Session)
@@ -72,6 +74,12 @@ namespace Proxy.Mono.IOS.Master
             }
             if (configurationKey != null)
                 NotifyItemsRemoved(removedItems);
+
+            foreach (var item in ReadConfig())
+            {
+                item.PropertyChange += RemoteControlSessionInfoPropertyChange;
+                sessionList[item.SessionKey] = item;
+            }
         }
 
         public RemoteControlSessionInfo this[String SessionKey]
@@ -119,11 +127,13 @@ namespace Proxy.Mono.IOS.Master
 
         private void UpdateConfig()
         {
+            if (configurationKey != null)
+                StaticConfig.Set(configurationKey, WriteConfig());
         }
 
         private int MaxRecentItems
         {
-            get { return (1); }
+            get { return (GeneralSettings.Instance.MaximumListSize); }
         }
 
         private void RemoteControlSessionInfoPropertyChange(RemoteControlSessionInfo sender, String OldSessionKey)

@@ -17,6 +17,12 @@ namespace Proxy.Mono.IOS.Master
 			set { window = value; }
 			}
 
+		public override void OnActivated (UIApplication application)
+			{
+			// The lists refresh what the background brought
+			NSNotificationCenter.DefaultCenter.PostNotificationName ("ApplicationBecameActive", null);
+			}
+
 		public override void OnResignActivation (UIApplication application)
 			{
 			}

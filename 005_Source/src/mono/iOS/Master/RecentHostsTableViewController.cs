@@ -17,6 +17,22 @@ namespace Proxy.Mono.IOS.Master
             base.ViewDidLoad();
         }
 
+        public override nint RowsInSection(UITableView tableView, nint section)
+        {
+            return RemoteControlSessionList.RecentHosts.Keys.Count();
+        }
+
+        public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+        {
+            var session = RemoteControlSessionList.RecentHosts[RemoteControlSessionList.RecentHosts.Keys.ElementAt((int)indexPath.Row)];
+            var cell = (RecentHostsTableViewCell)tableView.DequeueReusableCell("RecentHostsTableViewCell");
+            cell.Name = session.Hostname;
+            cell.GatewayName = session.GatewayDisplayString;
+            cell.ProtocolInfo = session.GatewayProtocol;
+            cell.Username = session.Username;
+            return cell;
+        }
+
         public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
 		{
             RemoteControlSessionInfo recentServerCacheEntry = RemoteControlSessionList.RecentHosts[RemoteControlSessionList.RecentHosts.Keys.ElementAt((int)indexPath.Row)];

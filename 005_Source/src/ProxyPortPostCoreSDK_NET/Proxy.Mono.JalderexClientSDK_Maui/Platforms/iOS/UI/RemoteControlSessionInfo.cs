@@ -221,12 +221,14 @@ namespace Proxy.Mono.IOS.Master
         private void RemoteControlScreenConnectionBegin(object sender, RemoteControlSessionInfo e)
         {
             running = true;
+            RemoteControlSessionList.RunningSessions.AddExisting(this);
             NotifyStatusChange();
         }
 
         private void RemoteControlScreenConnectionDone(object sender, RemoteControlSessionInfo e)
         {
             running = false;
+            RemoteControlSessionList.RunningSessions.Remove(SessionKey);
             NotifyStatusChange();
         }
 

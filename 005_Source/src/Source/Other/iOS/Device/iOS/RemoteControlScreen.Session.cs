@@ -28,6 +28,20 @@ namespace Proxy.Mono.IOS.Master
 
 		public string HostVersion => hostVersion;
 
+		// The session goes first in the recent hosts (or recordings) list.
+		void AddToRecentList()
+		{
+			var recent = session.ItemType == RemoteControlSessionInfo.ItemTypeEnum.Recording ? RemoteControlSessionList.RecentRecordings : RemoteControlSessionList.RecentHosts;
+			var entry = recent[session.SessionKey];
+			if (entry == null)
+				recent.AddExisting(session);
+			else
+			{
+				entry.LastConnectTime = System.DateTime.Now;
+				recent.Save();
+			}
+		}
+
 		// The realm the gateway credentials are kept under, for this session's gateway.
 		NSUrlProtectionSpace GatewayProtectionSpace =>
 			new NSUrlProtectionSpace(session.GatewayAddress, session.GatewayPort, session.GatewayProtocol, "Gateway", "Plain");

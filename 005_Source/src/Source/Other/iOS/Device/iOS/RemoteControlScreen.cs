@@ -116,6 +116,8 @@ namespace Proxy.Mono.IOS.Master
 		[Action ("BackButtonAction:")]
 		void BackButtonAction (NSObject sender)
 		{
+			// The session goes on; Running Sessions brings it back
+			NavigationController?.PopViewController(true);
 		}
 
 		//
@@ -309,6 +311,7 @@ namespace Proxy.Mono.IOS.Master
 				HideBusyIndicator();
 				Title = e.HostName;
 				UpdateConnectState(ConnectState.Connected);
+				AddToRecentList();
 				if (display.Width > 0)
 					SetContentSize(display.Width, display.Height);
 			});
