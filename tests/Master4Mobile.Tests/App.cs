@@ -20,6 +20,8 @@ namespace Master4Mobile.Tests
 		{
 			if (mainThread == null)
 			{
+				// the logging that Main sets up
+				ProxyPortConfig.LogSettingManager.Instance().Logging = ProxyPortLog.Logging.CPPLoggingService.Instance();
 				mainThread = new System.Threading.Thread(() => CoreFoundation.CFRunLoop.Main.Run()) { IsBackground = true };
 				mainThread.Start();
 				Until(() => Ui(() => System.Threading.Thread.CurrentThread == mainThread), "the main loop");

@@ -44,6 +44,10 @@ namespace Proxy.Mono.IOS.Master
         }
 		public bool ManageVisualEffects
         {
+            get
+            {
+                return bool.Parse(StaticConfig.Get(ManageVisualEffectsConfigKey, DefaultManageVisualEffects.ToString()));
+            }
             set
             {
                 StaticConfig.Set(ManageVisualEffectsConfigKey, value.ToString());
@@ -51,6 +55,10 @@ namespace Proxy.Mono.IOS.Master
         }
 		public bool SuppressHostInput
         {
+            get
+            {
+                return bool.Parse(StaticConfig.Get(SuppressHostInputConfigKey, DefaultSuppressHostInput.ToString()));
+            }
             set
             {
                 StaticConfig.Set(SuppressHostInputConfigKey, value.ToString());
@@ -58,6 +66,10 @@ namespace Proxy.Mono.IOS.Master
         }
 		public bool BlankHostScreen
         {
+            get
+            {
+                return bool.Parse(StaticConfig.Get(BlankHostScreenConfigKey, DefaultBlankHostScreen.ToString()));
+            }
             set
             {
                 StaticConfig.Set(BlankHostScreenConfigKey, value.ToString());

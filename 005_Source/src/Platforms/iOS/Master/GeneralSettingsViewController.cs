@@ -35,10 +35,22 @@ namespace Proxy.Mono.IOS.Master
 
 		void ReadConfig()
 		{
+			var settings = GeneralSettings.Instance;
+			MaximumListSizeStepper.Value = settings.MaximumListSize;
+			BlankHostScreenEntry.On = settings.BlankHostScreen;
+			SuppressHostInputEntry.On = settings.SuppressHostInput;
+			ManageVisualEffectsEntry.On = settings.ManageVisualEffects;
+			FormsAuthAutoLogonEntry.On = settings.FormsAuthAutoLogon;
 		}
 
 		void WriteConfig()
 		{
+			var settings = GeneralSettings.Instance;
+			settings.MaximumListSize = (int)MaximumListSizeStepper.Value;
+			settings.BlankHostScreen = BlankHostScreenEntry.On;
+			settings.SuppressHostInput = SuppressHostInputEntry.On;
+			settings.ManageVisualEffects = ManageVisualEffectsEntry.On;
+			settings.FormsAuthAutoLogon = FormsAuthAutoLogonEntry.On;
 		}
 
 		void UpdateDisplay()
@@ -47,19 +59,23 @@ namespace Proxy.Mono.IOS.Master
 		}
 
 		[Action("BlankHostScreenChanged:")]
-		void BlankHostScreenChanged(NSObject sender) { }
+		void BlankHostScreenChanged(NSObject sender) { WriteConfig(); }
 
 		[Action("FormsAuthAutoLogonValueChanged:")]
-		void FormsAuthAutoLogonValueChanged(NSObject sender) { }
+		void FormsAuthAutoLogonValueChanged(NSObject sender) { WriteConfig(); }
 
 		[Action("ManageVisualEffectsValueChanged:")]
-		void ManageVisualEffectsValueChanged(NSObject sender) { }
+		void ManageVisualEffectsValueChanged(NSObject sender) { WriteConfig(); }
 
 		[Action("MaximumListSizeChanged:")]
-		void MaximumListSizeChanged(NSObject sender) { }
+		void MaximumListSizeChanged(NSObject sender)
+		{
+			UpdateDisplay();
+			WriteConfig();
+		}
 
 		[Action("SuppressHostInputChanged:")]
-		void SuppressHostInputChanged(NSObject sender) { }
+		void SuppressHostInputChanged(NSObject sender) { WriteConfig(); }
 
 		void ReleaseDesignerOutlets()
 		{

@@ -16,6 +16,11 @@ namespace Proxy.Mono.IOS.Master
         {
             // Forward to base
             base.ViewDidLoad();
+
+            this.EnableSwitch.ValueChanged += (sender, e) => this.EnableStateChange(sender, this.EnableSwitch.On);
+            this.DebugLevelEntry.ValueChanged += (sender, e) => this.DebugTypeEntry_SelectedIndexChanged(sender, this.DebugLevelEntry.SelectedSegment);
+            this.DebugLogFilesCell.DeleteLogsClicked += this.DebugLogFilesCell_DeleteLogsClicked;
+            this.DebugLogFilesCell.ShareLogsClicked += this.DebugLogFilesCell_ShareLogsClicked;
         }
 
         public override void ViewDidAppear(bool animated)
