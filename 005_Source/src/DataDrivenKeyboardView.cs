@@ -144,6 +144,7 @@ public class DataDrivenKeyboardView : UIView, IModifierKeyContainer, IUIInputVie
 		maxRow = ((NSNumber)keyboardSettings.ValueForKey((NSString)"MaxRow")).Int32Value;
 		GetKeyPosition(((NSNumber)keyboardSettings.ValueForKey((NSString)"DismissButton")).Int32Value, out var _, out var _);
 		ParseSettings(keyboardSettings);
+		ParseKeyDefinitions(keyboardSettings);
 		this.IsAccessory = IsAccessory;
 		UpdateFrameSize();
 		UpdateContextControlPosition();
@@ -434,6 +435,39 @@ public class DataDrivenKeyboardView : UIView, IModifierKeyContainer, IUIInputVie
 	private void ParseKeyDefinitions(NSDictionary PropertyDict)
 	{
 		keyDefinitionsParsed = false;
+		foreach (NSDictionary definition in keyDefinitions.Cast<NSDictionary>())
+		{
+			GetKeyPosition(((NSNumber)definition.ObjectForKey((NSString)"Tag")).Int32Value, out var Row, out var Column);
+			int Value(string Name) => (definition.ObjectForKey((NSString)Name) as NSNumber)?.Int32Value ?? 0;
+			KeyButton keyButton = new KeyButton(UIButtonType.Custom)
+			{
+				Key = new KeyDefinition { KeyCode = Value("KeyCode"), Flags = Value("Flags"), ToggleGroup = Value("ToggleGroup") },
+				KeyStyle = new KeyStyle { ClickSound = definition.ObjectForKey((NSString)"ClickSound")?.ToString() },
+				Row = Row,
+				Column = Column,
+				BackgroundColor = buttonBackgroundColor,
+				Frame = new CGRect(leftMargin + Column * (buttonWidth + buttonSpacing), topMargin + Row * (buttonHeight + buttonSpacingVertical), buttonWidth, buttonHeight)
+			};
+			keyButton.SetTitle(definition.ObjectForKey((NSString)"Title")?.ToString(), UIControlState.Normal);
+			keyButton.SetTitleColor(buttonTextColor, UIControlState.Normal);
+			keyButton.TouchUpInside += KeyPressAction;
+			if ((keyButton.Key.Flags & 0x30) != 0)
+			{
+				toggleButtons.Add(keyButton);
+			}
+			allButtons.Add(keyButton);
+			AddSubview(keyButton);
+		}
+		if (PropertyDict.ObjectForKey((NSString)"ContextSegments") is NSArray segments)
+		{
+			contextControl = new UISegmentedControl(segments.Select((NSObject x) => x.ToString()).ToArray()) { SelectedSegment = 0 };
+			contextControl.ValueChanged += OnContextButtonAction;
+			AddSubview(contextControl);
+		}
+		dismissButton = new DismissButton(buttonTextColor);
+		dismissButton.TouchUpInside += OnDismissButtonAction;
+		AddSubview(dismissButton);
+		keyDefinitionsParsed = true;
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

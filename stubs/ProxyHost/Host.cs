@@ -51,6 +51,16 @@ namespace ProxyHost
 
 		public (int X, int Y) Pointer { get; private set; } = (10, 10);
 
+		// The feature toggles a master can change, by Feature.
+		public bool[] Features { get; } = { false, false, false, true };
+
+		// What the keys typed on the host.
+		public string Typed => typed.ToString();
+
+		readonly System.Text.StringBuilder typed = new System.Text.StringBuilder();
+		readonly HashSet<ushort> keysDown = new HashSet<ushort>();
+		byte modifierKeys;
+
 		public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
 
 		public void Start()
@@ -102,7 +112,7 @@ namespace ProxyHost
 			Broadcast(s =>
 			{
 				Wire.Write(s, MessageType.Bye, w => w.Write(Reason));
-				s.Close();
+				((NetworkStream)s).Socket.Shutdown(SocketShutdown.Send);
 			});
 		}
 
@@ -116,7 +126,7 @@ namespace ProxyHost
 				{
 					Send(stream);
 				}
-				catch (IOException)
+				catch (Exception ex) when (ex is IOException || ex is ObjectDisposedException || ex is SocketException)
 				{
 				}
 		}
@@ -153,7 +163,7 @@ namespace ProxyHost
 				while (Wire.Read(stream) is (MessageType type, BinaryReader fields) && type != MessageType.Goodbye)
 					Apply(stream, type, fields);
 			}
-			catch (IOException)
+			catch (Exception ex) when (ex is IOException || ex is ObjectDisposedException)
 			{
 			}
 			finally
@@ -168,7 +178,7 @@ namespace ProxyHost
 			Wire.Write(S, MessageType.Welcome, w =>
 			{
 				w.Write(Name);
-				w.Write(Features);
+				w.Write(ServiceFeatures);
 				w.Write(Version);
 			});
 			if (TrialExpires is DateTime expires)
@@ -187,14 +197,22 @@ namespace ProxyHost
 				});
 			Wire.Write(S, MessageType.GraphicsMode, w => { w.Write(Width); w.Write(Height); w.Write(4); });
 			SendScreen(S, new SSP2007Protocol.RECT(0, 0, Width, Height));
+			Wire.Write(S, MessageType.ScreenComplete, null);
 			DefineArrow(S);
 			Wire.Write(S, MessageType.CursorSet, w => w.Write(1));
 			Wire.Write(S, MessageType.CursorMove, w => { w.Write(Pointer.X); w.Write(Pointer.Y); });
-			Wire.Write(S, MessageType.ScreenComplete, null);
+			for (byte f = 0; f < Features.Length; f++)
+				SendFeature(S, (Feature)f);
 		}
 
 		// Host service features: blank screen, suppress input, visual effects, input control.
-		uint Features => 0xF;
+		const uint ServiceFeatures = 0xF;
+
+		void SendFeature(Stream S, Feature Which) => Wire.Write(S, MessageType.FeatureState, w =>
+		{
+			w.Write((byte)Which);
+			w.Write(Features[(int)Which]);
+		});
 
 		void SendScreen(Stream S, SSP2007Protocol.RECT Rect)
 		{
@@ -237,9 +255,48 @@ namespace ProxyHost
 			});
 		}
 
-		// What the master sends: input and feature toggles (see Apply's cases).
+		// What the master sends: feature toggles, and input while the master has input control. A click leaves
+		// a 3x3 mark of its button's colour where it landed (left red, right blue, middle green); a drag, a red trail.
 		void Apply(Stream S, MessageType Type, BinaryReader Fields)
 		{
+			switch (Type)
+			{
+				case MessageType.SetFeature:
+					var which = (Feature)Fields.ReadByte();
+					Features[(int)which] = Fields.ReadBoolean();
+					Broadcast(s => SendFeature(s, which));
+					return;
+				case MessageType.PointerEvent when Features[(int)Feature.InputControl]:
+					var action = (PointerAction)Fields.ReadByte();
+					int x = Math.Clamp(Fields.ReadInt32(), 0, Width - 1), y = Math.Clamp(Fields.ReadInt32(), 0, Height - 1);
+					int button = Fields.ReadByte();
+					MovePointer(x, y);
+					if (action == PointerAction.Release || action == PointerAction.Drag)
+						Paint(new SSP2007Protocol.RECT(Math.Max(0, x - 1), Math.Max(0, y - 1), Math.Min(Width, x + 2), Math.Min(Height, y + 2)),
+							(byte)(button == 1 ? 255 : 0), (byte)(button == 3 ? 255 : 0), (byte)(button == 2 ? 255 : 0));
+					return;
+				case MessageType.KeyEvent when Features[(int)Feature.InputControl]:
+					ushort code = Fields.ReadUInt16();
+					if (!Fields.ReadBoolean())
+					{
+						keysDown.Remove(code);
+						return;
+					}
+					keysDown.Add(code);
+					bool shift = keysDown.Contains(0x10) || (modifierKeys & 2) != 0;
+					if (code == 0x08 && typed.Length > 0)
+						typed.Length--;
+					else if (code >= 'A' && code <= 'Z')
+						typed.Append(shift ? (char)code : char.ToLowerInvariant((char)code));
+					else if (code == ' ' || code >= '0' && code <= '9')
+						typed.Append((char)code);
+					else if (code == 0x0D)
+						typed.Append('\n');
+					return;
+				case MessageType.ModifierKeys:
+					modifierKeys = Fields.ReadByte();
+					return;
+			}
 		}
 
 		public void Dispose()

@@ -187,6 +187,11 @@ namespace WebKit
 			IsLoading = true;
 			if (failures == 0)
 				navigationDelegate.DidStartProvisionalNavigation(this, navigation);
+			if (url.Scheme == "file")
+			{
+				Show(url, System.IO.File.ReadAllText(new Uri(url.ToString()).LocalPath), navigation, navigationDelegate);
+				return;
+			}
 			HttpResponseMessage response;
 			string body;
 			try

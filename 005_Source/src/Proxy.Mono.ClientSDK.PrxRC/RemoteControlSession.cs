@@ -41,6 +41,9 @@ namespace Proxy.Mono.ClientSDK.PrxRC
 
 		public string HostName { get; private set; }
 
+		// Whether the host takes this master's input (else the session is view-only).
+		public bool InputControl { get; private set; } = true;
+
 		// Connects to the gateway and asks for the host (or the recording) the key names; what follows comes as events.
 		public void Connect(string Address, int Port, string Username, string Password, bool Recording, string ItemKey)
 		{
@@ -237,6 +240,7 @@ namespace Proxy.Mono.ClientSDK.PrxRC
 					ManagedVisualEffectsChanged?.Invoke(this, new ManagedVisualEffectsChangedEventArgs { Managed = On });
 					break;
 				case Feature.InputControl:
+					InputControl = On;
 					InputControlChanged?.Invoke(this, EventArgs.Empty);
 					break;
 			}

@@ -42,8 +42,8 @@ namespace Proxy.Mono.IOS.Master
 
 		public int Height => context == null ? 0 : (int)context.Height;
 
-		// Host pixels per point of the view showing them.
-		public double Scale => controller.View.Frame.Width == 0 || Width == 0 ? 1.0 : Width / (double)controller.View.Frame.Width;
+		// The zoom of the view showing the host's screen (its content is one point a host pixel).
+		public double Scale { get; set; } = 1.0;
 
 		public void AddRenderSurface(IRemoteControlSurface Surface)
 		{

@@ -255,6 +255,8 @@ namespace Proxy.Mono.IOS.Master
 		
 		void PrxGraphicsDisplay.ScreenComplete()
 		{
+			// The view takes the size of the host's screen
+			controller.InvokeOnMainThread(() => (controller as RemoteControlScreen)?.SetContentSize(Width, Height));
 		}
 		
 		// Cursor cache entry

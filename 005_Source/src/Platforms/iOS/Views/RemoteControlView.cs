@@ -90,7 +90,9 @@ namespace Proxy.Mono.IOS.Master
             hostMouseTracker.BackgroundColor = UIColor.FromRGBA(250, 20, 20, 255);
             hostMouseTracker.Hidden = viewOnlyMode;
 
-            AddSubviews(new UIView[] { ContentView, hostMouseTracker });
+            touchIndicator = new TouchIndicatorView { BackgroundColor = UIColor.Clear, Hidden = true };
+
+            AddSubviews(new UIView[] { ContentView, hostMouseTracker, touchIndicator });
         }
 
         public UIView ContentView
@@ -224,6 +226,19 @@ namespace Proxy.Mono.IOS.Master
 
             if (playbackMode == true)
                 TogglePlaybackControls();
+            else if (!viewOnlyMode)
+            {
+                // One, two or three fingers: a left, right or middle click, where the pointer is (trackpad) or where the finger is (touchscreen)
+                var button = sender.NumberOfTouchesRequired == 3 ? PointerPopupView.MouseButtons.Middle
+                    : sender.NumberOfTouchesRequired == 2 ? PointerPopupView.MouseButtons.Right : PointerPopupView.MouseButtons.Left;
+                lastPointerTouchLocation = lastTapLocation;
+                var position = pointerMode == PointerModeEnum.TouchScreen
+                    ? rcLayer.MapTouchCoordinateToRemote(lastTapLocation)
+                    : rcLayer.MapMouseCoordinateToRemote(rcLayer.MousePointerLocation);
+                VisualizeTouchPoint();
+                outboundManager.SendPointerPress(position, button, PointerPopupView.MouseButtons.None);
+                outboundManager.SendPointerRelease(position, button, PointerPopupView.MouseButtons.None);
+            }
         }
 
         private void LongPressAction(UILongPressGestureRecognizer sender)
@@ -408,6 +423,8 @@ namespace Proxy.Mono.IOS.Master
                 pan.SetTranslation(new CGPoint(0, 0), this);
 
                 hostMouseTracker.Center = rcLayer.MousePointerLocation;
+
+                PointerMovementAction(this);
             }
         }
 

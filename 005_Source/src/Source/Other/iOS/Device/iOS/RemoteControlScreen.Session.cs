@@ -1,5 +1,6 @@
 using Foundation;
 using Proxy.Mono.ClientSDK.PrxRC;
+using Proxy.NetClient;
 using Proxy.Mono.IOS.CommonControls;
 using UIKit;
 
@@ -14,6 +15,9 @@ namespace Proxy.Mono.IOS.Master
 		ProxyAlertView alertView;
 		ConnectState connectState;
 		string hostVersion;
+		KeyboardSender keySender;
+		DataDrivenKeyboardView keyboard;
+		RemoteControlView.PointerModeEnum pointerMode;
 
 		// The session this screen shows.
 		public RemoteControlSessionInfo Session

@@ -6,6 +6,7 @@ using Foundation;
 using UIKit;
 using Proxy.Mono.IOS.CommonControls;
 using Proxy.Mono.ClientSDK.PrxRC;
+using Proxy.NetClient;
 using PrxNetClient = Proxy.Mono.Transport.PrxNetClient;
 
 namespace Proxy.Mono.IOS.Master
@@ -97,6 +98,7 @@ namespace Proxy.Mono.IOS.Master
 		[Export("scrollViewDidZoom:")]
 		public void ScrollViewDidZoom(UIScrollView ScrollView)
 		{
+			display.Scale = ScrollView.ZoomScale;
 		}
 		#endregion
 
@@ -135,6 +137,9 @@ namespace Proxy.Mono.IOS.Master
 		[Action ("HelpButtonAction:")]
 		void HelpButtonAction (NSObject sender)
 		{
+			var help = (HelpScreen)Storyboard.InstantiateViewController("HelpScreen");
+			help.Closed += HelpScreenClosed;
+			PresentViewController(help, true, null);
 		}
 
 		//
@@ -143,6 +148,8 @@ namespace Proxy.Mono.IOS.Master
 		[Action ("MinimizeToolbarAction:")]
 		void MinimizeToolbarAction (NSObject sender)
 		{
+			Toolbar.Hidden = true;
+			RestoreButton.Hidden = false;
 		}
 
 		//
@@ -151,6 +158,8 @@ namespace Proxy.Mono.IOS.Master
 		[Action ("RestoreToolBarAction:")]
 		void RestoreToolBarAction (NSObject sender)
 		{
+			RestoreButton.Hidden = true;
+			Toolbar.Hidden = false;
 		}
 
 		//
@@ -159,6 +168,10 @@ namespace Proxy.Mono.IOS.Master
 		[Action ("ShowKeyboardAction:")]
 		void ShowKeyboardAction (NSObject sender)
 		{
+			if (keyboard.Hidden)
+				DisplayKeyboard();
+			else
+				DismissKeyboard();
 		}
 
 		//
@@ -167,6 +180,7 @@ namespace Proxy.Mono.IOS.Master
 		[Action ("SuppressHostInputAction:")]
 		void SuppressHostInputAction (NSObject sender)
 		{
+			rcApp.OutboundManager.SetFeature(Feature.SuppressInput, !suppressHostInput);
 		}
 
 		//
@@ -175,6 +189,7 @@ namespace Proxy.Mono.IOS.Master
 		[Action ("ToggleBlankScreenAction:")]
 		void ToggleBlankScreenAction (NSObject sender)
 		{
+			rcApp.OutboundManager.SetFeature(Feature.BlankScreen, !blankHostScreen);
 		}
 
 		//
@@ -183,6 +198,7 @@ namespace Proxy.Mono.IOS.Master
 		[Action ("ToggleInputControlAction:")]
 		void ToggleInputControlAction (NSObject sender)
 		{
+			rcApp.OutboundManager.SetFeature(Feature.InputControl, !rcApp.InputControl);
 		}
 
 		//
@@ -191,6 +207,7 @@ namespace Proxy.Mono.IOS.Master
 		[Action ("ToggleManageVisualEffectsAction:")]
 		void ToggleManageVisualEffectsAction (NSObject sender)
 		{
+			rcApp.OutboundManager.SetFeature(Feature.VisualEffects, !manageVisualEffects);
 		}
 
 		//
@@ -199,6 +216,9 @@ namespace Proxy.Mono.IOS.Master
 		[Action ("ToggleMousePointerModeAction:")]
 		void ToggleMousePointerModeAction (NSObject sender)
 		{
+			pointerMode = pointerMode == RemoteControlView.PointerModeEnum.Trackpad ? RemoteControlView.PointerModeEnum.TouchScreen : RemoteControlView.PointerModeEnum.Trackpad;
+			RCView.PointerMode = pointerMode;
+			UpdateUI();
 		}
 #endregion
 
@@ -232,7 +252,9 @@ namespace Proxy.Mono.IOS.Master
 			rcApp.ManagedVisualEffectsChanged += OnManagedVisualEffectsChanged;
 			rcApp.HostVersionAvailable += OnSessionHostVersionAvailable;
 			Title = session?.Hostname;
+			RestoreButton.AddGestureRecognizer(new UIPanGestureRecognizer(RestoreButtonDraggerAction));
 			InitializeBusyIndicator();
+			InitializeKeyboard();
 			UpdateConnectState(ConnectState.Disconnected);
 		}
 
@@ -373,6 +395,11 @@ namespace Proxy.Mono.IOS.Master
 		}
 
 		private void OnSessionInputControlChanged(Object sender, EventArgs e) {
+			InvokeOnMainThread(() =>
+			{
+				RCView.ViewOnlyMode = !rcApp.InputControl;
+				UpdateUI();
+			});
 		}
 
 		private void OnSessionHostMessage(Object sender, RemoteControlApplication.HostMessageEventArgs e) {
@@ -397,19 +424,34 @@ namespace Proxy.Mono.IOS.Master
 
 		private void OnSessionHostServiceFeaturesChanged(Object sender, RemoteControlApplication.HostServiceFeaturesChangedEventArgs e) {
 			HostServiceFeatures = e.Features;
+			ApplyInitSettings(e.Features);
 		}
 
 		private void ApplyInitSettings(UInt32 fFeatures)
 		{
+			// The session starts with the host features the general settings ask for
+			var settings = GeneralSettings.Instance;
+			if ((fFeatures & (1 << (int)Feature.BlankScreen)) != 0 && settings.BlankHostScreen)
+				rcApp.OutboundManager.SetFeature(Feature.BlankScreen, true);
+			if ((fFeatures & (1 << (int)Feature.SuppressInput)) != 0 && settings.SuppressHostInput)
+				rcApp.OutboundManager.SetFeature(Feature.SuppressInput, true);
+			if ((fFeatures & (1 << (int)Feature.VisualEffects)) != 0 && settings.ManageVisualEffects)
+				rcApp.OutboundManager.SetFeature(Feature.VisualEffects, true);
 		}
 
 		private void OnSessionSuppressHostConsoleInputChanged(Object sender, RemoteControlApplication.SuppressHostConsoleInputChangedEventArgs e) {
+			SuppressHostInput = e.Suppressed;
+			InvokeOnMainThread(UpdateUI);
 		}
 
 		private void OnSessionBlankHostScreenChanged(Object sender, RemoteControlApplication.BlankHostScreenChangedEventArgs e) {
+			BlankHostScreen = e.Blanked;
+			InvokeOnMainThread(UpdateUI);
 		}
 
 		private void OnManagedVisualEffectsChanged(Object sender, RemoteControlApplication.ManagedVisualEffectsChangedEventArgs e) {
+			ManageVisualEffects = e.Managed;
+			InvokeOnMainThread(UpdateUI);
 		}
 
 		private void OnSessionHostVersionAvailable (Object sender, RemoteControlApplication.HostVersionAvailableEventArgs e)
@@ -423,12 +465,19 @@ namespace Proxy.Mono.IOS.Master
 		// Method:  HelpScreenClosed(Object sender, EventArgs e)
 		//
 		void HelpScreenClosed(Object sender, EventArgs e) {
+			((HelpScreen)sender).Closed -= HelpScreenClosed;
 		}
 
 		//
 		// Method:  UpdateUI()
 		//
 		void UpdateUI() {
+			// Each toggle shows the state the host answered
+			ToggleBlankScreenButton.Title = blankHostScreen ? "Unblank Screen" : "Blank Screen";
+			SuppressHostInputButton.Title = suppressHostInput ? "Allow Host Input" : "Suppress Input";
+			ToggleManageVisualEffectsButton.Title = manageVisualEffects ? "Restore Effects" : "Reduce Effects";
+			ToggleInputControlButton.Title = rcApp.InputControl ? "View Only" : "Take Control";
+			ToggleMousePointerModeButton.Title = pointerMode == RemoteControlView.PointerModeEnum.Trackpad ? "Touchscreen" : "Trackpad";
 		}
 
 		//
@@ -578,30 +627,41 @@ namespace Proxy.Mono.IOS.Master
 		// Method:  InitializeKeyboard()
 		//
 		void InitializeKeyboard() {
+			keySender = new KeyboardSender(rcApp.OutboundManager);
+			RCView.KeySender = keySender;
+			keyboard = new DataDrivenKeyboardView("Keyboard", keySender, UIInterfaceOrientation.LandscapeLeft) { Hidden = true };
+			keyboard.DismissEvent += OnDataDrivenKeyboardViewDismissKeyboard;
+			keyboard.ContextButtonActionEvent += OnKeyboardAccessoryContextButtonAction;
+			View.AddSubview(keyboard);
 		}
 
 		//
 		// Method:  OnKeyboardAccessoryContextButtonAction(Object sender, Int32 Id)
 		//
 		void OnKeyboardAccessoryContextButtonAction(Object sender, Int32 Id) {
+			keyboard.SelectContextButton(Id);
 		}
 
 		//
 		// Method:  DisplayKeyboard()
 		//
 		public void DisplayKeyboard() {
+			keyboard.Frame = new CGRect(0, View.Bounds.Height - Toolbar.Frame.Height - keyboard.Frame.Height, keyboard.Frame.Width, keyboard.Frame.Height);
+			keyboard.Hidden = false;
 		}
 
 		//
 		// Command:  DismissKeyboard
 		//
 		void DismissKeyboard() {
+			keyboard.Hidden = true;
 		}
 
 		//
 		// Method:  OnDataDrivenKeyboardViewDismissKeyboard(Object sender, EventArgs e)
 		//
 		public void OnDataDrivenKeyboardViewDismissKeyboard(Object sender, EventArgs e) {
+			DismissKeyboard();
 		}
 #endregion
 
@@ -700,12 +760,21 @@ namespace Proxy.Mono.IOS.Master
 		// Method:  RestoreButtonDraggerAction(UIPanGestureRecognizer GestureRecognizer)
 		//
 		public void RestoreButtonDraggerAction(UIPanGestureRecognizer GestureRecognizer) {
+			RestoreButton.Center = GestureRecognizer.LocationInView(View);
+			if (GestureRecognizer.State == UIGestureRecognizerState.Ended)
+				SnapRestoreButtonToCorner();
 		}
 
 		//
 		// Method:  SnapRestoreButtonToCorner()
 		//
 		void SnapRestoreButtonToCorner() {
+			// To the nearest corner of the screen
+			var bounds = View.Bounds;
+			var size = RestoreButton.Frame.Size;
+			var x = RestoreButton.Center.X < bounds.Width / 2 ? size.Width / 2 : bounds.Width - size.Width / 2;
+			var y = RestoreButton.Center.Y < bounds.Height / 2 ? size.Height / 2 : bounds.Height - size.Height / 2;
+			RestoreButton.Center = new CGPoint(x, y);
 		}
 #endregion
 

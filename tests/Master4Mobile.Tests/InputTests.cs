@@ -1,0 +1,162 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Runtime.InteropServices;
+using CoreGraphics;
+using Proxy.Mono.ClientSDK.PrxRC;
+using Proxy.Mono.IOS.Master;
+using ProxyHost;
+using UIKit;
+using Xunit;
+
+namespace Master4Mobile.Tests
+{
+	public class InputTests : IDisposable
+	{
+		readonly Host host = new Host(IPAddress.Loopback, 0);
+		readonly RemoteControlScreen screen;
+		readonly RemoteControlView view;
+
+		public InputTests()
+		{
+			host.Start();
+			var tabs = (MainTabBarController)App.Start();
+			var session = new RemoteControlSessionInfo("tcp", "127.0.0.1", host.Port, RemoteControlSessionInfo.ItemTypeEnum.Host, host.Name, "admin", null, host.Name, null);
+			App.Ui(() => tabs.OpenSessionDirect(session));
+			screen = session.Screen;
+			App.Until(() => screen.ConnectState == ConnectState.Connected && screen.Display.Width == host.Width, "the host's screen");
+			view = App.Ui(() => screen.View.Subviews.OfType<RemoteControlView>().Single());
+		}
+
+		public void Dispose() => host.Dispose();
+
+		(byte R, byte G, byte B) Pixel(int X, int Y)
+		{
+			var pixels = new byte[4];
+			Marshal.Copy(screen.Display.OffscreenContext.Data + (Y * host.Width + X) * 4, pixels, 0, 4);
+			return (pixels[2], pixels[1], pixels[0]);
+		}
+
+		void Deliver<T>(Func<T, bool> Which, double X, double Y, UIGestureRecognizerState State) where T : UIGestureRecognizer =>
+			App.Ui(() => view.GestureRecognizers.OfType<T>().First(Which).Deliver(new CGPoint(X, Y), State));
+
+		UIBarButtonItem Button(string Title) => App.Ui(() => ((UIToolbar)screen.View.Subviews.First(v => v is UIToolbar)).Items.FirstOrDefault(i => i.Title == Title));
+
+		void Click(string Title) => App.Ui(() => Button(Title).SendClicked());
+
+		[Fact]
+		public void TapsClickWithOneTwoOrThreeFingersWhereTheFingerIsInTouchscreenMode()
+		{
+			Click("Touchscreen");
+
+			Deliver<UITapGestureRecognizer>(g => g.NumberOfTouchesRequired == 1, 100, 80, UIGestureRecognizerState.Ended);
+			Deliver<UITapGestureRecognizer>(g => g.NumberOfTouchesRequired == 2, 120, 80, UIGestureRecognizerState.Ended);
+			Deliver<UITapGestureRecognizer>(g => g.NumberOfTouchesRequired == 3, 140, 80, UIGestureRecognizerState.Ended);
+
+			App.Until(() => Pixel(100, 80) == (255, 0, 0) && Pixel(120, 80) == (0, 0, 255) && Pixel(140, 80) == (0, 255, 0), "the clicks' marks");
+			Assert.Equal("Trackpad", Button("Trackpad").Title);
+		}
+
+		[Fact]
+		public void ALongPressIsARightClickWhereTheFingerIs()
+		{
+			Deliver<UILongPressGestureRecognizer>(g => g.MinimumPressDuration < 1, 200, 50, UIGestureRecognizerState.Began);
+
+			App.Until(() => Pixel(200, 50) == (0, 0, 255), "the right click's mark");
+		}
+
+		[Fact]
+		public void ClickAndDragLeavesATrailToWhereItEnds()
+		{
+			Click("Touchscreen");
+			var drag = (Func<UILongPressGestureRecognizer, bool>)(g => g.MinimumPressDuration >= 3);
+
+			Deliver(drag, 50, 150, UIGestureRecognizerState.Began);
+			Deliver(drag, 60, 150, UIGestureRecognizerState.Changed);
+			Deliver(drag, 70, 150, UIGestureRecognizerState.Ended);
+
+			App.Until(() => Pixel(50, 150) == (255, 0, 0) && Pixel(60, 150) == (255, 0, 0) && host.Pointer == (70, 150), "the drag");
+		}
+
+		[Fact]
+		public void APanMovesThePointerOnTheHostInTrackpadMode()
+		{
+			Deliver<UIPanGestureRecognizer>(g => true, 300, 300, UIGestureRecognizerState.Began);
+			Deliver<UIPanGestureRecognizer>(g => true, 340, 330, UIGestureRecognizerState.Changed);
+
+			App.Until(() => host.Pointer == (50, 40), "the pointer's move");
+			App.Until(() => screen.Display.CurrentPointerPosition.Equals(new CGPoint(50, 40)), "the host's pointer back");
+		}
+
+		[Fact]
+		public void TheOnScreenKeyboardTypesOnTheHostWithShiftStickyOrLocked()
+		{
+			Click("Keyboard");
+			var keyboard = App.Ui(() => screen.View.Subviews.OfType<DataDrivenKeyboardView>().Single());
+			Assert.False(keyboard.Hidden);
+			void Key(string Title) => App.Ui(() => keyboard.Subviews.OfType<KeyButton>().First(k => k.CurrentTitle == Title).SendActionForControlEvents(UIControlEvent.TouchUpInside));
+
+			// Shift once: sticky for the next key; again: locked until a third tap
+			foreach (var key in new[] { "Shift", "H", "I", "Space", "Shift", "O", "K", "Shift", "Back", "K" })
+				Key(key);
+
+			App.Until(() => host.Typed == "Hi Ok", "the typed text");
+			App.Ui(() => keyboard.Subviews.OfType<DismissButton>().Single().SendActionForControlEvents(UIControlEvent.TouchUpInside));
+			Assert.True(keyboard.Hidden);
+		}
+
+		[Fact]
+		public void EachToolbarToggleChangesTheHostAndShowsItsAnswer()
+		{
+			// The general settings manage visual effects from the start
+			App.Until(() => host.Features[(int)Feature.VisualEffects] && Button("Restore Effects") != null, "the managed visual effects");
+
+			Click("Blank Screen");
+			Click("Suppress Input");
+			Click("Restore Effects");
+
+			App.Until(() => host.Features[(int)Feature.BlankScreen] && host.Features[(int)Feature.SuppressInput] && !host.Features[(int)Feature.VisualEffects], "the host's features");
+			App.Until(() => Button("Unblank Screen") != null && Button("Allow Host Input") != null && Button("Reduce Effects") != null, "the buttons' states");
+
+			Click("View Only");
+			App.Until(() => !host.Features[(int)Feature.InputControl] && Button("Take Control") != null, "view-only");
+			Deliver<UITapGestureRecognizer>(g => g.NumberOfTouchesRequired == 1, 30, 30, UIGestureRecognizerState.Ended);
+			Assert.NotEqual((255, 0, 0), Pixel(30, 30));
+		}
+
+		[Fact]
+		public void TheToolbarMinimizesToARestoreButtonThatSnapsToACorner()
+		{
+			var toolbar = App.Ui(() => screen.View.Subviews.OfType<UIToolbar>().Single());
+			var restore = App.Ui(() => screen.View.Subviews.OfType<UIButton>().Single());
+
+			Click("Minimize");
+			Assert.True(toolbar.Hidden);
+			App.Ui(() =>
+			{
+				var drag = restore.GestureRecognizers.OfType<UIPanGestureRecognizer>().Single();
+				drag.Deliver(new CGPoint(100, 100), UIGestureRecognizerState.Began);
+				drag.Deliver(new CGPoint(120, 110), UIGestureRecognizerState.Ended);
+			});
+			Assert.Equal(new CGPoint(22, 22), restore.Center);
+
+			App.Ui(() => restore.SendActionForControlEvents(UIControlEvent.TouchUpInside));
+			Assert.False(toolbar.Hidden);
+			Assert.True(restore.Hidden);
+		}
+
+		[Fact]
+		public void HelpShowsTheHelpPageAndBackLeavesTheSessionRunning()
+		{
+			Click("Help");
+			var help = Assert.IsType<HelpScreen>(App.Shown);
+			Assert.Equal("Master4Mobile Help", App.Ui(() => help.View.Subviews.OfType<WebKit.WKWebView>().Single().Title));
+			App.Ui(() => help.DismissViewController(true, null));
+
+			Click("Back");
+
+			Assert.IsType<RecentHostsTableViewController>(App.Shown);
+			Assert.Equal(ConnectState.Connected, screen.ConnectState);
+		}
+	}
+}
