@@ -54,6 +54,31 @@ namespace ProxyHost
 		// The feature toggles a master can change, by Feature.
 		public bool[] Features { get; } = { false, false, false, true };
 
+		// The gateway's recordings: frames of the whole screen, one a second of recording time.
+		public Dictionary<string, List<byte[]>> Recordings { get; } = new Dictionary<string, List<byte[]>>();
+
+		// Real time a second of recording takes at 1x.
+		public static readonly TimeSpan RecordingSecond = TimeSpan.FromMilliseconds(200);
+
+		// Records the screen as it is now, then changed frame by frame (frame i: red i * 20, green 100, blue 200).
+		public void Record(string Name, int Frames)
+		{
+			var frames = new List<byte[]>();
+			for (int i = 0; i < Frames; i++)
+			{
+				var frame = new byte[Framebuffer.Length];
+				for (int o = 0; o < frame.Length; o += 4)
+				{
+					frame[o] = 200;
+					frame[o + 1] = 100;
+					frame[o + 2] = (byte)(i * 20);
+					frame[o + 3] = 255;
+				}
+				frames.Add(frame);
+			}
+			Recordings[Name] = frames;
+		}
+
 		// What the keys typed on the host.
 		public string Typed => typed.ToString();
 
@@ -154,6 +179,11 @@ namespace ProxyHost
 					user = retry.ReadString();
 					password = retry.ReadString();
 				}
+				if (recording)
+				{
+					Play(stream, item);
+					return;
+				}
 				lock (stream)
 				{
 					lock (clients)
@@ -171,6 +201,89 @@ namespace ProxyHost
 				lock (clients)
 					clients.Remove(stream);
 			}
+		}
+
+		// Plays a recording to the master: its frames at their times, with pause, speed and seek from the master.
+		void Play(Stream S, string Name)
+		{
+			if (!Recordings.TryGetValue(Name, out var frames))
+			{
+				Wire.Write(S, MessageType.ConnectRefused, w => { w.Write(RemoteControlApplication.ErrorRefused); w.Write($"There is no recording {Name}."); });
+				return;
+			}
+			Wire.Write(S, MessageType.Welcome, w => { w.Write(Name); w.Write(0u); w.Write(Version); });
+			Wire.Write(S, MessageType.GraphicsMode, w => { w.Write(Width); w.Write(Height); w.Write(4); });
+			Wire.Write(S, MessageType.ScreenComplete, null);
+			var gate = new object();
+			double position = 0, speed = 1;
+			bool paused = false, ended = false;
+			int shown = -1;
+			void State(PlaybackStateEnum State) => Wire.Write(S, MessageType.PlaybackState, w => w.Write((byte)State));
+			void Show()
+			{
+				int index = Math.Min((int)position, frames.Count - 1);
+				if (index != shown)
+				{
+					shown = index;
+					Wire.Write(S, MessageType.Bitmap, w => { w.Write(new SSP2007Protocol.RECT(0, 0, Width, Height)); w.WriteBytes(frames[index]); });
+				}
+				Wire.Write(S, MessageType.PlaybackProgress, w => { w.Write(position); w.Write((double)frames.Count); });
+			}
+			State(PlaybackStateEnum.Playing);
+			Show();
+			var player = new Thread(() =>
+			{
+				try
+				{
+					while (!ended)
+					{
+						Thread.Sleep(50);
+						lock (gate)
+						{
+							if (paused || ended)
+								continue;
+							position = Math.Min(frames.Count, position + speed * 50 / RecordingSecond.TotalMilliseconds);
+							Show();
+							if (position >= frames.Count)
+							{
+								paused = true;
+								State(PlaybackStateEnum.Stopped);
+							}
+						}
+					}
+				}
+				catch (Exception ex) when (ex is IOException || ex is ObjectDisposedException)
+				{
+				}
+			}) { IsBackground = true };
+			player.Start();
+			while (Wire.Read(S) is (MessageType.PlaybackControl, BinaryReader control))
+				lock (gate)
+				{
+					var command = (PlaybackCommand)control.ReadByte();
+					double value = control.ReadDouble();
+					switch (command)
+					{
+						case PlaybackCommand.Pause:
+							paused = true;
+							State(PlaybackStateEnum.Paused);
+							break;
+						case PlaybackCommand.Resume:
+							paused = false;
+							State(PlaybackStateEnum.Playing);
+							break;
+						case PlaybackCommand.Speed:
+							speed = new[] { 1, 2, 4 }[(int)value];
+							break;
+						case PlaybackCommand.Seek:
+							position = Math.Clamp(value, 0, frames.Count);
+							Wire.Write(S, MessageType.SeekComplete, null);
+							shown = -1;
+							Show();
+							break;
+					}
+				}
+			ended = true;
 		}
 
 		void Welcome(Stream S)

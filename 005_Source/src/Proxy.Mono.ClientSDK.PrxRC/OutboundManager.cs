@@ -3,6 +3,14 @@ using Proxy.Mono.IOS.Master;
 
 namespace Proxy.Mono.ClientSDK.PrxRC
 {
+	public enum PlaybackCommand : byte
+	{
+		Pause,
+		Resume,
+		Speed,
+		Seek
+	}
+
 	public enum PointerAction : byte
 	{
 		Press,
@@ -58,6 +66,16 @@ namespace Proxy.Mono.ClientSDK.PrxRC
 			{
 				w.Write((byte)Which);
 				w.Write(On);
+			});
+		}
+
+		// Playback of a recording: pause, resume, speed (PlaybackSpeedEnum) and seek (seconds).
+		public void SendPlaybackControl(PlaybackCommand Command, double Value = 0)
+		{
+			Send(MessageType.PlaybackControl, w =>
+			{
+				w.Write((byte)Command);
+				w.Write(Value);
 			});
 		}
 

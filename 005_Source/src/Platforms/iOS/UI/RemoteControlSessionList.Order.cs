@@ -27,7 +27,7 @@ namespace Proxy.Mono.IOS.Master
         }
 
         // The list's entries as the configuration keeps them (no passwords: those are the credential storage's).
-        private record ConfigEntry(string Protocol, string Address, int Port, RemoteControlSessionInfo.ItemTypeEnum Type, string Key, string User, string Host, DateTime LastConnect);
+        private record ConfigEntry(string Protocol, string Address, int Port, RemoteControlSessionInfo.ItemTypeEnum Type, string Key, string User, string Host, DateTime LastConnect, double Length);
 
         private IEnumerable<RemoteControlSessionInfo> ReadConfig()
         {
@@ -35,13 +35,13 @@ namespace Proxy.Mono.IOS.Master
             if (stored == null)
                 yield break;
             foreach (var entry in System.Text.Json.JsonSerializer.Deserialize<List<ConfigEntry>>(stored)!)
-                yield return new RemoteControlSessionInfo(entry.Protocol, entry.Address, entry.Port, entry.Type, entry.Key, entry.User, null, entry.Host, null) { LastConnectTime = entry.LastConnect };
+                yield return new RemoteControlSessionInfo(entry.Protocol, entry.Address, entry.Port, entry.Type, entry.Key, entry.User, null, entry.Host, null) { LastConnectTime = entry.LastConnect, RecordingLength = entry.Length };
         }
 
         private string WriteConfig()
         {
             return System.Text.Json.JsonSerializer.Serialize(sessionList.Values.Select(s =>
-                new ConfigEntry(s.GatewayProtocol, s.GatewayAddress, s.GatewayPort, s.ItemType, s.ItemKey, s.Username, s.Hostname, s.LastConnectTime)).ToList());
+                new ConfigEntry(s.GatewayProtocol, s.GatewayAddress, s.GatewayPort, s.ItemType, s.ItemKey, s.Username, s.Hostname, s.LastConnectTime, s.RecordingLength)).ToList());
         }
 
         private void RemoveOldestRecent()

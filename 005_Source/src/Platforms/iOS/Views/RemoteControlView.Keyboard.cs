@@ -1,3 +1,4 @@
+using Foundation;
 using UIKit;
 
 namespace Proxy.Mono.IOS.Master
@@ -6,5 +7,22 @@ namespace Proxy.Mono.IOS.Master
     {
         // The modifier keys held on a hardware keyboard.
         private UIKeyModifierFlags hardwareKeyboardModifiers;
+
+        // The playback controls over the recording's screen (storyboard), whose events play, pause, seek and change the speed.
+        [Outlet]
+        public PlaybackControlsView PlaybackControls
+        {
+            get => playbackControls;
+            set
+            {
+                playbackControls = value;
+                playbackControls.Play += OnPlaybackControlsPlay;
+                playbackControls.Pause += OnPlaybackControlsPause;
+                playbackControls.PlaybackSpeedChanged += OnPlaybackControlsSpeedChanged;
+                playbackControls.PositionSliderDragBegin += OnPlaybackControlsPositionSliderDragBegin;
+                playbackControls.PositionSliderDragEnd += OnPlaybackControlsPositionSliderDragEnd;
+                playbackControls.PositionSliderDragCancel += OnPlaybackControlsPositionSliderDragCancel;
+            }
+        }
     }
 }

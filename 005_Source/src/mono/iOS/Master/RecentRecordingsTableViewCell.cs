@@ -41,6 +41,15 @@ namespace Proxy.Mono.IOS.Master
                 SetNeedsDisplay();
             }
         }
+
+        public double RecordingLength
+        {
+            set
+            {
+                RecordingLengthDisplay.Text = TimeSpan.FromSeconds(value).ToString(@"h\:mm\:ss");
+                SetNeedsDisplay();
+            }
+        }
         #endregion
 
         #region Constructors

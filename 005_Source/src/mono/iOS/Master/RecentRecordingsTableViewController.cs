@@ -17,6 +17,22 @@ namespace Proxy.Mono.IOS.Master
             base.ViewDidLoad();
         }
 
+        public override nint RowsInSection(UITableView tableView, nint section)
+        {
+            return RemoteControlSessionList.RecentRecordings.Keys.Count();
+        }
+
+        public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+        {
+            var recording = RemoteControlSessionList.RecentRecordings[RemoteControlSessionList.RecentRecordings.Keys.ElementAt((int)indexPath.Row)];
+            var cell = (RecentRecordingsTableViewCell)tableView.DequeueReusableCell("RecentRecordingsTableViewCell");
+            cell.Name = recording.Hostname;
+            cell.GatewayName = recording.GatewayDisplayString;
+            cell.Username = recording.Username;
+            cell.RecordingLength = recording.RecordingLength;
+            return cell;
+        }
+
         public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
 		{
             RemoteControlSessionInfo recordingFile = RemoteControlSessionList.RecentRecordings[RemoteControlSessionList.RecentRecordings.Keys.ElementAt((int)indexPath.Row)];

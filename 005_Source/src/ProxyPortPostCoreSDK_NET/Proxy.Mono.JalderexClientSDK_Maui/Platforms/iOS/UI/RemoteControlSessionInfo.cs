@@ -167,6 +167,9 @@ namespace Proxy.Mono.IOS.Master
             }
         }
 
+        // The length of a recording, in seconds, as its playback tells it.
+        public Double RecordingLength { get; set; }
+
         public Boolean ViewOnly
         {
             set 

@@ -232,6 +232,17 @@ namespace Proxy.Mono.IOS.Master
 			display = new PrxGraphicsDisplayIOS(this);
 			RCView.Display = display;
 			RCView.AddContentView();
+			if (session?.ItemType == RemoteControlSessionInfo.ItemTypeEnum.Recording)
+			{
+				// A recording plays in the view, which takes no input
+				RCView.PlaybackMode = true;
+				RCView.ViewOnlyMode = true;
+				RCView.PlaybackControls.AnimateToPosition(true);
+			}
+			RCView.ResumePlayback += OnRemoteControlViewResumePlayback;
+			RCView.PausePlayback += OnRemoteControlViewPausePlayback;
+			RCView.PlaybackSpeedChanged += OnRemoteControlViewPlaybackSpeedChanged;
+			RCView.PlaybackPositionChanged += OnRemoteControlViewPlaybackPositionChanged;
 			rcApp = new RemoteControlApplication(display);
 			RCView.RCOutboundManager = rcApp.OutboundManager;
 			rcApp.ConnectProgress += OnSessionConnectProgress;
@@ -408,14 +419,36 @@ namespace Proxy.Mono.IOS.Master
 
 		private void OnSessionPlaybackProgress (Object sender, RemoteControlApplication.PlaybackProgressEventArgs e)
 		{
+			InvokeOnMainThread(() =>
+			{
+				session.RecordingLength = e.Length;
+				var recent = RemoteControlSessionList.RecentRecordings[session.SessionKey];
+				if (recent != null && recent.RecordingLength != e.Length)
+				{
+					recent.RecordingLength = e.Length;
+					RemoteControlSessionList.RecentRecordings.Save();
+				}
+				RCView.SessionLength = e.Length;
+				RCView.PlaybackPosition = e.Position;
+				RCView.PlaybackControls.SetMaxPosition(e.Length);
+				RCView.PlaybackControls.UpdatePosition(e.Position);
+			});
 		}
 
 		private void OnSessionPlaybackStateChanged (Object sender, RemoteControlApplication.PlaybackStateChangeEventArgs e)
 		{
+			InvokeOnMainThread(() =>
+			{
+				RCView.PlaybackState = e.State;
+				RCView.PlaybackControls.PlaybackPaused = e.State != PlaybackStateEnum.Playing;
+				RCView.PlaybackControls.UpdateState(e.State == PlaybackStateEnum.Playing ? PlaybackControlsView.UIStateEnum.Playing
+					: e.State == PlaybackStateEnum.Paused ? PlaybackControlsView.UIStateEnum.Paused : PlaybackControlsView.UIStateEnum.Idle);
+			});
 		}
 
 		private void OnSessionSeekComplete (Object sender, EventArgs e)
 		{
+			InvokeOnMainThread(() => RCView.ProcessSeekComplete());
 		}
 
 		private void OnSessionTrialLicenseInformation(Object sender, RemoteControlApplication.TrialLicenseInformationEventArgs e) {
@@ -484,24 +517,29 @@ namespace Proxy.Mono.IOS.Master
 		// Method:  OnRemoteControlViewResumePlayback(Object sender, EventArgs e)
 		//
 		void OnRemoteControlViewResumePlayback(Object sender, EventArgs e) {
+			rcApp.OutboundManager.SendPlaybackControl(PlaybackCommand.Resume);
 		}
 
 		//
 		// Method:  OnRemoteControlViewPausePlayback(Object sender, EventArgs e)
 		//
 		void OnRemoteControlViewPausePlayback(Object sender, EventArgs e) {
+			rcApp.OutboundManager.SendPlaybackControl(PlaybackCommand.Pause);
 		}
 
 		//
 		// Method:  OnRemoteControlViewPlaybackSpeedChanged(Object sender, PlaybackSpeedEnum e)
 		//
 		void OnRemoteControlViewPlaybackSpeedChanged(Object sender,  PlaybackSpeedEnum e) {
+			if (e != PlaybackSpeedEnum.Pause)
+				rcApp.OutboundManager.SendPlaybackControl(PlaybackCommand.Speed, (double)e);
 		}
 
 		//
 		// Method:  OnRemoteControlViewPlaybackPositionChanged(Object sender, Double e)
 		//
 		void OnRemoteControlViewPlaybackPositionChanged(Object sender,  Double e) {
+			rcApp.OutboundManager.SendPlaybackControl(PlaybackCommand.Seek, e);
 		}
 #endregion
 #endregion
