@@ -412,8 +412,62 @@ namespace ProxyHost
 			}
 		}
 
+		HttpListener webConsole;
+
+		public int WebConsolePort { get; private set; }
+
+		// The Web Console: a page listing the host and the gateway's recordings as links the app opens
+		// (m4m://open?...), behind the same user name and password as the host.
+		public void StartWebConsole(int Port = 0)
+		{
+			if (Port == 0)
+			{
+				var free = new TcpListener(IPAddress.Loopback, 0);
+				free.Start();
+				Port = ((IPEndPoint)free.LocalEndpoint).Port;
+				free.Stop();
+			}
+			WebConsolePort = Port;
+			webConsole = new HttpListener();
+			webConsole.Prefixes.Add($"http://127.0.0.1:{Port}/");
+			webConsole.Start();
+			new Thread(() =>
+			{
+				try
+				{
+					while (true)
+						ServePage(webConsole.GetContext());
+				}
+				catch (Exception ex) when (ex is HttpListenerException || ex is ObjectDisposedException || ex is InvalidOperationException)
+				{
+				}
+			}) { IsBackground = true }.Start();
+		}
+
+		void ServePage(HttpListenerContext Context)
+		{
+			var response = Context.Response;
+			response.Headers["Server"] = "Proxy Web Console/" + Version;
+			var given = Context.Request.Headers["Authorization"];
+			if (Password != null && given != "Basic " + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(Username + ":" + Password)))
+			{
+				response.StatusCode = 401;
+				response.Headers["WWW-Authenticate"] = "Basic realm=\"Proxy Web Console\"";
+				response.Close();
+				return;
+			}
+			string Link(string Kind, string Name) => $"<li><a href=\"m4m://open?gateway=127.0.0.1&amp;protocol=tcp&amp;port={Port}&amp;{Kind}={Name}\">{Name}</a></li>";
+			var page = $"<html><head><title>Proxy Web Console</title></head><body><h1>Hosts</h1><ul>{Link("host", Name)}</ul><h1>Recordings</h1><ul>"
+				+ string.Concat(Recordings.Keys.Select(r => Link("recording", r))) + "</ul></body></html>";
+			var bytes = System.Text.Encoding.UTF8.GetBytes(page);
+			response.ContentType = "text/html";
+			response.OutputStream.Write(bytes, 0, bytes.Length);
+			response.Close();
+		}
+
 		public void Dispose()
 		{
+			webConsole?.Close();
 			listener.Stop();
 			Broadcast(s => s.Close());
 		}

@@ -1,6 +1,6 @@
 // Stand-in for a Proxy host and gateway, started by hand:
 //   dotnet run --project stubs/ProxyHost -- --port 5500 [--user U --password P] [--message TEXT]
-//       [--trial-expires yyyy-MM-dd] [--version V] [--name NAME] [--jpeg]
+//       [--trial-expires yyyy-MM-dd] [--version V] [--name NAME] [--jpeg] [--web-port 8080] [--record NAME]
 using System;
 using System.Net;
 using System.Threading;
@@ -22,8 +22,11 @@ namespace ProxyHost
 				Name = Arg("--name") ?? "host1",
 				Jpeg = Array.IndexOf(args, "--jpeg") >= 0
 			};
+			if (Arg("--record") is string recording)
+				host.Record(recording, 30);
 			host.Start();
-			Console.WriteLine($"Proxy host {host.Name} on 127.0.0.1:{host.Port}");
+			host.StartWebConsole(int.Parse(Arg("--web-port") ?? "8080"));
+			Console.WriteLine($"Proxy host {host.Name} on 127.0.0.1:{host.Port}, its Web Console on http://127.0.0.1:{host.WebConsolePort}/");
 			Thread.Sleep(Timeout.Infinite);
 		}
 	}

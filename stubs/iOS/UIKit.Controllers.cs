@@ -43,6 +43,8 @@ namespace UIKit
 
 		public bool IsViewLoaded => loaded;
 
+		public void LoadViewIfNeeded() => _ = View;
+
 		public virtual string Title { get; set; }
 
 		public UINavigationItem NavigationItem => navigationItem ??= new UINavigationItem { Title = Title };
@@ -478,6 +480,10 @@ namespace UIKit
 		public UINavigationBar(NativeHandle handle) : base(handle) { }
 
 		public UIColor BarTintColor { get; set; }
+
+		public UINavigationItem[] Items { get; set; } = new UINavigationItem[0];
+
+		public UINavigationItem TopItem => Items.LastOrDefault();
 	}
 
 	public class UIStoryboardSegue : NSObject
@@ -623,6 +629,8 @@ namespace UIKit
 
 		public virtual bool FinishedLaunching(UIApplication application, NSDictionary launchOptions) => true;
 
+		public virtual bool OpenUrl(UIApplication app, NSUrl url, NSDictionary options) => false;
+
 		public virtual void OnActivated(UIApplication application) { }
 
 		public virtual void OnResignActivation(UIApplication application) { }
@@ -646,10 +654,14 @@ namespace UIKit
 
 		public bool NetworkActivityIndicatorVisible { get; set; }
 
-		// This device has no app for other URL schemes than the web's.
-		public bool CanOpenUrl(NSUrl url) => url.Scheme == "http" || url.Scheme == "https";
+		// This device has no app for other URL schemes than the web's and the app's own (Info.plist's CFBundleURLTypes).
+		public bool CanOpenUrl(NSUrl url) => url.Scheme == "http" || url.Scheme == "https" || OwnSchemes.Contains(url.Scheme);
 
-		public bool OpenUrl(NSUrl url) => CanOpenUrl(url);
+		// The app's own schemes go to its delegate.
+		public bool OpenUrl(NSUrl url) => OwnSchemes.Contains(url.Scheme) ? Delegate.OpenUrl(this, url, new NSDictionary()) : CanOpenUrl(url);
+
+		static IEnumerable<string> OwnSchemes => (NSBundle.MainBundle.InfoDictionary[(NSString)"CFBundleURLTypes"] as NSArray ?? new NSArray(new NSObject[0]))
+			.OfType<NSDictionary>().SelectMany(t => (t[(NSString)"CFBundleURLSchemes"] as NSArray)?.Select(s => s.ToString()) ?? new string[0]);
 
 	}
 }

@@ -176,6 +176,7 @@ namespace WebKit
 			});
 		}
 
+		// Loads in the background, as WebKit does, and answers the delegate on the main thread.
 		void Load(NSUrl url, WKNavigation navigation, WKNavigationDelegate navigationDelegate, int failures, NSUrlCredential credential)
 		{
 			var handler = url.Scheme == null ? null : Configuration.GetUrlSchemeHandler(url.Scheme);
@@ -185,53 +186,56 @@ namespace WebKit
 				return;
 			}
 			IsLoading = true;
+			Url = url;
 			if (failures == 0)
 				navigationDelegate.DidStartProvisionalNavigation(this, navigation);
-			if (url.Scheme == "file")
+			Task.Run(() => Fetch(url, credential)).ContinueWith(t => MainThread.BeginInvoke(() =>
 			{
-				Show(url, System.IO.File.ReadAllText(new Uri(url.ToString()).LocalPath), navigation, navigationDelegate);
-				return;
-			}
-			HttpResponseMessage response;
-			string body;
-			try
-			{
-				var request = new HttpRequestMessage(HttpMethod.Get, url.ToString());
-				request.Headers.UserAgent.ParseAdd(UserAgent);
-				if (credential != null)
-					request.Headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Basic",
-						Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(credential.User + ":" + credential.Password)));
-				response = Task.Run(() => client.SendAsync(request)).Result;
-				body = Task.Run(() => response.Content.ReadAsStringAsync()).Result;
-			}
-			catch (Exception ex)
-			{
-				IsLoading = false;
-				navigationDelegate.DidFailProvisionalNavigation(this, navigation, new NSError(new NSString("NSURLErrorDomain"), (nint)NSUrlError.CannotConnectToHost, ex.GetBaseException().Message));
-				return;
-			}
-			if (response.StatusCode == HttpStatusCode.Unauthorized)
-			{
-				var space = new NSUrlProtectionSpace(url.Host, url.Port?.Int32Value ?? 80, url.Scheme, null, "NSURLAuthenticationMethodHTTPBasic");
-				navigationDelegate.DidReceiveAuthenticationChallenge(this, new NSUrlAuthenticationChallenge(space, null, failures), (disposition, given) =>
+				if (!IsLoading)
+					return;
+				if (t.Exception != null)
 				{
-					if (disposition == NSUrlSessionAuthChallengeDisposition.UseCredential && given != null)
-						Load(url, navigation, navigationDelegate, failures + 1, given);
-					else
-						Show(url, body, navigation, navigationDelegate);
-				});
-				return;
-			}
-			if ((int)response.StatusCode >= 300 && (int)response.StatusCode < 400 && response.Headers.Location != null)
-			{
-				Url = new NSUrl(new Uri(new Uri(url.ToString()), response.Headers.Location).AbsoluteUri);
-				navigationDelegate.DidReceiveServerRedirectForProvisionalNavigation(this, navigation);
-				Load(Url, navigation, navigationDelegate, failures, credential);
-				return;
-			}
-			if (response.Headers.TryGetValues("Set-Cookie", out var cookies))
-				Configuration.WebsiteDataStore.HttpCookieStore.Received(ParseCookies(cookies));
-			Show(url, body, navigation, navigationDelegate);
+					IsLoading = false;
+					navigationDelegate.DidFailProvisionalNavigation(this, navigation, new NSError(new NSString("NSURLErrorDomain"), (nint)NSUrlError.CannotConnectToHost, t.Exception.GetBaseException().Message));
+					return;
+				}
+				var (response, body) = t.Result;
+				if (response?.StatusCode == HttpStatusCode.Unauthorized)
+				{
+					var space = new NSUrlProtectionSpace(url.Host, url.Port?.Int32Value ?? 80, url.Scheme, null, "NSURLAuthenticationMethodHTTPBasic");
+					navigationDelegate.DidReceiveAuthenticationChallenge(this, new NSUrlAuthenticationChallenge(space, null, failures), (disposition, given) =>
+					{
+						if (disposition == NSUrlSessionAuthChallengeDisposition.UseCredential && given != null)
+							Load(url, navigation, navigationDelegate, failures + 1, given);
+						else
+							Show(url, body, navigation, navigationDelegate);
+					});
+					return;
+				}
+				if (response != null && (int)response.StatusCode >= 300 && (int)response.StatusCode < 400 && response.Headers.Location != null)
+				{
+					Url = new NSUrl(new Uri(new Uri(url.ToString()), response.Headers.Location).AbsoluteUri);
+					navigationDelegate.DidReceiveServerRedirectForProvisionalNavigation(this, navigation);
+					Load(Url, navigation, navigationDelegate, failures, credential);
+					return;
+				}
+				if (response != null && response.Headers.TryGetValues("Set-Cookie", out var cookies))
+					Configuration.WebsiteDataStore.HttpCookieStore.Received(ParseCookies(cookies));
+				Show(url, body, navigation, navigationDelegate);
+			}));
+		}
+
+		static async Task<(HttpResponseMessage, string)> Fetch(NSUrl url, NSUrlCredential credential)
+		{
+			if (url.Scheme == "file")
+				return (null, System.IO.File.ReadAllText(new Uri(url.ToString()).LocalPath));
+			var request = new HttpRequestMessage(HttpMethod.Get, url.ToString());
+			request.Headers.UserAgent.ParseAdd(UserAgent);
+			if (credential != null)
+				request.Headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Basic",
+					Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(credential.User + ":" + credential.Password)));
+			var response = await client.SendAsync(request);
+			return (response, await response.Content.ReadAsStringAsync());
 		}
 
 		void Show(NSUrl url, string body, WKNavigation navigation, WKNavigationDelegate navigationDelegate)

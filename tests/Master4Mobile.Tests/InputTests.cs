@@ -150,7 +150,7 @@ namespace Master4Mobile.Tests
 		{
 			Click("Help");
 			var help = Assert.IsType<HelpScreen>(App.Shown);
-			Assert.Equal("Master4Mobile Help", App.Ui(() => help.View.Subviews.OfType<WebKit.WKWebView>().Single().Title));
+			App.Until(() => App.Ui(() => help.View.Subviews.OfType<WebKit.WKWebView>().Single().Title) == "Master4Mobile Help", "the help page");
 			App.Ui(() => help.DismissViewController(true, null));
 
 			Click("Back");

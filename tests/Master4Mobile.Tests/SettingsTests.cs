@@ -100,6 +100,8 @@ namespace Master4Mobile.Tests
 		public void CredentialsAreListedAndClearedOneRealmAtATime()
 		{
 			var storage = NSUrlCredentialStorage.SharedCredentialStorage;
+			Global.Credentials.Clear(Global.CredentialKeyEnum.Gateway);
+			Global.Credentials.Clear(Global.CredentialKeyEnum.WebConsole);
 			storage.SetCredential(new NSUrlCredential("anna", "a", NSUrlCredentialPersistence.Permanent), new NSUrlProtectionSpace("127.0.0.1", 5500, "tcp", "Gateway", "Plain"));
 			storage.SetCredential(new NSUrlCredential("ben", "b", NSUrlCredentialPersistence.Permanent), new NSUrlProtectionSpace("127.0.0.1", 8080, "http", "WebConsole", "Basic"));
 

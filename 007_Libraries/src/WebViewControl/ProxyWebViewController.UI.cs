@@ -7,13 +7,22 @@ namespace Proxy.Mono.IOS.WebViewControl
 {
 	public partial class ProxyWebViewController
 	{
-		// The page has loaded.
+		// The page has loaded (each handler is told once).
 		public event EventHandler OnLoaded;
 
-		public void NotifyLoaded() => OnLoaded?.Invoke(this, EventArgs.Empty);
+		public void NotifyLoaded()
+		{
+			var handlers = OnLoaded;
+			OnLoaded = null;
+			handlers?.Invoke(this, EventArgs.Empty);
+		}
 
 		// Loads a page in the web view.
-		public void Load(NSUrl Url) => WebView.LoadRequest(new NSUrlRequest(Url));
+		public void Load(NSUrl Url)
+		{
+			LoadViewIfNeeded();
+			WebView.LoadRequest(new NSUrlRequest(Url));
+		}
 
 		const string BTN_Close = "Close";
 		const string BTN_Refresh = "Refresh";

@@ -158,6 +158,7 @@ namespace Proxy.Mono.IOS.WebViewControl
 		private void OnWebViewLoadError(object? sender, UIWebErrorArgs e)
 		{
 			string Message = "There was a problem viewing the " + TitleLabel.Text + " page. The Internet connection may have been interrupted, or the site may be temporarily unavailable.";
+			NotifyLoaded();
 			ShowError(Message, ActAsAuthDialog);
 		}
 
@@ -267,6 +268,13 @@ namespace Proxy.Mono.IOS.WebViewControl
 
 		partial void CloseAction(NSObject sender)
 		{
+			if (NavigationController != null)
+			{
+				// Pushed (web consoles list): back to it, with its bar
+				NavigationController.NavigationBarHidden = false;
+				NavigationController.PopViewController(true);
+				return;
+			}
 			DismissViewController(true, null);
 		}
 

@@ -1,11 +1,12 @@
 using Foundation;
+using Proxy.Mono.IOS.WebViewControl;
 using UIKit;
 
 namespace Proxy.Mono.IOS.Master
 	{
 	#region class AppDelegate
 	[Register("AppDelegate")]
-	public class AppDelegate : UIApplicationDelegate
+	public class AppDelegate : UIApplicationDelegate, IWebViewSensitiveInformationHandler
 		{
 		#region Local Vars
 		private UIWindow window;
@@ -15,6 +16,49 @@ namespace Proxy.Mono.IOS.Master
 			{
 			get { return window; }
 			set { window = value; }
+			}
+
+		public override bool FinishedLaunching (UIApplication application, NSDictionary launchOptions)
+			{
+			// The web view asks this app for credentials and hands it its About dialog's choices
+			ProxyUIApplication.SharedInstanceAs<ProxyUIApplication> ().NotificationHandler = this;
+			return true;
+			}
+
+		// A web console link (cc4i://...) opened on the device enters the web consoles list.
+		public override bool OpenUrl (UIApplication application, NSUrl url, NSDictionary options)
+			{
+			var webConsoles = new WebConsoleList ();
+			webConsoles.AddByConnectionUrl (url);
+			webConsoles.Save ();
+			return true;
+			}
+
+		// The stored web console credentials, else the gateway's, for the host.
+		public void GetWebViewHandlerCredential (string Host, ref string Username, ref string Password)
+			{
+			foreach (var realm in new[] { "WebConsole", "Gateway" })
+				foreach (var space in NSUrlCredentialStorage.SharedCredentialStorage.AllCredentials)
+					{
+					var protectionSpace = (NSUrlProtectionSpace)space.Key;
+					if (protectionSpace.Host == Host && protectionSpace.Realm == realm)
+						{
+						var credential = (NSUrlCredential)((NSDictionary)space.Value).Values[0];
+						Username = credential.User;
+						Password = credential.Password;
+						return;
+						}
+					}
+			}
+
+		public void WebView_HandleSettingsCall (object Sender)
+			{
+			((UITabBarController)Window.RootViewController).SelectedIndex = ((UITabBarController)Window.RootViewController).ViewControllers.Length - 1;
+			}
+
+		public void WebView_HandleGetHelp ()
+			{
+			Global.GetViewController ().PresentViewController (Window.RootViewController.Storyboard.InstantiateViewController ("HelpScreen"), true, null);
 			}
 
 		public override void OnActivated (UIApplication application)

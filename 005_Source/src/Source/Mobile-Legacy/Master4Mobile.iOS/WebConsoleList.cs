@@ -87,10 +87,8 @@ namespace Proxy.Mono.IOS.Master
 
 		private void LoadWebConsoleList ()
 			{
-			webConsoles = new List<Dictionary<string, string>> ();
-			Add ("Main", "this is my url", "1.3.0");
-			Add ("Sam's lab", "another url", "1.9b1");
-			Add ("Test Install", "yet another url", "1.2.5");
+			var stored = StaticConfig.Get (ConfigKey, null);
+			webConsoles = stored == null ? new List<Dictionary<string, string>> () : System.Text.Json.JsonSerializer.Deserialize<List<Dictionary<string, string>>> (stored);
 			}
 
 		private void ParseConnectionUrl (NSUrl ConnectionUrl, out NSUrl WebConsoleUrl)

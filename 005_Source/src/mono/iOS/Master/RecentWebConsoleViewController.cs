@@ -24,6 +24,7 @@ namespace Proxy.Mono.IOS.Master
 			base.ViewWillAppear(animated);
 
             //Update table with latest data
+            WebConsoles.Refresh();
             TableView.ReloadData();
 		}
 
@@ -37,6 +38,20 @@ namespace Proxy.Mono.IOS.Master
                 //We are in "gateway" splitview controller mode - clear the first tab
                 ((UINavigationController)NavigationController.ViewControllers[0]).PopToRootViewController(false);
             }
+        }
+
+        public override nint RowsInSection(UITableView tableView, nint section)
+        {
+            return WebConsoles.Count;
+        }
+
+        public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+        {
+            var webConsole = WebConsoles[(int)indexPath.Row];
+            var cell = (RecentWebConsoleTableViewCell)tableView.DequeueReusableCell("RecentWebConsoleTableViewCell");
+            cell.WebConsoleName = webConsole.Name;
+            cell.WebConsoleDescription = webConsole.Url;
+            return cell;
         }
 
         public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
