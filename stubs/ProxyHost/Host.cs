@@ -86,6 +86,9 @@ namespace ProxyHost
 		readonly HashSet<ushort> keysDown = new HashSet<ushort>();
 		byte modifierKeys;
 
+		// The modifier keys the master holds (KeyboardSender.ModifierValues).
+		public byte ModifierKeys => modifierKeys;
+
 		public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
 
 		public void Start()

@@ -364,6 +364,10 @@ namespace Foundation
 	{
 	}
 
+	public class NSSet<T> : NSSet where T : NSObject
+	{
+	}
+
 	public class NSAttributedString : NSObject
 	{
 		public NSAttributedString(string str, CoreText.CTStringAttributes attributes)

@@ -45,6 +45,14 @@ namespace UIKit
 
 		public void LoadViewIfNeeded() => _ = View;
 
+		// Children of a container: their parent is the container.
+		internal UIViewController[] Adopt(UIViewController[] children)
+		{
+			foreach (var child in children ?? new UIViewController[0])
+				child.ParentViewController = this;
+			return children ?? new UIViewController[0];
+		}
+
 		public virtual string Title { get; set; }
 
 		public UINavigationItem NavigationItem => navigationItem ??= new UINavigationItem { Title = Title };
@@ -232,12 +240,7 @@ namespace UIKit
 		public UIViewController[] ViewControllers
 		{
 			get => controllers;
-			set
-			{
-				controllers = value ?? new UIViewController[0];
-				foreach (var controller in controllers)
-					controller.ParentViewController = this;
-			}
+			set => controllers = Adopt(value);
 		}
 
 		public UIViewController SelectedViewController => selected < controllers.Length ? controllers[(int)selected] : null;
@@ -297,12 +300,7 @@ namespace UIKit
 		public UIViewController[] ViewControllers
 		{
 			get => controllers;
-			set
-			{
-				controllers = value ?? new UIViewController[0];
-				foreach (var controller in controllers)
-					controller.ParentViewController = this;
-			}
+			set => controllers = Adopt(value);
 		}
 
 		public nfloat PreferredPrimaryColumnWidthFraction { get; set; }

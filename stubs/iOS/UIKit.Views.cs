@@ -28,6 +28,20 @@ namespace UIKit
 		public virtual void TouchesEnded(NSSet touches, UIEvent evt) { }
 
 		public virtual void TouchesCancelled(NSSet touches, UIEvent evt) { }
+
+		public virtual void PressesBegan(NSSet<UIPress> presses, UIPressesEvent evt) { }
+
+		public virtual void PressesEnded(NSSet<UIPress> presses, UIPressesEvent evt) { }
+	}
+
+	// Keys of a hardware keyboard pressed or released, with the modifier keys held.
+	public class UIPress : NSObject
+	{
+	}
+
+	public class UIPressesEvent : UIEvent
+	{
+		public UIKeyModifierFlags ModifierFlags { get; set; }
 	}
 
 	public class UIView : UIResponder

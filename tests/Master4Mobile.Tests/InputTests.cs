@@ -106,6 +106,29 @@ namespace Master4Mobile.Tests
 		}
 
 		[Fact]
+		public void HardwareKeyboardModifiersReachTheHost()
+		{
+			App.Ui(() => view.PressesBegan(new Foundation.NSSet<UIPress>(), new UIPressesEvent { ModifierFlags = UIKeyModifierFlags.Shift | UIKeyModifierFlags.Control }));
+			App.Until(() => host.ModifierKeys == 3, "Shift and Ctrl held");
+
+			App.Ui(() => view.PressesEnded(new Foundation.NSSet<UIPress>(), new UIPressesEvent()));
+			App.Until(() => host.ModifierKeys == 0, "the modifiers released");
+		}
+
+		[Fact]
+		public void TheAppGoingToTheBackgroundAndBackReachesTheOpenScreen()
+		{
+			App.Ui(() =>
+			{
+				UIApplication.SharedApplication.EnterBackground();
+				UIApplication.SharedApplication.EnterForeground();
+			});
+
+			Assert.True(view.NeedsDisplay);
+			Assert.Equal(ConnectState.Connected, screen.ConnectState);
+		}
+
+		[Fact]
 		public void EachToolbarToggleChangesTheHostAndShowsItsAnswer()
 		{
 			// The general settings manage visual effects from the start

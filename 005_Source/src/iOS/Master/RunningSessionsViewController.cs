@@ -20,7 +20,7 @@ namespace Proxy.Mono.IOS.Master
 
 		public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
 		{
-			var session = RemoteControlSessionList.RunningSessions[RemoteControlSessionList.RunningSessions.Keys.ElementAt((int)indexPath.Row)];
+			var session = RemoteControlSessionList.RunningSessions.ItemAt((int)indexPath.Row);
 			var cell = (RunningSessionsTableViewCell)tableView.DequeueReusableCell("RunningSessionsTableViewCell");
 			cell.Name = session.Hostname;
 			cell.GatewayName = session.GatewayDisplayString;
@@ -31,7 +31,7 @@ namespace Proxy.Mono.IOS.Master
 		// Back to the session's open screen, in the remote-control tab.
 		public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
 		{
-			var session = RemoteControlSessionList.RunningSessions[RemoteControlSessionList.RunningSessions.Keys.ElementAt((int)indexPath.Row)];
+			var session = RemoteControlSessionList.RunningSessions.ItemAt((int)indexPath.Row);
 			var remoteControl = TabBarController.ViewControllers.OfType<RemoteControlNavigationController>().First();
 			TabBarController.SelectedIndex = Array.IndexOf(TabBarController.ViewControllers, remoteControl);
 			if (remoteControl.TopViewController != session.Screen)

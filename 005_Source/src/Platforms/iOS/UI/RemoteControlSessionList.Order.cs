@@ -44,6 +44,9 @@ namespace Proxy.Mono.IOS.Master
                 new ConfigEntry(s.GatewayProtocol, s.GatewayAddress, s.GatewayPort, s.ItemType, s.ItemKey, s.Username, s.Hostname, s.LastConnectTime, s.RecordingLength)).ToList());
         }
 
+        // The session of a row of the list (newest first).
+        public RemoteControlSessionInfo ItemAt(int Index) => this[Keys.ElementAt(Index)];
+
         private void RemoveOldestRecent()
         {
             Remove(Keys.Last());

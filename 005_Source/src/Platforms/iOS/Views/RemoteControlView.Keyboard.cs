@@ -8,6 +8,19 @@ namespace Proxy.Mono.IOS.Master
         // The modifier keys held on a hardware keyboard.
         private UIKeyModifierFlags hardwareKeyboardModifiers;
 
+        // The modifier keys of a hardware keyboard go to the host as they change.
+        public override void PressesBegan(NSSet<UIPress> presses, UIPressesEvent evt)
+        {
+            hardwareKeyboardModifiers = evt.ModifierFlags;
+            SendModifierKeys(false);
+        }
+
+        public override void PressesEnded(NSSet<UIPress> presses, UIPressesEvent evt)
+        {
+            hardwareKeyboardModifiers = evt.ModifierFlags;
+            SendModifierKeys(evt.ModifierFlags == 0);
+        }
+
         // The playback controls over the recording's screen (storyboard), whose events play, pause, seek and change the speed.
         [Outlet]
         public PlaybackControlsView PlaybackControls

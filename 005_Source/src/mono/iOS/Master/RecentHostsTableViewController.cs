@@ -24,7 +24,7 @@ namespace Proxy.Mono.IOS.Master
 
         public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
         {
-            var session = RemoteControlSessionList.RecentHosts[RemoteControlSessionList.RecentHosts.Keys.ElementAt((int)indexPath.Row)];
+            var session = RemoteControlSessionList.RecentHosts.ItemAt((int)indexPath.Row);
             var cell = (RecentHostsTableViewCell)tableView.DequeueReusableCell("RecentHostsTableViewCell");
             cell.Name = session.Hostname;
             cell.GatewayName = session.GatewayDisplayString;
@@ -35,7 +35,7 @@ namespace Proxy.Mono.IOS.Master
 
         public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
 		{
-            RemoteControlSessionInfo recentServerCacheEntry = RemoteControlSessionList.RecentHosts[RemoteControlSessionList.RecentHosts.Keys.ElementAt((int)indexPath.Row)];
+            RemoteControlSessionInfo recentServerCacheEntry = RemoteControlSessionList.RecentHosts.ItemAt((int)indexPath.Row);
 
             ((MainTabBarController)TabBarController).OpenSessionDirect(recentServerCacheEntry);
 		}

@@ -24,7 +24,7 @@ namespace Proxy.Mono.IOS.Master
 
         public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
         {
-            var recording = RemoteControlSessionList.RecentRecordings[RemoteControlSessionList.RecentRecordings.Keys.ElementAt((int)indexPath.Row)];
+            var recording = RemoteControlSessionList.RecentRecordings.ItemAt((int)indexPath.Row);
             var cell = (RecentRecordingsTableViewCell)tableView.DequeueReusableCell("RecentRecordingsTableViewCell");
             cell.Name = recording.Hostname;
             cell.GatewayName = recording.GatewayDisplayString;
@@ -35,7 +35,7 @@ namespace Proxy.Mono.IOS.Master
 
         public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
 		{
-            RemoteControlSessionInfo recordingFile = RemoteControlSessionList.RecentRecordings[RemoteControlSessionList.RecentRecordings.Keys.ElementAt((int)indexPath.Row)];
+            RemoteControlSessionInfo recordingFile = RemoteControlSessionList.RecentRecordings.ItemAt((int)indexPath.Row);
 
             ((MainTabBarController)TabBarController).OpenSessionDirect(recordingFile);
 		}
