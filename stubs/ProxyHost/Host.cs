@@ -104,7 +104,7 @@ namespace ProxyHost
 						new Thread(() => Serve(client)) { IsBackground = true }.Start();
 					}
 				}
-				catch (SocketException)
+				catch (Exception ex) when (ex is SocketException || ex is ObjectDisposedException || ex is InvalidOperationException)
 				{
 				}
 			}) { IsBackground = true }.Start();
@@ -171,7 +171,7 @@ namespace ProxyHost
 				string item = hello.ReadString();
 				while (Password != null && (user != Username || password != Password))
 				{
-					bool given = user.Length > 0 || password.Length > 0;
+					bool given = password.Length > 0;
 					Wire.Write(stream, MessageType.CredentialsRequired, w =>
 					{
 						w.Write(given);

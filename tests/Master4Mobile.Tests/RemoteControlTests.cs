@@ -87,6 +87,30 @@ namespace Master4Mobile.Tests
 		}
 
 		[Fact]
+		public void RememberedCredentialsLogOnByThemselvesNextTime()
+		{
+			Global.Credentials.Clear(Global.CredentialKeyEnum.Gateway);
+			host.Username = "admin";
+			host.Password = "right";
+			var screen = Open();
+			App.Until(() => LogonPrompt() != null, "the log-on prompt");
+			App.Ui(() =>
+			{
+				LogonPrompt().Password = "right";
+				LogonPrompt().Subviews.SelectMany(v => v.Subviews).OfType<UISwitch>().Single().On = true;
+			});
+			TapPrompt("Log On");
+			App.Until(() => screen.ConnectState == ConnectState.Connected, "the connection");
+			App.Ui(() => screen.Disconnect());
+			App.Until(() => screen.NavigationController == null, "the screen to close");
+
+			var again = Open();
+
+			App.Until(() => again.ConnectState == ConnectState.Connected, "the automatic log-on");
+			Assert.Contains("admin", Global.Credentials.Name(Global.CredentialKeyEnum.Gateway));
+		}
+
+		[Fact]
 		public void ACanceledLogOnShowsTheErrorAndClosesTheScreen()
 		{
 			host.Password = "right";

@@ -43,6 +43,12 @@ namespace Master4Mobile.Tests
 			Assert.Equal("5", Views<UILabel>(general.View).Single().Text);
 			Assert.True(Views<UISwitch>(general.View)[0].On);
 			Assert.True(GeneralSettings.Instance.BlankHostScreen);
+
+			// the lists keep as many entries as the setting says
+			var list = new RemoteControlSessionList("ListSizeSetting");
+			for (int i = 0; i < 7; i++)
+				list.AddExisting(new RemoteControlSessionInfo("tcp", "127.0.0.1", 5500 + i, RemoteControlSessionInfo.ItemTypeEnum.Host, "h", null, null, "h", null));
+			Assert.Equal(5, list.Keys.Count());
 			GeneralSettings.Instance.MaximumListSize = 20;
 			GeneralSettings.Instance.BlankHostScreen = false;
 		}
@@ -62,6 +68,27 @@ namespace Master4Mobile.Tests
 
 			Assert.Equal(DebugLevel.Debug, DebugLogger.Instance.DebugLevel);
 			Assert.Equal((ulong)LogMessageType.LogTypesEnum.Warning, Global.PreferenceOptions.DebugLevel);
+			App.Alert("must be restarted");
+		}
+
+		[Fact]
+		public void TurningLoggingOnOffersToDeleteTheOldLogs()
+		{
+			Global.PreferenceOptions.DebugEnabled = false;
+			var log = Path.Combine(LogConstants.LOG_PATH, "Master4Mobile" + ProxyPortLog.MobileConstants.LOG_EXTENSION + "-20261212.log");
+			File.WriteAllText(log, "old");
+			var debug = OpenSettings(2);
+
+			App.Ui(() =>
+			{
+				var enable = Views<UISwitch>(debug.View)[0];
+				enable.On = true;
+				enable.SendActionForControlEvents(UIControlEvent.ValueChanged);
+			});
+			App.Tap(App.Alert("delete existing logs"), "Yes");
+
+			Assert.False(File.Exists(log));
+			Assert.True(Global.PreferenceOptions.DebugEnabled);
 			App.Alert("must be restarted");
 		}
 
