@@ -39,6 +39,9 @@ namespace ProxyHost
 
 		public DateTime? TrialExpires { get; set; }
 
+		// Its certificate is one the master cannot trust (told after the welcome).
+		public bool UntrustedCertificate { get; set; }
+
 		// Screen updates sent as JPEG instead of raw bitmaps.
 		public bool Jpeg { get; set; }
 
@@ -127,6 +130,31 @@ namespace ProxyHost
 					SetPixel(x, y, R, G, B);
 			Broadcast(s => SendScreen(s, Rect));
 		}
+
+		// Only the rectangles of the screen are shared (the rest shows the master's background).
+		public void SendClipRegion(SSP2007Protocol.RECT Bounds, params SSP2007Protocol.RECT[] Rects) => Broadcast(s => Wire.Write(s, MessageType.ClipRegion, w =>
+		{
+			w.Write(Bounds);
+			w.Write(Rects.Length);
+			foreach (var rect in Rects)
+				w.Write(rect);
+		}));
+
+		// The host's console in text mode: the characters with their attributes (colour in the low four bits).
+		public void SendTextScreen(int Rows, int Columns, string Text, byte[] Attributes) => Broadcast(s =>
+		{
+			Wire.Write(s, MessageType.TextMode, w => { w.Write(Rows); w.Write(Columns); });
+			Wire.Write(s, MessageType.TextScreen, w =>
+			{
+				w.Write(Rows * Columns);
+				for (int i = 0; i < Rows * Columns; i++)
+				{
+					w.Write(i < Text.Length ? Text[i] : ' ');
+					w.Write(Attributes[i % Attributes.Length]);
+				}
+			});
+			Wire.Write(s, MessageType.ScreenComplete, null);
+		});
 
 		public void MovePointer(int X, int Y)
 		{
@@ -302,6 +330,13 @@ namespace ProxyHost
 				{
 					w.Write(expires.Ticks);
 					w.Write((byte)Proxy.Mono.Transport.PrxNetClient.ProductTypeEnum.Host);
+				});
+			if (UntrustedCertificate)
+				Wire.Write(S, MessageType.Error, w =>
+				{
+					w.Write(false);
+					w.Write(RemoteControlApplication.ErrorCertificateNotTrusted);
+					w.Write("The host's certificate is not trusted.");
 				});
 			if (Message != null)
 				Wire.Write(S, MessageType.HostMessage, w =>

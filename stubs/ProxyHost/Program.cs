@@ -1,6 +1,6 @@
 // Stand-in for a Proxy host and gateway, started by hand:
 //   dotnet run --project stubs/ProxyHost -- --port 5500 [--user U --password P] [--message TEXT]
-//       [--trial-expires yyyy-MM-dd] [--version V] [--name NAME] [--jpeg] [--web-port 8080] [--record NAME]
+//       [--trial-expires yyyy-MM-dd] [--version V] [--name NAME] [--jpeg] [--web-port 8080] [--record NAME] [--untrusted-certificate]
 using System;
 using System.Net;
 using System.Threading;
@@ -20,7 +20,8 @@ namespace ProxyHost
 				TrialExpires = Arg("--trial-expires") is string date ? DateTime.Parse(date) : null,
 				Version = Arg("--version") ?? "12.5.0",
 				Name = Arg("--name") ?? "host1",
-				Jpeg = Array.IndexOf(args, "--jpeg") >= 0
+				Jpeg = Array.IndexOf(args, "--jpeg") >= 0,
+				UntrustedCertificate = Array.IndexOf(args, "--untrusted-certificate") >= 0
 			};
 			if (Arg("--record") is string recording)
 				host.Record(recording, 30);

@@ -73,6 +73,40 @@ namespace Master4Mobile.Tests
 		}
 
 		[Fact]
+		public void TheClipRegionAndTheTextModeAreDrawn()
+		{
+			var screen = Open();
+			App.Until(() => ShowsHostScreen(screen, new SSP2007Protocol.RECT(0, 0, host.Width, host.Height)), "the host's screen");
+
+			host.SendClipRegion(new SSP2007Protocol.RECT(0, 0, host.Width, host.Height), new SSP2007Protocol.RECT(100, 100, 200, 150));
+			App.Until(() => Pixel(screen, 50, 50) == 0xFF000000 && Pixel(screen, 150, 125) == 0 && Pixel(screen, 99, 125) == 0xFF808080, "the clip region");
+
+			host.SendTextScreen(2, 2, "ab", new byte[] { 1, 2, 4, 14 });
+			App.Until(() => screen.Display.OffscreenContext.Width != host.Width, "the text mode");
+			int w = (int)screen.Display.OffscreenContext.Width, h = (int)screen.Display.OffscreenContext.Height;
+			App.Until(() => Pixel(screen, w / 4, h / 4) == 0xFF0000AA && Pixel(screen, w * 3 / 4, h / 4) == 0xFF00AA00
+				&& Pixel(screen, w / 4, h * 3 / 4) == 0xFFAA0000 && Pixel(screen, w * 3 / 4, h * 3 / 4) == 0xFFFFFF55, "the text screen's colours");
+		}
+
+		// ARGB of a pixel of the offscreen context.
+		static uint Pixel(RemoteControlScreen Screen, int X, int Y)
+		{
+			var context = Screen.Display.OffscreenContext;
+			var pixel = new byte[4];
+			Marshal.Copy(context.Data + (Y * (int)context.Width + X) * 4, pixel, 0, 4);
+			return BitConverter.ToUInt32(pixel);
+		}
+
+		[Fact]
+		public void AnUntrustedCertificateIsWarnedAbout()
+		{
+			host.UntrustedCertificate = true;
+			Open();
+
+			App.Alert("is not trusted");
+		}
+
+		[Fact]
 		public void AWrongPasswordBringsTheLogOnPrompt()
 		{
 			host.Username = "admin";

@@ -67,6 +67,7 @@ namespace Proxy.Mono.IOS.Master
 		{
 			controller = Controller;
 			TextModePalette = CreateTextModePalette();
+			clipRegionBorderColor = UIColor.Gray.CGColor;
 			cursorCache = new Dictionary<int, CursorCacheEntry>();
 		}
 		

@@ -229,7 +229,7 @@ namespace Proxy.Mono.IOS.Master
 		public override void ViewDidLoad() 
 		{
 			base.ViewDidLoad();
-			display = new PrxGraphicsDisplayIOS(this);
+			display = new PrxGraphicsDisplayIOS(this) { BackgroundColor = UIColor.Black.CGColor };
 			RCView.Display = display;
 			RCView.AddContentView();
 			if (session?.ItemType == RemoteControlSessionInfo.ItemTypeEnum.Recording)
@@ -383,7 +383,13 @@ namespace Proxy.Mono.IOS.Master
 
 		private void OnSessionNonFatalError(Object sender, RemoteControlApplication.ErrorEventArgs e) 
 		{
-			InvokeOnMainThread(() => ShowError(e.Message, false));
+			InvokeOnMainThread(() =>
+			{
+				if (e.ErrorCode == RemoteControlApplication.ErrorCertificateNotTrusted)
+					CertificateWarning();
+				else
+					ShowError(e.Message, false);
+			});
 		}
 
 		private void OnSessionConnectProgress(Object sender, RemoteControlApplication.ConnectionProgressEventArgs e) {
@@ -742,7 +748,7 @@ namespace Proxy.Mono.IOS.Master
 		// Method:  CertificateWarning()
 		//
 		void CertificateWarning() {
-			ShowHostMessage("Certificate", false, true, false, "The certificate of {0} is not trusted.", session.GatewayAddress);
+			ShowHostMessage("Certificate", true, true, false, "The certificate of {0} is not trusted.", session.GatewayAddress);
 		}
 		
 		//
