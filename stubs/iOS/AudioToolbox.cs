@@ -1,4 +1,4 @@
-// Stand-in for iOS (AudioToolbox): system sounds, played on a device with no speaker (silent); each play is counted.
+// Stand-in for iOS (AudioToolbox): system sounds, played on a device with no speaker (silent).
 using System.IO;
 using Foundation;
 
@@ -10,10 +10,8 @@ namespace AudioToolbox
 
 		public string Path { get; }
 
-		public static int PlayCount { get; private set; }
-
 		public static SystemSound FromFile(string filename) => File.Exists(filename) ? new SystemSound(filename) : null;
 
-		public void PlaySystemSound() => PlayCount++;
+		public void PlaySystemSound() { }
 	}
 }

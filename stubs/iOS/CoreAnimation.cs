@@ -26,15 +26,10 @@ namespace CoreAnimation
 
 		public float Opacity { get; set; } = 1;
 
-		public CALayer SuperLayer { get; private set; }
-
-		public CALayer[] Sublayers => sublayers.ToArray();
-
 		public bool NeedsDisplay { get; private set; }
 
 		public void AddSublayer(CALayer layer)
 		{
-			layer.SuperLayer = this;
 			sublayers.Add(layer);
 		}
 

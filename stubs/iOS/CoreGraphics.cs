@@ -61,8 +61,6 @@ namespace CoreGraphics
 
 		public nfloat Bottom => Y + Height;
 
-		public bool Contains(CGPoint point) => point.X >= X && point.X < Right && point.Y >= Y && point.Y < Bottom;
-
 		internal SKRect ToSK() => new SKRect((float)X, (float)Y, (float)Right, (float)Bottom);
 
 		public override string ToString() => $"{{X={X}, Y={Y}, Width={Width}, Height={Height}}}";
@@ -334,8 +332,6 @@ namespace CoreGraphics
 		public nint Height => bitmap.Height;
 
 		public nint BitsPerPixel => 32;
-
-		public nint BytesPerRow => bitmap.RowBytes;
 
 		public IntPtr Data
 		{

@@ -384,8 +384,6 @@ namespace Foundation
 	public struct NSOperatingSystemVersion
 	{
 		public nint Major;
-		public nint Minor;
-		public nint PatchVersion;
 	}
 
 	public class NSProcessInfo : NSObject

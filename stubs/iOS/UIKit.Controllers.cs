@@ -69,8 +69,6 @@ namespace UIKit
 
 		public UITabBarController TabBarController => Ancestor<UITabBarController>();
 
-		public UISplitViewController SplitViewController => Ancestor<UISplitViewController>();
-
 		T Ancestor<T>() where T : UIViewController
 		{
 			for (var parent = ParentViewController ?? PresentingViewController; parent != null; parent = parent.ParentViewController ?? parent.PresentingViewController)
@@ -181,8 +179,6 @@ namespace UIKit
 		public UIViewController TopViewController => stack.LastOrDefault();
 
 		public bool NavigationBarHidden { get; set; }
-
-		public UIViewController VisibleViewController => PresentedViewController ?? TopViewController;
 
 		internal override UIViewController ShownController => PresentedViewController?.ShownController ?? TopViewController?.ShownController ?? this;
 
@@ -325,8 +321,6 @@ namespace UIKit
 		public UITableViewCell(NativeHandle handle) : base(handle) { }
 
 		public UITableViewCell(NSCoder coder) : base(coder) { }
-
-		public string ReuseIdentifier { get; internal set; }
 
 		// The segue a tap on the cell performs (storyboard).
 		internal Action SegueOnTap { get; set; }

@@ -103,6 +103,5 @@ namespace UIKit
 			Right = right;
 		}
 
-		public static UIEdgeInsets Zero => default;
 	}
 }

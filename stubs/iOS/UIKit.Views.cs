@@ -83,8 +83,6 @@ namespace UIKit
 
 		public bool UserInteractionEnabled { get; set; } = true;
 
-		public nfloat Alpha { get; set; } = 1;
-
 		public string AccessibilityLabel { get; set; }
 
 		public UIView Superview { get; private set; }
@@ -171,8 +169,6 @@ namespace UIKit
 
 		public UIEdgeInsets ContentInset { get; set; }
 
-		public CGPoint ContentOffset { get; set; }
-
 		public nfloat ZoomScale { get; set; } = 1;
 	}
 
@@ -229,15 +225,13 @@ namespace UIKit
 
 		public UIButton() { }
 
-		public UIButton(UIButtonType type) { ButtonType = type; }
+		public UIButton(UIButtonType type) { }
 
 		public UIButton(NativeHandle handle) : base(handle) { }
 
 		public UIButton(CGRect frame) : base(frame) { }
 
 		public static UIButton FromType(UIButtonType type) => new UIButton(type);
-
-		public UIButtonType ButtonType { get; }
 
 		public UIEdgeInsets ContentEdgeInsets { get; set; }
 
@@ -271,8 +265,6 @@ namespace UIKit
 		public string Text { get; set; }
 
 		public UIFont Font { get; set; } = UIFont.SystemFontOfSize(17);
-
-		public UIColor TextColor { get; set; }
 
 		public nint Lines { get; set; } = 1;
 
@@ -359,12 +351,6 @@ namespace UIKit
 		public UIStepper(NativeHandle handle) : base(handle) { }
 
 		public double Value { get; set; }
-
-		public double MinimumValue { get; set; }
-
-		public double MaximumValue { get; set; } = 100;
-
-		public double StepValue { get; set; } = 1;
 	}
 
 	public class UISegmentedControl : UIControl
@@ -380,16 +366,12 @@ namespace UIKit
 
 		public nint SelectedSegment { get; set; } = -1;
 
-		public nint NumberOfSegments => titles.Count;
-
 		public void SetTitle(string title, nint segment)
 		{
 			while (titles.Count <= segment)
 				titles.Add(null);
 			titles[(int)segment] = title;
 		}
-
-		public string TitleAt(nint segment) => segment < titles.Count ? titles[(int)segment] : null;
 
 		public void SetEnabled(bool enabled, nint segment)
 		{
@@ -398,8 +380,6 @@ namespace UIKit
 			else
 				disabled.Add(segment);
 		}
-
-		public bool IsEnabled(nint segment) => !disabled.Contains(segment);
 
 		public override CGSize SizeThatFits(CGSize size) => new CGSize(Math.Max(1, titles.Count) * 80, 30);
 	}
@@ -423,7 +403,6 @@ namespace UIKit
 
 		public UIProgressView(NativeHandle handle) : base(handle) { }
 
-		public float Progress { get; set; }
 	}
 
 	public class UIImageView : UIView
@@ -526,16 +505,10 @@ namespace UIKit
 		public static NSString FrameEndUserInfoKey { get; } = new NSString("UIKeyboardFrameEndUserInfoKey");
 	}
 
+	// No view draws on this headless device: there is no current context.
 	public static class UIGraphics
 	{
-		[ThreadStatic]
-		static Stack<CGContext> contexts;
-
-		public static void PushContext(CGContext context) => (contexts ??= new Stack<CGContext>()).Push(context);
-
-		public static void PopContext() => contexts?.Pop();
-
-		public static CGContext GetCurrentContext() => contexts != null && contexts.Count > 0 ? contexts.Peek() : null;
+		public static CGContext GetCurrentContext() => null;
 	}
 
 	public class UIScreen : NSObject
@@ -554,8 +527,6 @@ namespace UIKit
 		public static NSString OrientationDidChangeNotification { get; } = new NSString("UIDeviceOrientationDidChangeNotification");
 
 		public UIDeviceOrientation Orientation { get; private set; } = UIDeviceOrientation.LandscapeLeft;
-
-		public string SystemVersion => "17.0";
 
 		public bool CheckSystemVersion(int major, int minor) => 17 > major || 17 == major && minor <= 0;
 

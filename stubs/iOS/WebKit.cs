@@ -26,7 +26,6 @@ namespace WebKit
 
 	public class WKFrameInfo : NSObject
 	{
-		public bool MainFrame { get; set; } = true;
 	}
 
 	public class WKNavigationAction : NSObject
@@ -137,8 +136,6 @@ namespace WebKit
 
 		public string Title { get; private set; }
 
-		public string Html { get; private set; }
-
 		public bool IsLoading { get; private set; }
 
 		public static string UserAgent => "Mozilla/5.0 (iPad; CPU OS 17_0 like Mac OS X) AppleWebKit/605.1.15 (KHTML, like Gecko) Mobile/15E148";
@@ -241,7 +238,6 @@ namespace WebKit
 		void Show(NSUrl url, string body, WKNavigation navigation, WKNavigationDelegate navigationDelegate)
 		{
 			Url = url;
-			Html = body;
 			var start = body.IndexOf("<title>", StringComparison.OrdinalIgnoreCase);
 			var end = body.IndexOf("</title>", StringComparison.OrdinalIgnoreCase);
 			Title = start >= 0 && end > start ? body.Substring(start + 7, end - start - 7) : null;
