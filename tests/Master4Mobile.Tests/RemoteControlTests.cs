@@ -62,6 +62,7 @@ namespace Master4Mobile.Tests
 			App.Until(() => ShowsHostScreen(screen, new SSP2007Protocol.RECT(0, 0, host.Width, host.Height)), "the host's screen");
 			Assert.Same(screen, App.Ui(() => ((UINavigationController)tabs.SelectedViewController).TopViewController));
 			Assert.Equal(host.Name, screen.Title);
+			Assert.Equal(host.Version, screen.HostVersion);
 
 			host.Jpeg = true;
 			host.Paint(new SSP2007Protocol.RECT(40, 30, 120, 90), 200, 30, 60);
