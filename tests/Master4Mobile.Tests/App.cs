@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using Foundation;
+using Proxy.Mono.IOS.Master;
 using UIKit;
 using Xunit;
 
@@ -31,6 +32,15 @@ namespace Master4Mobile.Tests
 				UIApplication.Start();
 				return (UITabBarController)UIApplication.SharedApplication.KeyWindow.RootViewController;
 			});
+		}
+
+		// A session to the stand-in's host or recording, opened as the lists and links open one.
+		public static RemoteControlScreen Open(int Port, string Item, string User = "admin", string Password = null, bool Recording = false)
+		{
+			var session = new RemoteControlSessionInfo("tcp", "127.0.0.1", Port,
+				Recording ? RemoteControlSessionInfo.ItemTypeEnum.Recording : RemoteControlSessionInfo.ItemTypeEnum.Host, Item, User, Password, Item, null);
+			Ui(() => ((MainTabBarController)UIApplication.SharedApplication.KeyWindow.RootViewController).OpenSessionDirect(session));
+			return session.Screen;
 		}
 
 		// What the user does, done on the main thread.

@@ -36,10 +36,9 @@ namespace Master4Mobile.Tests
 
 		RemoteControlScreen Connect(Host Host, string User)
 		{
-			var session = new RemoteControlSessionInfo("tcp", "127.0.0.1", Host.Port, RemoteControlSessionInfo.ItemTypeEnum.Host, Host.Name, User, null, Host.Name, null);
-			App.Ui(() => tabs.OpenSessionDirect(session));
-			App.Until(() => session.Screen.ConnectState == ConnectState.Connected, "the connection to " + Host.Name);
-			return session.Screen;
+			var screen = App.Open(Host.Port, Host.Name, User);
+			App.Until(() => screen.ConnectState == ConnectState.Connected, "the connection to " + Host.Name);
+			return screen;
 		}
 
 		static void Close(RemoteControlScreen Screen)

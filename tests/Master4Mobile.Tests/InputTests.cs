@@ -20,10 +20,8 @@ namespace Master4Mobile.Tests
 		public InputTests()
 		{
 			host.Start();
-			var tabs = (MainTabBarController)App.Start();
-			var session = new RemoteControlSessionInfo("tcp", "127.0.0.1", host.Port, RemoteControlSessionInfo.ItemTypeEnum.Host, host.Name, "admin", null, host.Name, null);
-			App.Ui(() => tabs.OpenSessionDirect(session));
-			screen = session.Screen;
+			App.Start();
+			screen = App.Open(host.Port, host.Name);
 			App.Until(() => screen.ConnectState == ConnectState.Connected && screen.Display.Width == host.Width, "the host's screen");
 			view = App.Ui(() => screen.View.Subviews.OfType<RemoteControlView>().Single());
 		}

@@ -28,10 +28,9 @@ namespace Master4Mobile.Tests
 		RemoteControlScreen Play(string Name, int Frames)
 		{
 			gateway.Record(Name, Frames);
-			var session = new RemoteControlSessionInfo("tcp", "127.0.0.1", gateway.Port, RemoteControlSessionInfo.ItemTypeEnum.Recording, Name, "admin", null, Name, null);
-			App.Ui(() => tabs.OpenSessionDirect(session));
-			App.Until(() => session.Screen.ConnectState == ConnectState.Connected, "the recording");
-			return session.Screen;
+			var screen = App.Open(gateway.Port, Name, Recording: true);
+			App.Until(() => screen.ConnectState == ConnectState.Connected, "the recording");
+			return screen;
 		}
 
 		// The frame shown: frame i is red i * 20.

@@ -27,9 +27,7 @@ namespace Master4Mobile.Tests
 
 		RemoteControlScreen Open(string Password = null, int? Port = null)
 		{
-			var session = new RemoteControlSessionInfo("tcp", "127.0.0.1", Port ?? host.Port, RemoteControlSessionInfo.ItemTypeEnum.Host, host.Name, "admin", Password, host.Name, null);
-			App.Ui(() => tabs.OpenSessionDirect(session));
-			return Assert.IsType<RemoteControlScreen>(session.Screen);
+			return App.Open(Port ?? host.Port, host.Name, Password: Password);
 		}
 
 		static ProxyAlertView LogonPrompt() =>
