@@ -630,7 +630,17 @@ namespace Foundation
 
 		public static string HomeFolder => Environment.GetEnvironmentVariable("IOS_STANDIN_HOME") is { Length: > 0 } home ? home : Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
 
-		public static NSUserDefaults StandardUserDefaults => new NSUserDefaults(Path.Combine(HomeFolder, "Library", "Preferences", "NSUserDefaults.json"));
+		static NSUserDefaults standard;
+
+		// Read from its file once, written through on each change.
+		public static NSUserDefaults StandardUserDefaults
+		{
+			get
+			{
+				lock (typeof(NSUserDefaults))
+					return standard ??= new NSUserDefaults(Path.Combine(HomeFolder, "Library", "Preferences", "NSUserDefaults.json"));
+			}
+		}
 
 		public string StringForKey(string defaultName)
 		{

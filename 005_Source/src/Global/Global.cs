@@ -109,6 +109,9 @@ namespace Proxy.Mono.IOS.Master
 					.SelectMany(s => ((NSDictionary)s.Value).Values.Select(c => ((NSUrlProtectionSpace)s.Key, (NSUrlCredential)c)))
 					.Where(e => Key == null || e.Item1.Realm == RealmOf(Key.Value));
 
+			// The credential kept for a host in the realm.
+			public NSUrlCredential Find(CredentialKeyEnum Key, string Host) => Entries(Key).Where(e => e.Space.Host == Host).Select(e => e.Credential).FirstOrDefault();
+
 			public string Name(CredentialKeyEnum Key) => Entries(Key).Select(e => e.Credential.User).FirstOrDefault() ?? "(none)";
 
 			public void Clear(CredentialKeyEnum Key)

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Text;
 using Proxy.Mono.Utility.PrxLog;
 
 namespace ProxyPortLog.Logging
@@ -11,43 +9,31 @@ namespace ProxyPortLog.Logging
 	{
 		static CPPLoggingService instance;
 
-		private readonly List<string> pending = new List<string>();
+		private readonly MobileLog file = new MobileLog(LogConstants.LOG_PATH, "Master4Mobile" + MobileConstants.LOG_EXTENSION);
 
 		public static CPPLoggingService Instance() => instance ??= new CPPLoggingService();
 
-		public string LogFileName => Path.Combine(LogConstants.LOG_PATH, "Master4Mobile" + MobileConstants.LOG_EXTENSION + "-" + DateTime.Now.ToString("yyyyMMdd") + ".log");
-
 		public IntPtr LoggerContext { set { } }
 
-		public void WriteError(string module, int threadId, string format, params object[] arguments) => Add("E", module, threadId, format, arguments);
+		public void WriteError(string module, int threadId, string format, params object[] arguments) => Add(LogLevel.Error, module, threadId, format, arguments);
 
-		public void WriteDebug(string module, int threadId, string format, params object[] arguments) => Add("D", module, threadId, format, arguments);
+		public void WriteDebug(string module, int threadId, string format, params object[] arguments) => Add(LogLevel.Debug, module, threadId, format, arguments);
 
-		public void WriteInfo(string module, int threadId, string format, params object[] arguments) => Add("I", module, threadId, format, arguments);
+		public void WriteInfo(string module, int threadId, string format, params object[] arguments) => Add(LogLevel.Info, module, threadId, format, arguments);
 
-		public void WriteWarning(string module, int threadId, string format, params object[] arguments) => Add("W", module, threadId, format, arguments);
+		public void WriteWarning(string module, int threadId, string format, params object[] arguments) => Add(LogLevel.Warning, module, threadId, format, arguments);
 
-		public void WriteException(string module, int threadId, Exception ex) => Add("E", module, threadId, "{0}", new object[] { ex });
+		public void WriteException(string module, int threadId, Exception ex) => Add(LogLevel.Error, module, threadId, "{0}", new object[] { ex });
 
-		private void Add(string level, string module, int threadId, string format, object[] arguments)
+		private void Add(LogLevel level, string module, int threadId, string format, object[] arguments)
 		{
 			var text = string.Format(format, arguments);
 			foreach (var constant in Legacy.NotificationMessage.ConstantList ?? new Dictionary<string, string>())
 				text = text.Replace("{" + constant.Key + "}", constant.Value);
-			lock (pending)
-				pending.Add($"{DateTime.Now:yyyy-MM-dd HH:mm:ss.fff} {level} [{threadId}] {module}: {text}");
+			file.AddLogMessage(level, $"[{threadId}] {module}", text);
 		}
 
-		public void Flush()
-		{
-			lock (pending)
-			{
-				if (pending.Count == 0)
-					return;
-				File.AppendAllLines(LogFileName, pending, Encoding.UTF8);
-				pending.Clear();
-			}
-		}
+		public void Flush() => file.FlushLogMessages();
 	}
 
 	public static class LoggingConstants

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Concurrent;
 using System.Linq;
 using System.Diagnostics.CodeAnalysis;
@@ -32,8 +31,7 @@ namespace Proxy.Mono.IOS.Master
 		public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
 		{
 			var session = RemoteControlSessionList.RunningSessions.ItemAt((int)indexPath.Row);
-			var remoteControl = TabBarController.ViewControllers.OfType<RemoteControlNavigationController>().First();
-			TabBarController.SelectedIndex = Array.IndexOf(TabBarController.ViewControllers, remoteControl);
+			var remoteControl = ((MainTabBarController)TabBarController).ShowRemoteControl();
 			if (remoteControl.TopViewController != session.Screen)
 			{
 				remoteControl.PopToRootViewController(false);

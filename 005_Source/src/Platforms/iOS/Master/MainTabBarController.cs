@@ -17,9 +17,15 @@ namespace Proxy.Mono.IOS.Master
 		// Shows the remote-control tab and opens the session there.
 		public void OpenSessionDirect(RemoteControlSessionInfo Session)
 		{
+			ShowRemoteControl().OpenSessionDirect(Session);
+		}
+
+		// Selects the remote-control tab.
+		public RemoteControlNavigationController ShowRemoteControl()
+		{
 			var remoteControl = ViewControllers.OfType<RemoteControlNavigationController>().First();
 			SelectedIndex = Array.IndexOf(ViewControllers, remoteControl);
-			remoteControl.OpenSessionDirect(Session);
+			return remoteControl;
 		}
 
 		void ReleaseDesignerOutlets()

@@ -37,18 +37,12 @@ namespace Proxy.Mono.IOS.Master
 		// The stored web console credentials, else the gateway's, for the host.
 		public void GetWebViewHandlerCredential (string Host, ref string Username, ref string Password)
 			{
-			foreach (var realm in new[] { "WebConsole", "Gateway" })
-				foreach (var space in NSUrlCredentialStorage.SharedCredentialStorage.AllCredentials)
-					{
-					var protectionSpace = (NSUrlProtectionSpace)space.Key;
-					if (protectionSpace.Host == Host && protectionSpace.Realm == realm)
-						{
-						var credential = (NSUrlCredential)((NSDictionary)space.Value).Values[0];
-						Username = credential.User;
-						Password = credential.Password;
-						return;
-						}
-					}
+			var credential = Global.Credentials.Find (Global.CredentialKeyEnum.WebConsole, Host) ?? Global.Credentials.Find (Global.CredentialKeyEnum.Gateway, Host);
+			if (credential != null)
+				{
+				Username = credential.User;
+				Password = credential.Password;
+				}
 			}
 
 		public void WebView_HandleSettingsCall (object Sender)

@@ -11,15 +11,17 @@ namespace Proxy.Mono.Utility.PrxLog
     {
         private static LogRetentionPolicy retentionPolicy;
         private readonly string folder;
+        private readonly string prefix;
         private readonly List<string> pending = new List<string>();
 
-        public MobileLog(string Folder)
+        public MobileLog(string Folder, string Prefix = "Master4Mobile")
         {
             folder = Folder;
+            prefix = Prefix;
             Directory.CreateDirectory(folder);
         }
 
-        public string LogFileName => Path.Combine(folder, "Master4Mobile-" + DateTime.Now.ToString("yyyyMMdd") + ".log");
+        public string LogFileName => Path.Combine(folder, prefix + "-" + DateTime.Now.ToString("yyyyMMdd") + ".log");
 
         public void AddLogMessage(LogLevel Level, string Module, string Message)
         {
