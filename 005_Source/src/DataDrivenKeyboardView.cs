@@ -236,7 +236,12 @@ public class DataDrivenKeyboardView : UIView, IModifierKeyContainer, IUIInputVie
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void LoadResource()
 	{
+		contextControl?.RemoveFromSuperview();
+		dismissButton?.RemoveFromSuperview();
 		DoInit(resourceName, keySender);
+		keyboardSettings = rootDef;
+		ParseSettings(keyboardSettings);
+		ParseKeyDefinitions(keyboardSettings);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -366,6 +371,10 @@ public class DataDrivenKeyboardView : UIView, IModifierKeyContainer, IUIInputVie
 		{
 			keySender.MayRepeat = true;
 			keySender.PressDown((ushort)keyButton.Key.KeyCode, null, isPersistent: true);
+			foreach (KeyButton sticky in toggleButtons.Where((KeyButton x) => x.ToggleState == 2))
+			{
+				sticky.ToggleState = 0;
+			}
 		}
 		if (keyButton.KeyStyle.ClickSound != null)
 		{

@@ -87,18 +87,28 @@ namespace Master4Mobile.Tests
 		}
 
 		[Fact]
-		public void TheOnScreenKeyboardTypesOnTheHostWithShiftStickyOrLocked()
+		public void TheOnScreenKeyboardTypesOnTheHostWithShiftStickyOrLockedAfterTheDeviceTurns()
 		{
 			Click("Keyboard");
 			var keyboard = App.Ui(() => screen.View.Subviews.OfType<DataDrivenKeyboardView>().Single());
 			Assert.False(keyboard.Hidden);
-			void Key(string Title) => App.Ui(() => keyboard.Subviews.OfType<KeyButton>().First(k => k.CurrentTitle == Title).SendActionForControlEvents(UIControlEvent.TouchUpInside));
+			void Keys(params string[] Titles)
+			{
+				foreach (var title in Titles)
+					App.Ui(() => keyboard.Subviews.OfType<KeyButton>().First(k => k.CurrentTitle == title).SendActionForControlEvents(UIControlEvent.TouchUpInside));
+			}
 
-			// Shift once: sticky for the next key; again: locked until a third tap
-			foreach (var key in new[] { "Shift", "H", "I", "Space", "Shift", "O", "K", "Shift", "Back", "K" })
-				Key(key);
+			// Shift once: sticky for the next key only; twice: locked until a third tap
+			Keys("Shift", "H", "I", "Shift", "O", "K");
+			App.Until(() => host.Typed == "HiOk", "the typed text");
 
-			App.Until(() => host.Typed == "Hi Ok", "the typed text");
+			var keys = App.Ui(() => keyboard.Subviews.OfType<KeyButton>().Count());
+			App.Ui(() => UIDevice.CurrentDevice.SetValueForKey(Foundation.NSNumber.FromInt32((int)UIDeviceOrientation.Portrait), new Foundation.NSString("orientation")));
+			Assert.Equal(keys, App.Ui(() => keyboard.Subviews.OfType<KeyButton>().Count()));
+			Assert.Single(App.Ui(() => keyboard.Subviews.OfType<UISegmentedControl>()));
+
+			Keys("Space", "Shift", "W", "E", "Space", "Shift", "Shift", "O", "K", "Shift", "Space", "G", "O", "Space", "4", "2");
+			App.Until(() => host.Typed == "HiOk We OK go 42", "the typed text");
 			App.Ui(() => keyboard.Subviews.OfType<DismissButton>().Single().SendActionForControlEvents(UIControlEvent.TouchUpInside));
 			Assert.True(keyboard.Hidden);
 		}
