@@ -126,8 +126,18 @@ namespace UIKit
 			ViewDidDisappear(animated);
 		}
 
+		// Refused, as iOS does, from a controller whose view is not in the window: one that is neither the screen
+		// shown nor one that contains or presents it.
 		public virtual void PresentViewController(UIViewController viewControllerToPresent, bool animated, Action completionHandler)
 		{
+			var shown = UIApplication.SharedApplication.ShownViewController;
+			while (shown != null && shown != this)
+				shown = shown.ParentViewController ?? shown.PresentingViewController;
+			if (shown == null)
+			{
+				UIApplication.screen.WriteLine($"Warning: Attempt to present {viewControllerToPresent.GetType().Name} on {GetType().Name} whose view is not in the window hierarchy.");
+				return;
+			}
 			var host = this;
 			while (host.PresentedViewController != null)
 				host = host.PresentedViewController;

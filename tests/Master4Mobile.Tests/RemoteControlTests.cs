@@ -193,10 +193,11 @@ namespace Master4Mobile.Tests
 		}
 
 		[Fact]
-		public void TheHostEndingTheSessionShowsWhyAndClosesTheScreen()
+		public void TheHostEndingTheSessionShowsWhyOnTheTabShownAndClosesTheScreen()
 		{
 			var screen = Open();
 			App.Until(() => screen.ConnectState == ConnectState.Connected, "the connection");
+			App.Tab<RecentWebConsoleViewController>(0);
 
 			host.DisconnectAll("The host is shutting down.");
 			App.Tap(App.Alert("shutting down"), "OK");

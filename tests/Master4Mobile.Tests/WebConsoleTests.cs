@@ -133,11 +133,16 @@ namespace Master4Mobile.Tests
 		[InlineData("m4m://open?gateway=127.0.0.1&protocol=tcp&port=99999&host=h", "invalid port")]
 		[InlineData("m4m://open?gateway=127.0.0.1&protocol=udp&port=5500&host=h", "UDP protocol is not supported")]
 		[InlineData("m4m://open?gateway=127.0.0.1&protocol=ipx&port=5500&host=h", "protocol ipx is not supported")]
-		public void AnInvalidHostLinkSaysWhatIsWrong(string Link, string Message)
+		public void AnInvalidHostLinkOnAConsolePageSaysWhatIsWrongOverThePage(string Link, string Message)
 		{
-			Assert.False(App.Ui(() => list.HandleUrl(new NSUrl(Link))));
+			StoreCredentials("admin", "pw");
+			var web = OpenConsole(host.WebConsolePort);
+			App.Tap(App.Alert("transport layer security"), "Ok");
 
-			App.Alert(Message);
+			App.Ui(() => WebView(web).FollowLink(new NSUrl(Link)));
+
+			var alert = App.Alert(Message);
+			Assert.Same(web, App.Ui(() => alert.PresentingViewController));
 		}
 	}
 }

@@ -34,7 +34,7 @@ namespace Proxy.Mono.IOS.Master
 			{
 				var alert = UIAlertController.Create(strings.Caption_Error, error, UIAlertControllerStyle.Alert);
 				alert.AddAction(UIAlertAction.Create(strings.Button_OK, UIAlertActionStyle.Default, null));
-				PresentViewController(alert, true, null);
+				NavigationController.TopViewController.PresentViewController(alert, true, null);
 				return false;
 			}
 			var isRecording = string.IsNullOrEmpty(host);

@@ -720,7 +720,7 @@ namespace Proxy.Mono.IOS.Master
 				if (CloseOnDismiss)
 					CloseScreen();
 			}));
-			PresentViewController(alert, true, null);
+			(View.Window != null ? this : Global.GetViewController()).PresentViewController(alert, true, null);
 		}
 
 		//
