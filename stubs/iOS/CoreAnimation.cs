@@ -1,5 +1,6 @@
 // Stand-in for iOS (CoreAnimation): layers that keep their geometry and sublayers and draw into a
 // bitmap context when they are displayed.
+using System;
 using System.Collections.Generic;
 using CoreGraphics;
 using Foundation;
@@ -40,5 +41,29 @@ namespace CoreAnimation
 		public void LayoutIfNeeded() { }
 
 		public virtual void DrawInContext(CGContext ctx) { }
+
+		// What the layer drew when it was last displayed.
+		public CGImage Contents { get; set; }
+
+		// iOS's display pass: a layer that needs display draws into a bitmap context of its bounds, kept as its
+		// contents; then its sublayers.
+		internal void DisplayIfNeeded()
+		{
+			if (NeedsDisplay)
+				Contents = Draw(Bounds, DrawInContext);
+			NeedsDisplay = false;
+			foreach (var sublayer in sublayers)
+				sublayer.DisplayIfNeeded();
+		}
+
+		internal static CGImage Draw(CGRect bounds, Action<CGContext> draw)
+		{
+			if (bounds.Width < 1 || bounds.Height < 1)
+				return null;
+			using var context = new CGBitmapContext(null, (nint)bounds.Width, (nint)bounds.Height, 8, (nint)bounds.Width * 4, CGColorSpace.CreateDeviceRGB(),
+				CGBitmapFlags.PremultipliedFirst | CGBitmapFlags.ByteOrder32Little);
+			draw(context);
+			return context.ToImage();
+		}
 	}
 }

@@ -1,4 +1,5 @@
-// Stand-in for iOS (CoreFoundation): the main run loop, which runs what is posted to the main thread.
+// Stand-in for iOS (CoreFoundation): the main run loop, which runs what is posted to the main thread, each
+// followed by the display pass of the key window.
 using System;
 using System.Collections.Concurrent;
 using System.Threading;
@@ -26,7 +27,10 @@ namespace CoreFoundation
 			stopped = false;
 			while (!stopped)
 				if (queue.TryTake(out var action, 50))
+				{
 					action();
+					UIKit.UIApplication.SharedApplication.KeyWindow?.DisplayIfNeeded();
+				}
 		}
 
 		public void Stop() => stopped = true;

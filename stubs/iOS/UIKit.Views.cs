@@ -141,6 +141,25 @@ namespace UIKit
 
 		public void SetNeedsDisplay() => NeedsDisplay = true;
 
+		// iOS's display pass, for a view shown: Draw, with UIGraphics' current context, when the view needs display
+		// and draws; then its layer's tree and its subviews.
+		internal void DisplayIfNeeded()
+		{
+			if (Hidden)
+				return;
+			if (NeedsDisplay && GetType().GetMethod(nameof(Draw), new[] { typeof(CGRect) }).DeclaringType != typeof(UIView))
+				Layer.Contents = CALayer.Draw(Bounds, context =>
+				{
+					UIGraphics.current = context;
+					Draw(Bounds);
+					UIGraphics.current = null;
+				});
+			NeedsDisplay = false;
+			Layer.DisplayIfNeeded();
+			foreach (var subview in Subviews)
+				subview.DisplayIfNeeded();
+		}
+
 		public virtual CGSize SizeThatFits(CGSize size) => Frame.Size;
 
 		public void SizeToFit() => Frame = new CGRect(Frame.Location, SizeThatFits(Frame.Size));
@@ -505,10 +524,12 @@ namespace UIKit
 		public static NSString FrameEndUserInfoKey { get; } = new NSString("UIKeyboardFrameEndUserInfoKey");
 	}
 
-	// No view draws on this headless device: there is no current context.
+	// The context that a view draws into during the display pass; none outside it.
 	public static class UIGraphics
 	{
-		public static CGContext GetCurrentContext() => null;
+		internal static CGContext current;
+
+		public static CGContext GetCurrentContext() => current;
 	}
 
 	public class UIScreen : NSObject

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using CoreGraphics;
 using Foundation;
 using Proxy.Mono.IOS.Master;
 using UIKit;
@@ -80,6 +81,24 @@ namespace Master4Mobile.Tests
 		{
 			Ui(() => ((UITabBarController)UIApplication.SharedApplication.KeyWindow.RootViewController).SelectedIndex = Index);
 			return Assert.IsAssignableFrom<T>(Shown);
+		}
+
+		// What a layer drew (its contents), as pixels.
+		public static CGBitmapContext Pixels(CGImage Image)
+		{
+			if (Image == null)
+				return null;
+			var context = new CGBitmapContext(null, Image.Width, Image.Height, 8, Image.Width * 4, CGColorSpace.CreateDeviceRGB(), CGBitmapFlags.PremultipliedFirst | CGBitmapFlags.ByteOrder32Little);
+			context.DrawImage(new CGRect(0, 0, Image.Width, Image.Height), Image);
+			return context;
+		}
+
+		// ARGB of a pixel.
+		public static uint Pixel(CGBitmapContext Context, int X, int Y)
+		{
+			var pixel = new byte[4];
+			System.Runtime.InteropServices.Marshal.Copy(Context.Data + (Y * (int)Context.Width + X) * 4, pixel, 0, 4);
+			return BitConverter.ToUInt32(pixel);
 		}
 
 		// Every outlet of the view or controller, and of the views it holds, is set.

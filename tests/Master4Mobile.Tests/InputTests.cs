@@ -52,6 +52,8 @@ namespace Master4Mobile.Tests
 			Deliver<UITapGestureRecognizer>(g => g.NumberOfTouchesRequired == 3, 140, 80, UIGestureRecognizerState.Ended);
 
 			App.Until(() => Pixel(100, 80) == (255, 0, 0) && Pixel(120, 80) == (0, 0, 255) && Pixel(140, 80) == (0, 255, 0), "the clicks' marks");
+			var indicator = App.Ui(() => view.Subviews.OfType<TouchIndicatorView>().Single());
+			Assert.Equal(0xFFFFFFFF, App.Pixel(App.Ui(() => App.Pixels(indicator.Layer.Contents)), 140, 80));
 			Assert.Equal("Trackpad", Button("Trackpad").Title);
 		}
 
@@ -126,13 +128,12 @@ namespace Master4Mobile.Tests
 		[Fact]
 		public void TheAppGoingToTheBackgroundAndBackReachesTheOpenScreen()
 		{
-			App.Ui(() =>
+			Assert.True(App.Ui(() =>
 			{
 				UIApplication.SharedApplication.EnterBackground();
 				UIApplication.SharedApplication.EnterForeground();
-			});
-
-			Assert.True(view.NeedsDisplay);
+				return view.NeedsDisplay;
+			}));
 			Assert.Equal(ConnectState.Connected, screen.ConnectState);
 		}
 

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.InteropServices;
+using CoreGraphics;
 using Proxy.Mono.ClientSDK.PrxRC;
 using Proxy.Mono.IOS.CommonControls;
 using Proxy.Mono.IOS.Master;
@@ -36,14 +37,13 @@ namespace Master4Mobile.Tests
 		static void TapPrompt(string Button) =>
 			App.Ui(() => LogonPrompt().Subviews.SelectMany(v => v.Subviews).OfType<UIButton>().First(b => b.CurrentTitle == Button).SendActionForControlEvents(UIControlEvent.TouchUpInside));
 
-		// The offscreen context's pixels of a rectangle equal the host's framebuffer's (within a JPEG's tolerance).
-		bool ShowsHostScreen(RemoteControlScreen Screen, SSP2007Protocol.RECT Rect, int Tolerance = 0)
+		// The pixels of a rectangle equal the host's framebuffer's (within a JPEG's tolerance).
+		bool ShowsHostScreen(CGBitmapContext Context, SSP2007Protocol.RECT Rect, int Tolerance = 0)
 		{
-			var context = Screen.Display.OffscreenContext;
-			if (context == null || context.Width != host.Width)
+			if (Context == null || Context.Width != host.Width)
 				return false;
 			var pixels = new byte[host.Width * host.Height * 4];
-			Marshal.Copy(context.Data, pixels, 0, pixels.Length);
+			Marshal.Copy(Context.Data, pixels, 0, pixels.Length);
 			for (int y = Rect.top; y < Rect.bottom; y++)
 				for (int x = Rect.left * 4; x < Rect.right * 4; x++)
 					if (Math.Abs(pixels[y * host.Width * 4 + x] - host.Framebuffer[y * host.Width * 4 + x]) > Tolerance)
@@ -57,25 +57,32 @@ namespace Master4Mobile.Tests
 			var screen = Open();
 
 			App.Until(() => screen.ConnectState == ConnectState.Connected, "the connection");
-			App.Until(() => ShowsHostScreen(screen, new SSP2007Protocol.RECT(0, 0, host.Width, host.Height)), "the host's screen");
+			App.Until(() => ShowsHostScreen(screen.Display.OffscreenContext, new SSP2007Protocol.RECT(0, 0, host.Width, host.Height)), "the host's screen");
 			Assert.Same(screen, App.Ui(() => ((UINavigationController)tabs.SelectedViewController).TopViewController));
 			Assert.Equal(host.Name, screen.Title);
 			Assert.Equal(host.Version, screen.HostVersion);
 
 			host.Jpeg = true;
 			host.Paint(new SSP2007Protocol.RECT(40, 30, 120, 90), 200, 30, 60);
-			App.Until(() => ShowsHostScreen(screen, new SSP2007Protocol.RECT(40, 30, 120, 90), 8), "the JPEG update");
+			App.Until(() => ShowsHostScreen(screen.Display.OffscreenContext, new SSP2007Protocol.RECT(40, 30, 120, 90), 8), "the JPEG update");
 
 			host.MovePointer(150, 100);
 			App.Until(() => screen.Display.CurrentPointerPosition.X == 150 && screen.Display.CurrentPointerPosition.Y == 100, "the pointer's move");
 			Assert.Equal(150, App.Ui(() => ((RCLayer)screen.View.Subviews.OfType<RemoteControlView>().Single().RCLayer).CurrentPointerPosition.X));
+
+			// The device's screen: what RCLayer drew, the host's pixels and the pointer's arrow over them
+			App.Until(() => ShowsHostScreen(Shown(screen), new SSP2007Protocol.RECT(0, 0, host.Width, 100), 8)
+				&& ShowsHostScreen(Shown(screen), new SSP2007Protocol.RECT(0, 116, host.Width, host.Height), 8) && App.Pixel(Shown(screen), 152, 110) == 0xFF000000, "the device's screen");
 		}
+
+		// The device's screen: what RCLayer drew.
+		static CGBitmapContext Shown(RemoteControlScreen Screen) => App.Ui(() => App.Pixels(Screen.View.Subviews.OfType<RemoteControlView>().Single().RCLayer.Contents));
 
 		[Fact]
 		public void TheClipRegionAndTheTextModeAreDrawn()
 		{
 			var screen = Open();
-			App.Until(() => ShowsHostScreen(screen, new SSP2007Protocol.RECT(0, 0, host.Width, host.Height)), "the host's screen");
+			App.Until(() => ShowsHostScreen(screen.Display.OffscreenContext, new SSP2007Protocol.RECT(0, 0, host.Width, host.Height)), "the host's screen");
 
 			host.SendClipRegion(new SSP2007Protocol.RECT(0, 0, host.Width, host.Height), new SSP2007Protocol.RECT(100, 100, 200, 150));
 			App.Until(() => Pixel(screen, 50, 50) == 0xFF000000 && Pixel(screen, 150, 125) == 0 && Pixel(screen, 99, 125) == 0xFF808080, "the clip region");
@@ -88,13 +95,7 @@ namespace Master4Mobile.Tests
 		}
 
 		// ARGB of a pixel of the offscreen context.
-		static uint Pixel(RemoteControlScreen Screen, int X, int Y)
-		{
-			var context = Screen.Display.OffscreenContext;
-			var pixel = new byte[4];
-			Marshal.Copy(context.Data + (Y * (int)context.Width + X) * 4, pixel, 0, 4);
-			return BitConverter.ToUInt32(pixel);
-		}
+		static uint Pixel(RemoteControlScreen Screen, int X, int Y) => App.Pixel(Screen.Display.OffscreenContext, X, Y);
 
 		[Fact]
 		public void AnUntrustedCertificateIsWarnedAbout()

@@ -201,6 +201,7 @@ namespace Proxy.Mono.IOS.Master
         public override void LayoutSubviews()
         {
             contentView.Frame = new CGRect(0, 0, display.Width, display.Height);
+            touchIndicator.Frame = contentView.Frame;
         }
 
         public void ProcessSeekComplete(bool DoNotResume = false)
