@@ -63,7 +63,7 @@ namespace ProxyHost
 		// Real time a second of recording takes at 1x.
 		public static readonly TimeSpan RecordingSecond = TimeSpan.FromMilliseconds(200);
 
-		// Records the screen as it is now, then changed frame by frame (frame i: red i * 20, green 100, blue 200).
+		// Makes a recording of numbered frames, each of one colour over the whole screen (frame i: red i * 20, green 100, blue 200).
 		public void Record(string Name, int Frames)
 		{
 			var frames = new List<byte[]>();

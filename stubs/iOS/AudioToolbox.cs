@@ -6,11 +6,7 @@ namespace AudioToolbox
 {
 	public class SystemSound : NSObject
 	{
-		SystemSound(string path) { Path = path; }
-
-		public string Path { get; }
-
-		public static SystemSound FromFile(string filename) => File.Exists(filename) ? new SystemSound(filename) : null;
+		public static SystemSound FromFile(string filename) => File.Exists(filename) ? new SystemSound() : null;
 
 		public void PlaySystemSound() { }
 	}

@@ -34,8 +34,6 @@ namespace CoreAnimation
 			sublayers.Add(layer);
 		}
 
-		public void SetNeedsDisplay() => NeedsDisplay = true;
-
 		public void SetNeedsDisplayInRect(CGRect rect) => NeedsDisplay = true;
 
 		public void LayoutIfNeeded() { }

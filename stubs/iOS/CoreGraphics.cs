@@ -43,8 +43,6 @@ namespace CoreGraphics
 
 		public CGRect(CGPoint location, CGSize size) { Location = location; Size = size; }
 
-		public static CGRect Empty => default;
-
 		public nfloat X { get => Location.X; set => Location.X = value; }
 
 		public nfloat Y { get => Location.Y; set => Location.Y = value; }
@@ -75,8 +73,6 @@ namespace CoreGraphics
 
 		public nfloat[] Components { get; }
 
-		public nfloat Alpha => Components[3];
-
 		internal SKColor ToSK() => new SKColor(Byte(Components[0]), Byte(Components[1]), Byte(Components[2]), Byte(Components[3]));
 
 		static byte Byte(nfloat value) => (byte)Math.Round(Math.Clamp((double)value, 0, 1) * 255);
@@ -86,13 +82,9 @@ namespace CoreGraphics
 
 	public class CGColorSpace : IDisposable
 	{
-		CGColorSpace(int components) { Components = components; }
+		public static CGColorSpace CreateDeviceRGB() => new CGColorSpace();
 
-		public nint Components { get; }
-
-		public static CGColorSpace CreateDeviceRGB() => new CGColorSpace(3);
-
-		public static CGColorSpace CreateDeviceGray() => new CGColorSpace(1);
+		public static CGColorSpace CreateDeviceGray() => new CGColorSpace();
 
 		public void Dispose() { }
 	}
@@ -130,43 +122,28 @@ namespace CoreGraphics
 
 	public enum CGColorRenderingIntent
 	{
-		Default,
-		AbsoluteColorimetric,
-		RelativeColorimetric,
-		Perceptual,
-		Saturation
+		Default
 	}
 
 	public enum CGImageAlphaInfo : uint
 	{
 		None,
-		PremultipliedLast,
-		PremultipliedFirst,
+		PremultipliedFirst = 2,
 		Last,
 		First,
 		NoneSkipLast,
-		NoneSkipFirst,
-		Only
+		NoneSkipFirst
 	}
 
 	[Flags]
 	public enum CGBitmapFlags : uint
 	{
-		None = 0,
-		PremultipliedLast = 1,
 		PremultipliedFirst = 2,
-		Last = 3,
-		First = 4,
-		NoneSkipLast = 5,
 		NoneSkipFirst = 6,
-		Only = 7,
 		AlphaInfoMask = 0x1F,
 		ByteOrderMask = 0x7000,
 		ByteOrderDefault = 0,
-		ByteOrder16Little = 0x1000,
-		ByteOrder32Little = 0x2000,
-		ByteOrder16Big = 0x3000,
-		ByteOrder32Big = 0x4000
+		ByteOrder32Little = 0x2000
 	}
 
 	public class CGImage : IDisposable
@@ -249,8 +226,6 @@ namespace CoreGraphics
 		SKPath path = new SKPath();
 
 		protected CGContext() { }
-
-		public CGContext(SKCanvas canvas) { this.canvas = canvas; }
 
 		public void ScaleCTM(nfloat sx, nfloat sy) => canvas.Scale((float)sx, (float)sy);
 

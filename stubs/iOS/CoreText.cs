@@ -6,13 +6,7 @@ namespace CoreText
 {
 	public class CTFont : NSObject
 	{
-		public CTFont(string name, nfloat size)
-		{
-			Name = name;
-			Size = size;
-		}
-
-		public string Name { get; }
+		public CTFont(string name, nfloat size) { Size = size; }
 
 		public nfloat Size { get; }
 

@@ -13,22 +13,16 @@ namespace Foundation
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class RegisterAttribute : Attribute
 	{
-		public RegisterAttribute() { }
-
 		public RegisterAttribute(string name) { Name = name; }
 
-		public RegisterAttribute(string name, bool isWrapper) { Name = name; IsWrapper = isWrapper; }
+		public RegisterAttribute(string name, bool isWrapper) { Name = name; }
 
 		public string Name { get; set; }
-
-		public bool IsWrapper { get; set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Method | AttributeTargets.Property | AttributeTargets.Constructor)]
 	public sealed class ExportAttribute : Attribute
 	{
-		public ExportAttribute() { }
-
 		public ExportAttribute(string selector) { Selector = selector; }
 
 		public string Selector { get; set; }
@@ -38,17 +32,11 @@ namespace Foundation
 	public sealed class OutletAttribute : Attribute
 	{
 		public OutletAttribute() { }
-
-		public OutletAttribute(string name) { Name = name; }
-
-		public string Name { get; set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Method)]
 	public sealed class ActionAttribute : Attribute
 	{
-		public ActionAttribute() { }
-
 		public ActionAttribute(string selector) { Selector = selector; }
 
 		public string Selector { get; set; }
@@ -176,13 +164,6 @@ namespace Foundation
 		public override string ToString() => value.ToString(System.Globalization.CultureInfo.InvariantCulture);
 	}
 
-	public class NSData : NSObject
-	{
-		public NSData(byte[] bytes) { Bytes = bytes; }
-
-		public byte[] Bytes { get; }
-	}
-
 	public class NSArray : NSObject, IEnumerable<NSObject>
 	{
 		internal readonly List<NSObject> items;
@@ -207,8 +188,6 @@ namespace Foundation
 		public static NSDictionary FromFile(string path) => File.Exists(path) ? PropertyList.Read(path) as NSDictionary : null;
 
 		public nuint Count => (nuint)items.Count;
-
-		public NSObject[] Keys => items.Keys.ToArray();
 
 		public NSObject[] Values => items.Values.ToArray();
 
@@ -253,8 +232,6 @@ namespace Foundation
 					return NSNumber.FromBoolean(true);
 				case "false":
 					return NSNumber.FromBoolean(false);
-				case "data":
-					return new NSData(Convert.FromBase64String(e.Value.Trim()));
 				default:
 					return new NSString(e.Value);
 			}
@@ -283,16 +260,7 @@ namespace Foundation
 
 	public class NSNotification : NSObject
 	{
-		public NSNotification(NSString name, NSObject obj, NSDictionary userInfo)
-		{
-			Name = name;
-			Object = obj;
-			UserInfo = userInfo;
-		}
-
-		public NSString Name { get; }
-
-		public NSObject Object { get; }
+		public NSNotification(NSDictionary userInfo) { UserInfo = userInfo; }
 
 		public NSDictionary UserInfo { get; }
 	}
@@ -335,7 +303,7 @@ namespace Foundation
 
 		public void PostNotificationName(string aName, NSObject anObject, NSDictionary aUserInfo = null)
 		{
-			var notification = new NSNotification(new NSString(aName), anObject, aUserInfo);
+			var notification = new NSNotification(aUserInfo);
 			List<Observer> targets;
 			lock (observers)
 				targets = observers.Where(o => (o.Name == null || o.Name.ToString() == aName) && (o.Sender == null || o.Sender == anObject)).ToList();
@@ -346,8 +314,6 @@ namespace Foundation
 
 	public class NSValue : NSObject
 	{
-		public NSValue(CoreGraphics.CGRect rect) { CGRectValue = rect; }
-
 		public CoreGraphics.CGRect CGRectValue { get; }
 	}
 
@@ -438,18 +404,13 @@ namespace Foundation
 	{
 		public NSError(NSString domain, nint code, string description = null)
 		{
-			Domain = domain;
 			Code = code;
 			Description = description ?? domain + " " + code;
 		}
 
-		public NSString Domain { get; }
-
 		public nint Code { get; }
 
 		public string Description { get; }
-
-		public string LocalizedDescription => Description;
 	}
 
 	public enum NSUrlError
@@ -463,8 +424,7 @@ namespace Foundation
 	{
 		None,
 		ForSession,
-		Permanent,
-		Synchronizable
+		Permanent
 	}
 
 	public class NSUrlCredential : NSObject
@@ -577,16 +537,13 @@ namespace Foundation
 
 	public class NSUrlAuthenticationChallenge : NSObject
 	{
-		public NSUrlAuthenticationChallenge(NSUrlProtectionSpace space, NSUrlCredential proposedCredential, nint previousFailureCount)
+		public NSUrlAuthenticationChallenge(NSUrlProtectionSpace space, nint previousFailureCount)
 		{
 			ProtectionSpace = space;
-			ProposedCredential = proposedCredential;
 			PreviousFailureCount = previousFailureCount;
 		}
 
 		public NSUrlProtectionSpace ProtectionSpace { get; }
-
-		public NSUrlCredential ProposedCredential { get; }
 
 		public nint PreviousFailureCount { get; }
 	}
@@ -595,21 +552,11 @@ namespace Foundation
 	{
 		UseCredential,
 		PerformDefaultHandling,
-		CancelAuthenticationChallenge,
-		RejectProtectionSpace
+		CancelAuthenticationChallenge
 	}
 
 	public class NSHttpCookie : NSObject
 	{
-		public NSHttpCookie(string name, string value)
-		{
-			Name = name;
-			Value = value;
-		}
-
-		public string Name { get; }
-
-		public string Value { get; }
 	}
 }
 

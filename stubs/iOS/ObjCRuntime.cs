@@ -14,11 +14,7 @@ namespace ObjCRuntime
 
 		public static NativeHandle Zero => default;
 
-		public IntPtr Handle => handle;
-
 		internal static NativeHandle Next() => new NativeHandle(new IntPtr(Interlocked.Increment(ref last)));
-
-		public static implicit operator IntPtr(NativeHandle value) => value.handle;
 
 		public static implicit operator NativeHandle(IntPtr value) => new NativeHandle(value);
 

@@ -19,10 +19,6 @@ namespace UIKit
 
 		public UIViewController(NativeHandle handle) : base(handle) { }
 
-		public UIViewController(NSCoder coder) : base(coder) { }
-
-		public UIViewController(string nibName, NSBundle bundle) { }
-
 		// Loads the view once (LoadView, then ViewDidLoad).
 		public UIView View
 		{
@@ -169,8 +165,6 @@ namespace UIKit
 		public UINavigationController() { }
 
 		public UINavigationController(NativeHandle handle) : base(handle) { }
-
-		public UINavigationController(UIViewController rootViewController) { PushViewController(rootViewController, false); }
 
 		public UIViewController[] ViewControllers
 		{
@@ -417,17 +411,9 @@ namespace UIKit
 
 	public class UIBarButtonItem : NSObject
 	{
-		public UIBarButtonItem() { }
-
 		public UIBarButtonItem(NativeHandle handle) : base(handle) { }
 
 		public UIBarButtonItem(UIView customView) { CustomView = customView; }
-
-		public UIBarButtonItem(UIBarButtonSystemItem systemItem, EventHandler handler)
-		{
-			SystemItem = systemItem;
-			Clicked += handler;
-		}
 
 		public event EventHandler Clicked;
 
@@ -455,8 +441,6 @@ namespace UIKit
 
 	public class UIToolbar : UIView
 	{
-		public UIToolbar() { }
-
 		public UIToolbar(NativeHandle handle) : base(handle) { }
 
 		public UIBarButtonItem[] Items { get; set; } = new UIBarButtonItem[0];
@@ -477,8 +461,6 @@ namespace UIKit
 
 	public class UINavigationBar : UIView
 	{
-		public UINavigationBar() { }
-
 		public UINavigationBar(NativeHandle handle) : base(handle) { }
 
 		public UIColor BarTintColor { get; set; }
@@ -490,16 +472,7 @@ namespace UIKit
 
 	public class UIStoryboardSegue : NSObject
 	{
-		public UIStoryboardSegue(string identifier, UIViewController source, UIViewController destination)
-		{
-			Identifier = identifier;
-			SourceViewController = source;
-			DestinationViewController = destination;
-		}
-
-		public string Identifier { get; }
-
-		public UIViewController SourceViewController { get; }
+		public UIStoryboardSegue(UIViewController destination) { DestinationViewController = destination; }
 
 		public UIViewController DestinationViewController { get; }
 	}
@@ -509,13 +482,9 @@ namespace UIKit
 		Action<UIAlertAction> handler;
 
 		public static UIAlertAction Create(string title, UIAlertActionStyle style, Action<UIAlertAction> handler) =>
-			new UIAlertAction { Title = title, Style = style, handler = handler };
+			new UIAlertAction { Title = title, handler = handler };
 
 		public string Title { get; private set; }
-
-		public UIAlertActionStyle Style { get; private set; }
-
-		public bool Enabled { get; set; } = true;
 
 		// What a tap on the action's button calls: the alert goes away and the action's handler runs.
 		public void Tap(UIAlertController alert)
@@ -530,11 +499,9 @@ namespace UIKit
 		readonly List<UIAlertAction> actions = new List<UIAlertAction>();
 
 		public static UIAlertController Create(string title, string message, UIAlertControllerStyle preferredStyle) =>
-			new UIAlertController { Title = title, Message = message, PreferredStyle = preferredStyle };
+			new UIAlertController { Title = title, Message = message };
 
 		public string Message { get; set; }
-
-		public UIAlertControllerStyle PreferredStyle { get; private set; }
 
 		public UIAlertAction[] Actions => actions.ToArray();
 
@@ -545,8 +512,6 @@ namespace UIKit
 	{
 		readonly Action<UIGestureRecognizer> action;
 		CGPoint location;
-
-		public UIGestureRecognizer() { }
 
 		public UIGestureRecognizer(Action action) { this.action = _ => action(); }
 
@@ -590,8 +555,6 @@ namespace UIKit
 
 	public class UILongPressGestureRecognizer : UIGestureRecognizer
 	{
-		public UILongPressGestureRecognizer(Action action) : base(action) { }
-
 		public UILongPressGestureRecognizer(Action<UILongPressGestureRecognizer> action) : base(g => action((UILongPressGestureRecognizer)g)) { }
 
 		public double MinimumPressDuration { get; set; } = 0.5;

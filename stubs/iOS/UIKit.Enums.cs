@@ -6,12 +6,10 @@ namespace UIKit
 	[Flags]
 	public enum UIViewAutoresizing : ulong
 	{
-		None = 0,
 		FlexibleLeftMargin = 1,
 		FlexibleWidth = 2,
 		FlexibleRightMargin = 4,
 		FlexibleTopMargin = 8,
-		FlexibleHeight = 16,
 		FlexibleBottomMargin = 32
 	}
 
@@ -34,23 +32,23 @@ namespace UIKit
 		ValueChanged = 4096
 	}
 
-	public enum UIButtonType { Custom, System, DetailDisclosure, InfoLight, InfoDark, ContactAdd }
+	public enum UIButtonType { Custom, InfoLight = 3 }
 
-	public enum UILineBreakMode { WordWrap, CharacterWrap, Clip, HeadTruncation, TailTruncation, MiddleTruncation }
+	public enum UILineBreakMode { WordWrap, Clip = 2 }
 
-	public enum UITextAlignment { Left, Center, Right, Justified, Natural }
+	public enum UITextAlignment { Center = 1 }
 
-	public enum UITextFieldViewMode { Never, WhileEditing, UnlessEditing, Always }
+	public enum UITextFieldViewMode { Always = 3 }
 
-	public enum UITextBorderStyle { None, Line, Bezel, RoundedRect }
+	public enum UITextBorderStyle { RoundedRect = 3 }
 
-	public enum UITextAutocorrectionType { Default, No, Yes }
+	public enum UITextAutocorrectionType { No = 1 }
 
-	public enum UITextAutocapitalizationType { None, Words, Sentences, AllCharacters }
+	public enum UITextAutocapitalizationType { None }
 
-	public enum UIDeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
+	public enum UIDeviceOrientation { Unknown, Portrait, LandscapeLeft = 3, LandscapeRight }
 
-	public enum UIInterfaceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeRight, LandscapeLeft }
+	public enum UIInterfaceOrientation { LandscapeLeft = 4 }
 
 	[Flags]
 	public enum UIInterfaceOrientationMask : ulong
@@ -59,7 +57,6 @@ namespace UIKit
 		LandscapeLeft = 16,
 		LandscapeRight = 8,
 		PortraitUpsideDown = 4,
-		Landscape = LandscapeLeft | LandscapeRight,
 		All = Portrait | LandscapeLeft | LandscapeRight | PortraitUpsideDown
 	}
 
@@ -67,41 +64,27 @@ namespace UIKit
 
 	public enum UIAlertControllerStyle { ActionSheet, Alert }
 
-	public enum UIBarButtonSystemItem { Done, Cancel, Edit, Save, Add, FlexibleSpace, FixedSpace, Refresh = 13, Stop = 14 }
+	public enum UIBarButtonSystemItem { Done, Edit = 2 }
 
-	public enum UIGestureRecognizerState { Possible, Began, Changed, Ended, Cancelled, Failed, Recognized = Ended }
+	public enum UIGestureRecognizerState { Began = 1, Changed, Ended }
 
-	public enum UITableViewRowAnimation { Fade, Right, Left, Top, Bottom, None, Middle, Automatic = 100 }
+	public enum UITableViewRowAnimation { Fade }
 
-	public enum UITableViewCellEditingStyle { None, Delete, Insert }
+	public enum UITableViewCellEditingStyle { Delete = 1 }
 
-	public enum UIViewContentMode { ScaleToFill, ScaleAspectFit, ScaleAspectFill, Redraw, Center }
+	public enum UIViewContentMode { Center = 4 }
 
 	[Flags]
 	public enum UIKeyModifierFlags : long
 	{
-		AlphaShift = 1 << 16,
 		Shift = 1 << 17,
 		Control = 1 << 18,
 		Alternate = 1 << 19,
-		Command = 1 << 20,
-		NumericPad = 1 << 21
+		Command = 1 << 20
 	}
 
 	public struct UIEdgeInsets
 	{
-		public nfloat Top;
-		public nfloat Left;
-		public nfloat Bottom;
-		public nfloat Right;
-
-		public UIEdgeInsets(nfloat top, nfloat left, nfloat bottom, nfloat right)
-		{
-			Top = top;
-			Left = left;
-			Bottom = bottom;
-			Right = right;
-		}
-
+		public UIEdgeInsets(nfloat top, nfloat left, nfloat bottom, nfloat right) { }
 	}
 }

@@ -83,8 +83,6 @@ namespace UIKit
 
 		public bool UserInteractionEnabled { get; set; } = true;
 
-		public string AccessibilityLabel { get; set; }
-
 		public UIView Superview { get; private set; }
 
 		public UIView[] Subviews => subviews.ToArray();
@@ -167,8 +165,6 @@ namespace UIKit
 
 	public class UIWindow : UIView
 	{
-		public UIWindow() { }
-
 		public UIWindow(CGRect frame) : base(frame) { }
 
 		public UIViewController RootViewController { get; set; }
@@ -198,8 +194,6 @@ namespace UIKit
 		public UIControl() { }
 
 		public UIControl(NativeHandle handle) : base(handle) { }
-
-		public UIControl(CGRect frame) : base(frame) { }
 
 		public bool Enabled { get; set; } = true;
 
@@ -248,8 +242,6 @@ namespace UIKit
 
 		public UIButton(NativeHandle handle) : base(handle) { }
 
-		public UIButton(CGRect frame) : base(frame) { }
-
 		public static UIButton FromType(UIButtonType type) => new UIButton(type);
 
 		public UIEdgeInsets ContentEdgeInsets { get; set; }
@@ -278,8 +270,6 @@ namespace UIKit
 		public UILabel() { }
 
 		public UILabel(NativeHandle handle) : base(handle) { }
-
-		public UILabel(CGRect frame) : base(frame) { }
 
 		public string Text { get; set; }
 
@@ -326,14 +316,10 @@ namespace UIKit
 		public UITextAutocapitalizationType AutocapitalizationType { get; set; }
 
 		public bool SecureTextEntry { get; set; }
-
-		public UITextFieldDelegate Delegate { get; set; }
 	}
 
 	public class UITextView : UIScrollView
 	{
-		public UITextView() { }
-
 		public UITextView(NativeHandle handle) : base(handle) { }
 
 		public string Text { get; set; }
@@ -350,8 +336,6 @@ namespace UIKit
 
 	public class UISlider : UIControl
 	{
-		public UISlider() { }
-
 		public UISlider(NativeHandle handle) : base(handle) { }
 
 		public float MinValue { get; set; }
@@ -365,8 +349,6 @@ namespace UIKit
 
 	public class UIStepper : UIControl
 	{
-		public UIStepper() { }
-
 		public UIStepper(NativeHandle handle) : base(handle) { }
 
 		public double Value { get; set; }
@@ -376,8 +358,6 @@ namespace UIKit
 	{
 		readonly List<string> titles = new List<string>();
 		readonly HashSet<nint> disabled = new HashSet<nint>();
-
-		public UISegmentedControl() { }
 
 		public UISegmentedControl(NativeHandle handle) : base(handle) { }
 
@@ -405,21 +385,15 @@ namespace UIKit
 
 	public class UIActivityIndicatorView : UIView
 	{
-		public UIActivityIndicatorView() { }
-
 		public UIActivityIndicatorView(NativeHandle handle) : base(handle) { }
 
-		public bool IsAnimating { get; private set; }
+		public void StartAnimating() { }
 
-		public void StartAnimating() => IsAnimating = true;
-
-		public void StopAnimating() => IsAnimating = false;
+		public void StopAnimating() { }
 	}
 
 	public class UIProgressView : UIView
 	{
-		public UIProgressView() { }
-
 		public UIProgressView(NativeHandle handle) : base(handle) { }
 
 	}
@@ -514,9 +488,6 @@ namespace UIKit
 
 	public class UIWebErrorArgs : EventArgs
 	{
-		public UIWebErrorArgs(NSError error) { Error = error; }
-
-		public NSError Error { get; }
 	}
 
 	public static class UIKeyboard
@@ -537,8 +508,6 @@ namespace UIKit
 		public static UIScreen MainScreen { get; } = new UIScreen();
 
 		public CGRect Bounds => new CGRect(0, 0, 1024, 768);
-
-		public nfloat Scale => 2;
 	}
 
 	public class UIDevice : NSObject

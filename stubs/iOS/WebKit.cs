@@ -200,7 +200,7 @@ namespace WebKit
 				if (response?.StatusCode == HttpStatusCode.Unauthorized)
 				{
 					var space = new NSUrlProtectionSpace(url.Host, url.Port?.Int32Value ?? 80, url.Scheme, null, "NSURLAuthenticationMethodHTTPBasic");
-					navigationDelegate.DidReceiveAuthenticationChallenge(this, new NSUrlAuthenticationChallenge(space, null, failures), (disposition, given) =>
+					navigationDelegate.DidReceiveAuthenticationChallenge(this, new NSUrlAuthenticationChallenge(space, failures), (disposition, given) =>
 					{
 						if (disposition == NSUrlSessionAuthChallengeDisposition.UseCredential && given != null)
 							Load(url, navigation, navigationDelegate, failures + 1, given);
@@ -250,9 +250,8 @@ namespace WebKit
 		{
 			foreach (var header in headers)
 			{
-				var pair = header.Split(';')[0].Split('=', 2);
-				if (pair.Length == 2)
-					yield return new NSHttpCookie(pair[0].Trim(), pair[1].Trim());
+				if (header.Split(';')[0].Contains('='))
+					yield return new NSHttpCookie();
 			}
 		}
 	}
