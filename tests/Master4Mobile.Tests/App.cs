@@ -15,24 +15,28 @@ namespace Master4Mobile.Tests
 	static class App
 	{
 		static System.Threading.Thread mainThread;
+		static Exception mainFailed;
 
-		// Starts the app as Main does (its delegate, Main.storyboard and the tab bar), on the main loop that
-		// the app's events go through, as on a device.
+		// Starts the app through its Main, on a thread of its own as on a device: Main sets up logging and
+		// UIApplication.Main brings up the delegate, Main.storyboard and the tab bar, then runs the main loop
+		// that the app's events go through. Later starts bring the app up afresh on that loop.
 		public static UITabBarController Start()
 		{
 			if (mainThread == null)
 			{
-				// the logging that Main sets up
-				ProxyPortConfig.LogSettingManager.Instance().Logging = ProxyPortLog.Logging.CPPLoggingService.Instance();
-				mainThread = new System.Threading.Thread(() => CoreFoundation.CFRunLoop.Main.Run()) { IsBackground = true };
+				mainThread = new System.Threading.Thread(() =>
+				{
+					try { typeof(Application).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] }); }
+					catch (Exception e) { mainFailed = e; }
+				}) { IsBackground = true };
 				mainThread.Start();
-				Until(() => Ui(() => System.Threading.Thread.CurrentThread == mainThread), "the main loop");
+				Until(() => mainFailed != null || Ui(() => System.Threading.Thread.CurrentThread == mainThread), "the main loop");
+				Assert.Null(mainFailed);
 			}
-			return Ui(() =>
-			{
-				UIApplication.Start();
-				return (UITabBarController)UIApplication.SharedApplication.KeyWindow.RootViewController;
-			});
+			else
+				Ui(() => UIApplication.Start());
+			Assert.Null(mainFailed);
+			return Ui(() => (UITabBarController)UIApplication.SharedApplication.KeyWindow.RootViewController);
 		}
 
 		// A session to the stand-in's host or recording, opened as the lists and links open one.

@@ -103,7 +103,9 @@ namespace Master4Mobile.Tests
 			host.UntrustedCertificate = true;
 			Open();
 
-			App.Alert("is not trusted");
+			var warning = App.Alert("is not trusted");
+			Assert.Equal("Certificate", warning.Title);
+			Assert.Equal(new[] { "OK", "Disconnect" }, warning.Actions.Select(a => a.Title));
 		}
 
 		[Fact]

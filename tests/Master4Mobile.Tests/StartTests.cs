@@ -12,6 +12,7 @@ namespace Master4Mobile.Tests
 		{
 			var tabs = App.Start();
 
+			Assert.IsType<ProxyPortLog.Logging.CPPLoggingService>(ProxyPortConfig.LogSettingManager.Instance().Logging);
 			Assert.IsType<MainTabBarController>(tabs);
 			Assert.Equal(5, tabs.ViewControllers.Length);
 			App.AssertOutletsSet(App.Tab<RecentWebConsoleViewController>(0));
