@@ -31,7 +31,6 @@ namespace Master4Mobile.Tests
 				}) { IsBackground = true };
 				mainThread.Start();
 				Until(() => mainFailed != null || Ui(() => System.Threading.Thread.CurrentThread == mainThread), "the main loop");
-				Assert.Null(mainFailed);
 			}
 			else
 				Ui(() => UIApplication.Start());

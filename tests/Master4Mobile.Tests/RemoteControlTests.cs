@@ -71,8 +71,8 @@ namespace Master4Mobile.Tests
 			Assert.Equal(150, App.Ui(() => ((RCLayer)screen.View.Subviews.OfType<RemoteControlView>().Single().RCLayer).CurrentPointerPosition.X));
 
 			// The device's screen: what RCLayer drew, the host's pixels and the pointer's arrow over them
-			App.Until(() => ShowsHostScreen(Shown(screen), new SSP2007Protocol.RECT(0, 0, host.Width, 100), 8)
-				&& ShowsHostScreen(Shown(screen), new SSP2007Protocol.RECT(0, 116, host.Width, host.Height), 8) && App.Pixel(Shown(screen), 152, 110) == 0xFF000000, "the device's screen");
+			App.Until(() => Shown(screen) is var shown && ShowsHostScreen(shown, new SSP2007Protocol.RECT(0, 0, host.Width, 100), 8)
+				&& ShowsHostScreen(shown, new SSP2007Protocol.RECT(0, 116, host.Width, host.Height), 8) && App.Pixel(shown, 152, 110) == 0xFF000000, "the device's screen");
 		}
 
 		// The device's screen: what RCLayer drew.
