@@ -577,6 +577,14 @@ namespace Foundation
 
 		public static string HomeFolder => Environment.GetEnvironmentVariable("IOS_STANDIN_HOME") is { Length: > 0 } home ? home : Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
 
+		// As on a device, the app's home is the device's folder, and its Documents folder is always there.
+		[System.Runtime.CompilerServices.ModuleInitializer]
+		internal static void StartDevice()
+		{
+			Environment.SetEnvironmentVariable("HOME", HomeFolder);
+			Directory.CreateDirectory(Path.Combine(HomeFolder, "Documents"));
+		}
+
 		static NSUserDefaults standard;
 
 		// Read from its file once, written through on each change.

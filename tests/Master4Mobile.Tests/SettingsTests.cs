@@ -113,13 +113,14 @@ namespace Master4Mobile.Tests
 		[Fact]
 		public void SharingTheLogsHandsTheLogFilesToTheMailSheet()
 		{
-			var log = Path.Combine(LogConstants.LOG_PATH, "Master4Mobile" + ProxyPortLog.MobileConstants.LOG_EXTENSION + "-20261211.log");
-			File.WriteAllText(log, "a line");
+			var name = "Master4Mobile" + ProxyPortLog.MobileConstants.LOG_EXTENSION + "-20261211.log";
+			File.WriteAllText(Path.Combine(LogConstants.LOG_PATH, name), "a line");
 			var debug = OpenSettings(2);
 
 			App.Ui(() => Views<UIButton>(debug.View).First(b => b.CurrentTitle == "Share Logs").SendActionForControlEvents(UIControlEvent.TouchUpInside));
 
 			var sheet = Assert.IsType<UIActivityViewController>(App.Shown);
+			var log = Path.Combine(NSUserDefaults.HomeFolder, "Documents", "ProxyDiagnosticLogs", name);
 			Assert.Contains(sheet.ActivityItems, i => i.ToString() == NSUrl.FromFilename(log).ToString());
 		}
 
