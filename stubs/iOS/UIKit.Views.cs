@@ -331,6 +331,9 @@ namespace UIKit
 
 		public UISwitch(NativeHandle handle) : base(handle) { }
 
+		// A switch keeps its own size, whatever size its frame is given.
+		public override CGRect Frame { get => base.Frame; set => base.Frame = new CGRect(value.Location, new CGSize(51, 31)); }
+
 		public bool On { get; set; }
 	}
 

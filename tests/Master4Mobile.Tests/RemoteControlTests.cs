@@ -116,10 +116,31 @@ namespace Master4Mobile.Tests
 			var screen = Open("wrong");
 
 			App.Until(() => LogonPrompt() != null, "the log-on prompt");
+
+			// Its parts stand one under another in its box, in the middle of the screen, and stay so when the device turns
+			var layout = PromptLayout();
+			App.Ui(() => UIDevice.CurrentDevice.SetValueForKey(Foundation.NSNumber.FromInt32((int)UIDeviceOrientation.Portrait), new Foundation.NSString("orientation")));
+			Assert.Equal(layout, PromptLayout());
+
 			App.Ui(() => LogonPrompt().Password = "right");
 			TapPrompt("Log On");
 
 			App.Until(() => screen.ConnectState == ConnectState.Connected, "the connection");
+		}
+
+		// A layout pass of the log-on prompt: its box and its parts' frames, in rows one under another (title, message,
+		// user name, password, the switch with its label, the buttons) that leave the same margin above and below.
+		static CGRect[] PromptLayout()
+		{
+			var box = App.Ui(() => { LogonPrompt().LayoutIfNeeded(); return LogonPrompt().Subviews.Single(); });
+			var parts = App.Ui(() => box.Subviews.Select(v => v.Frame).Where(f => f.Height > 0).ToArray());
+			var rows = parts.GroupBy(f => f.Top).OrderBy(r => r.Key).ToArray();
+			Assert.Equal(7, rows.Length);
+			for (int i = 1; i < rows.Length; i++)
+				Assert.True(rows[i].Key >= rows[i - 1].Max(f => f.Bottom), $"row {i} overlaps the one above");
+			Assert.Equal(parts.Min(f => f.Top), box.Frame.Height - parts.Max(f => f.Bottom));
+			Assert.Equal(App.Ui(() => new CGPoint(UIScreen.MainScreen.Bounds.Width / 2, UIScreen.MainScreen.Bounds.Height / 2)), box.Center);
+			return parts.Prepend(box.Frame).ToArray();
 		}
 
 		[Fact]

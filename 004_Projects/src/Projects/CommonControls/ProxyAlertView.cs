@@ -218,6 +218,7 @@ namespace Proxy.Mono.IOS.CommonControls
 				// Size the container view
 				frame.Width  = 300.0f;
 				frame.Height = 2 * verticalPadding;
+				containerView.Frame = frame;
 			
 				var internalWidth = containerView.Frame.Width - 2 * horizontalMargin;
 				CoreGraphics.CGSize size;
@@ -228,7 +229,7 @@ namespace Proxy.Mono.IOS.CommonControls
 					size = titleLabel.SizeThatFits(new CoreGraphics.CGSize(internalWidth, maximumTitleHeight));
 					titleLabel.Frame = new CoreGraphics.CGRect(
 							horizontalMargin,
-							0,
+							containerView.Frame.Height,
 							internalWidth,
 							size.Height);
 					
@@ -242,7 +243,7 @@ namespace Proxy.Mono.IOS.CommonControls
 				if (!string.IsNullOrEmpty(messageLabel.Text))
 				{
 					size = messageLabel.SizeThatFits(new CoreGraphics.CGSize(internalWidth, maximumMessageHeight));
-					messageLabel.Frame = new CoreGraphics.CGRect(horizontalMargin, 0, internalWidth, size.Height);
+					messageLabel.Frame = new CoreGraphics.CGRect(horizontalMargin, containerView.Frame.Height, internalWidth, size.Height);
 					
 					var frame1 = containerView.Frame;
 					frame1.Height += size.Height;
@@ -253,7 +254,7 @@ namespace Proxy.Mono.IOS.CommonControls
 				if (style == ProxyAlertViewStyle.LoginAndPasswordInput)
 				{
 					// Size the user name
-					usernameInput.Frame = new CoreGraphics.CGRect(horizontalMargin, 0.0f, internalWidth, buttonHeight);
+					usernameInput.Frame = new CoreGraphics.CGRect(horizontalMargin, containerView.Frame.Height, internalWidth, buttonHeight);
 					
 					var frame1 = containerView.Frame;
 					frame1.Height += buttonHeight;
@@ -261,7 +262,7 @@ namespace Proxy.Mono.IOS.CommonControls
 					containerView.Frame = frame1;
 					
 					// Size the password
-					passwordInput.Frame = new CoreGraphics.CGRect(horizontalMargin, 0.0f, internalWidth, buttonHeight);
+					passwordInput.Frame = new CoreGraphics.CGRect(horizontalMargin, containerView.Frame.Height, internalWidth, buttonHeight);
 					
 					frame1 = containerView.Frame;
 					frame1.Height += buttonHeight;
@@ -269,17 +270,22 @@ namespace Proxy.Mono.IOS.CommonControls
 					containerView.Frame = frame1;
 
 					var rootX = horizontalMargin;
-					var rootY = messageLabel.Frame.Y + messageLabel.Frame.Height + 10;
+					var rootY = passwordInput.Frame.Y + passwordInput.Frame.Height + 10;
 						
 					switchButton.Frame = new CoreGraphics.CGRect(new CoreGraphics.CGPoint(rootX, rootY), switchLabel.Bounds.Size);
 
-					switchLabel.Frame = new CoreGraphics.CGRect(59, 20, 201, 21);
+					switchLabel.Frame = new CoreGraphics.CGRect(59, rootY, 201, 21);
+
+					frame1 = containerView.Frame;
+					frame1.Height += switchButton.Frame.Height + 10;
+
+					containerView.Frame = frame1;
 				}
 				
 				if (CancelButtonTitle != null)
 				{
 					// Size the cancel button
-					cancelButton.Frame = new CoreGraphics.CGRect(horizontalMargin, 0, internalWidth, buttonHeight);
+					cancelButton.Frame = new CoreGraphics.CGRect(horizontalMargin, containerView.Frame.Height, internalWidth, buttonHeight);
 					
 					var frame1 = containerView.Frame;
 					frame1.Height += buttonHeight;
@@ -292,7 +298,7 @@ namespace Proxy.Mono.IOS.CommonControls
 				for (var i = 0; i < length; i++)
 				{
 					var index = i;
-					otherButtons[index].Frame = new CoreGraphics.CGRect(horizontalMargin, 0, internalWidth, buttonHeight);
+					otherButtons[index].Frame = new CoreGraphics.CGRect(horizontalMargin, containerView.Frame.Height, internalWidth, buttonHeight);
 					
 					var frame1 = containerView.Frame;
 					frame1.Height += buttonHeight;
@@ -302,6 +308,7 @@ namespace Proxy.Mono.IOS.CommonControls
 				
 				frame = containerView.Frame;
 				frame.Height += verticalPadding * 2.0f;
+				containerView.Frame = frame;
 			
 				// Reposition the container view
 				var width  = UIScreen.MainScreen.Bounds.Width;
@@ -420,6 +427,7 @@ namespace Proxy.Mono.IOS.CommonControls
 		public void Show()
 		{
 			var window = UIApplication.SharedApplication.KeyWindow;
+			Frame = window.Bounds;
 			window.AddSubview(this);
 			
 			UpdateFirstResponder();
