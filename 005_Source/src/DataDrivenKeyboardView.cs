@@ -199,11 +199,11 @@ public class DataDrivenKeyboardView : UIView, IModifierKeyContainer, IUIInputVie
 		foreach (KeyInfo key in keys)
 		{
 			int Row = key.Row;
-			int column = keys.Find((KeyInfo x) => x.Row == Row)?.Column ?? (-1);
+			int column = key.Column;
 			foreach (UIButton current in allButtons.Where((UIButton x) => (x as KeyButton).Row == Row && (x as KeyButton).Column == column))
 			{
 				((KeyButton)current).Selected = true;
-				return;
+				break;
 			}
 		}
 	}
@@ -304,7 +304,7 @@ public class DataDrivenKeyboardView : UIView, IModifierKeyContainer, IUIInputVie
 		{
 			if (num < Subviews.Length)
 			{
-				if (Subviews[num].Handle != contextControl.Handle)
+				if (Subviews[num].Handle != contextControl?.Handle)
 				{
 					if (Subviews[num].Handle != dismissButton.Handle)
 					{
@@ -335,7 +335,7 @@ public class DataDrivenKeyboardView : UIView, IModifierKeyContainer, IUIInputVie
 		}
 		if ((keyButton.Key.Flags & 0x20) == 32)
 		{
-			KeyButton current = toggleButtons.FirstOrDefault((KeyButton x) => x.ToggleGroup == keyButton.Key.ToggleGroup);
+			KeyButton current = toggleButtons.FirstOrDefault((KeyButton x) => x.ToggleGroup == keyButton.Key.ToggleGroup && x.ToggleState != 0);
 			if (current != null && current.ToggleState != 0)
 			{
 				current.ToggleState = 0;

@@ -15,7 +15,12 @@ namespace CoreAnimation
 
 		public CGRect Bounds { get => new CGRect(CGPoint.Empty, Frame.Size); set => Frame = new CGRect(Frame.Location, value.Size); }
 
-		public CGPoint Position { get; set; }
+		// The layer's centre in its superlayer (the anchor point is the middle): moving it moves the frame.
+		public CGPoint Position
+		{
+			get => new CGPoint(Frame.X + Frame.Width / 2, Frame.Y + Frame.Height / 2);
+			set => Frame = new CGRect(value.X - Frame.Width / 2, value.Y - Frame.Height / 2, Frame.Width, Frame.Height);
+		}
 
 		public nfloat CornerRadius { get; set; }
 

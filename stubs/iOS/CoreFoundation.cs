@@ -26,11 +26,23 @@ namespace CoreFoundation
 			thread = Thread.CurrentThread;
 			stopped = false;
 			while (!stopped)
-				if (queue.TryTake(out var action, 50))
-				{
-					action();
-					UIKit.UIApplication.SharedApplication.KeyWindow?.DisplayIfNeeded();
-				}
+				RunOnce(50);
+		}
+
+		// Runs what is posted until the time given (NSRunLoop.RunUntil, called on this loop's thread).
+		internal void RunUntil(DateTime end)
+		{
+			while (DateTime.Now < end)
+				RunOnce(Math.Max(0, (int)(end - DateTime.Now).TotalMilliseconds));
+		}
+
+		void RunOnce(int timeout)
+		{
+			if (queue.TryTake(out var action, timeout))
+			{
+				action();
+				UIKit.UIApplication.SharedApplication.KeyWindow?.DisplayIfNeeded();
+			}
 		}
 
 		public void Stop() => stopped = true;

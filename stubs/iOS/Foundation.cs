@@ -120,6 +120,26 @@ namespace Foundation
 		}
 	}
 
+	public class NSDate : NSObject
+	{
+		internal DateTime Value { get; private set; }
+
+		public static NSDate FromTimeIntervalSinceNow(double secs) => new NSDate { Value = DateTime.Now.AddSeconds(secs) };
+	}
+
+	// The run loop of the calling thread: the main loop on the main thread; on any other thread one with no
+	// sources, which returns at once.
+	public class NSRunLoop : NSObject
+	{
+		public static NSRunLoop Current { get; } = new NSRunLoop();
+
+		public void RunUntil(NSDate date)
+		{
+			if (CoreFoundation.CFRunLoop.Main.IsCurrent)
+				CoreFoundation.CFRunLoop.Main.RunUntil(date.Value);
+		}
+	}
+
 	public class NSCoder : NSObject
 	{
 	}

@@ -140,13 +140,14 @@ namespace WebKit
 
 		public static string UserAgent => "Mozilla/5.0 (iPad; CPU OS 17_0 like Mac OS X) AppleWebKit/605.1.15 (KHTML, like Gecko) Mobile/15E148";
 
-		// Evaluates the only script this headless view knows: navigator.userAgent.
+		// Evaluates the only script this headless view knows: navigator.userAgent. As on iOS, the completion handler
+		// runs later, on the main thread.
 		public void EvaluateJavaScript(NSString javascript, WKJavascriptEvaluationResult completionHandler)
 		{
 			if (javascript.ToString().Trim() == "navigator.userAgent")
-				completionHandler(new NSString(UserAgent), null);
+				MainThread.BeginInvoke(() => completionHandler(new NSString(UserAgent), null));
 			else
-				completionHandler(null, new NSError(new NSString("WKErrorDomain"), 4, "JavaScript is not available"));
+				MainThread.BeginInvoke(() => completionHandler(null, new NSError(new NSString("WKErrorDomain"), 4, "JavaScript is not available")));
 		}
 
 		public WKNavigation LoadRequest(NSUrlRequest request)

@@ -86,6 +86,8 @@ namespace Master4Mobile.Tests
 
 			App.Until(() => host.Pointer == (50, 40), "the pointer's move");
 			App.Until(() => screen.Display.CurrentPointerPosition.Equals(new CGPoint(50, 40)), "the host's pointer back");
+			// the pointer moves, the host's screen stays where it is
+			Assert.Equal(App.Ui(() => view.ContentView.Bounds), App.Ui(() => view.RCLayer.Frame));
 		}
 
 		[Fact]
@@ -111,8 +113,26 @@ namespace Master4Mobile.Tests
 
 			Keys("Space", "Shift", "W", "E", "Space", "Shift", "Shift", "O", "K", "Shift", "Space", "G", "O", "Space", "4", "2");
 			App.Until(() => host.Typed == "HiOk We OK go 42", "the typed text");
+
+			// a saved selection of two keys of one row selects both
+			App.Ui(() => keyboard.ApplySelectedKeys(new System.Collections.Generic.List<KeyInfo> { new KeyInfo { Row = 4, Column = 0 }, new KeyInfo { Row = 4, Column = 1 } }));
+			Assert.Equal(new[] { 17, 18 }, App.Ui(() => keyboard.GetSelectedKeys().Select(k => k.WinKeyCode)));
 			App.Ui(() => keyboard.Subviews.OfType<DismissButton>().Single().SendActionForControlEvents(UIControlEvent.TouchUpInside));
 			Assert.True(keyboard.Hidden);
+		}
+
+		[Fact]
+		public void AKeyOfAToggleGroupTurnsTheGroupsOtherKeyOffAndALayoutWithoutContextSegmentsTurnsWithTheDevice()
+		{
+			var keyboard = App.Ui(() => new DataDrivenKeyboardView("GroupKeyboard", new Proxy.NetClient.KeyboardSender(new OutboundManager()), UIInterfaceOrientation.LandscapeLeft));
+			KeyButton Key(string Title) => App.Ui(() => keyboard.Subviews.OfType<KeyButton>().First(k => k.CurrentTitle == Title));
+
+			App.Ui(() => Key("B").SendActionForControlEvents(UIControlEvent.TouchUpInside));
+			App.Ui(() => Key("A").SendActionForControlEvents(UIControlEvent.TouchUpInside));
+			Assert.Equal((1, 0), (Key("A").ToggleState, Key("B").ToggleState));
+
+			App.Ui(() => UIDevice.CurrentDevice.SetValueForKey(Foundation.NSNumber.FromInt32((int)UIDeviceOrientation.Portrait), new Foundation.NSString("orientation")));
+			Assert.Equal(2, App.Ui(() => keyboard.Subviews.OfType<KeyButton>().Count()));
 		}
 
 		[Fact]

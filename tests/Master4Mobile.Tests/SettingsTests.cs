@@ -111,6 +111,21 @@ namespace Master4Mobile.Tests
 		}
 
 		[Fact]
+		public void TheAppsConstantsAreNamedInALogLinesFormatOrItsMessage()
+		{
+			App.Start();
+			var logging = ProxyPortConfig.LogSettingManager.Instance().Logging;
+
+			logging.WriteInfo("Test", 1, "{AppName} {0}", "started");
+			new Logger("Test").Debug("{AppName} runs");
+			logging.Flush();
+
+			var text = File.ReadAllText(Path.Combine(LogConstants.LOG_PATH, "Master4Mobile" + ProxyPortLog.MobileConstants.LOG_EXTENSION + "-" + System.DateTime.Now.ToString("yyyyMMdd") + ".log"));
+			Assert.Contains("Master4Mobile started", text);
+			Assert.Contains("Master4Mobile runs", text);
+		}
+
+		[Fact]
 		public void SharingTheLogsHandsTheLogFilesToTheMailSheet()
 		{
 			var name = "Master4Mobile" + ProxyPortLog.MobileConstants.LOG_EXTENSION + "-20261211.log";

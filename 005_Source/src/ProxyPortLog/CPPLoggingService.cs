@@ -27,6 +27,8 @@ namespace ProxyPortLog.Logging
 
 		private void Add(LogLevel level, string module, int threadId, string format, object[] arguments)
 		{
+			foreach (var constant in Legacy.NotificationMessage.ConstantList ?? new Dictionary<string, string>())
+				format = format.Replace("{" + constant.Key + "}", constant.Value);
 			var text = string.Format(format, arguments);
 			foreach (var constant in Legacy.NotificationMessage.ConstantList ?? new Dictionary<string, string>())
 				text = text.Replace("{" + constant.Key + "}", constant.Value);

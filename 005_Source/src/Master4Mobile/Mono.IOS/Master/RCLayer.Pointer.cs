@@ -26,7 +26,7 @@ namespace Proxy.Mono.IOS.Master
         public bool HasPointer { get; private set; }
 
         // The layer of the user's pointer (trackpad mode), moved over the host's screen.
-        public CALayer MainLayer => this;
+        public CALayer MainLayer { get; } = new CALayer();
 
         // Where the user's pointer is, in view points.
         public CGPoint MousePointerLocation => MainLayer.Position;

@@ -102,13 +102,13 @@ namespace Proxy.Mono.IOS.Master
             }
             else
             {
-            	region = new CGRect(Math.Min(CurrentPointerPosition.X - this.pointerHotPoint.X, NewPointerPosition.X - this.pointerHotPoint.X), Math.Min(CurrentPointerPosition.Y - this.pointerHotPoint.Y, NewPointerPosition.Y - this.pointerHotPoint.Y), Math.Max(CurrentPointerPosition.X - this.pointerHotPoint.X, NewPointerPosition.X - this.pointerHotPoint.X) + maskImage.Width, Math.Max(CurrentPointerPosition.Y - this.pointerHotPoint.Y, NewPointerPosition.Y - this.pointerHotPoint.Y) + maskImage.Height);
+            	region = new CGRect(Math.Min(CurrentPointerPosition.X - this.pointerHotPoint.X, NewPointerPosition.X - this.pointerHotPoint.X), Math.Min(CurrentPointerPosition.Y - this.pointerHotPoint.Y, NewPointerPosition.Y - this.pointerHotPoint.Y), Math.Abs(CurrentPointerPosition.X - NewPointerPosition.X) + maskImage.Width, Math.Abs(CurrentPointerPosition.Y - NewPointerPosition.Y) + maskImage.Height);
             }
             
-            InternalRender(region);
+            RenderDisplay(new List<CGRect> { region });
             CurrentPointerPosition = NewPointerPosition;
             var currentScreenSpacePointerPosition = new CGPoint(CurrentPointerPosition.X * Frame.Width / offscreen.Width, CurrentPointerPosition.Y * Frame.Height / offscreen.Height);
-            Position = currentScreenSpacePointerPosition;
+            MainLayer.Position = currentScreenSpacePointerPosition;
         }
 	    
         private void GenerateBlackImage()

@@ -122,7 +122,7 @@ namespace Proxy.Mono.IOS.Master
 		private void DoInit()
 		{
 			// Keep original background color as normal state
-			this.normalBackgroundColor = base.BackgroundColor.CGColor;
+			this.normalBackgroundColor = base.BackgroundColor?.CGColor;
 			if (this.normalImage == null)
 				this.normalImage = this.CurrentImage;
 

@@ -21,7 +21,7 @@ namespace Proxy.Mono.IOS.Master
 					}
 				);
 				while (!done)
-					Thread.Sleep(100);
+					Foundation.NSRunLoop.Current.RunUntil(Foundation.NSDate.FromTimeIntervalSinceNow(0.1));
 				return userAgent;
 			}
 		}
