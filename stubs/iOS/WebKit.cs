@@ -144,10 +144,13 @@ namespace WebKit
 		// runs later, on the main thread.
 		public void EvaluateJavaScript(NSString javascript, WKJavascriptEvaluationResult completionHandler)
 		{
-			if (javascript.ToString().Trim() == "navigator.userAgent")
-				MainThread.BeginInvoke(() => completionHandler(new NSString(UserAgent), null));
-			else
-				MainThread.BeginInvoke(() => completionHandler(null, new NSError(new NSString("WKErrorDomain"), 4, "JavaScript is not available")));
+			MainThread.BeginInvoke(() =>
+			{
+				if (javascript.ToString().Trim() == "navigator.userAgent")
+					completionHandler(new NSString(UserAgent), null);
+				else
+					completionHandler(null, new NSError(new NSString("WKErrorDomain"), 4, "JavaScript is not available"));
+			});
 		}
 
 		public WKNavigation LoadRequest(NSUrlRequest request)

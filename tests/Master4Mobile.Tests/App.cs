@@ -80,6 +80,10 @@ namespace Master4Mobile.Tests
 
 		public static void Tap(UIAlertController Alert, string Button) => Ui(() => Alert.Actions.First(a => a.Title == Button).Tap(Alert));
 
+		// The device turned to an orientation: iOS tells the app through its orientation notification.
+		public static void TurnDevice(UIDeviceOrientation Orientation) =>
+			Ui(() => UIDevice.CurrentDevice.SetValueForKey(NSNumber.FromInt32((int)Orientation), new NSString("orientation")));
+
 		public static T Tab<T>(int Index) where T : UIViewController
 		{
 			Ui(() => ((UITabBarController)UIApplication.SharedApplication.KeyWindow.RootViewController).SelectedIndex = Index);

@@ -107,7 +107,7 @@ namespace Master4Mobile.Tests
 			App.Until(() => host.Typed == "HiOk", "the typed text");
 
 			var keys = App.Ui(() => keyboard.Subviews.OfType<KeyButton>().Count());
-			App.Ui(() => UIDevice.CurrentDevice.SetValueForKey(Foundation.NSNumber.FromInt32((int)UIDeviceOrientation.Portrait), new Foundation.NSString("orientation")));
+			App.TurnDevice(UIDeviceOrientation.Portrait);
 			Assert.Equal(keys, App.Ui(() => keyboard.Subviews.OfType<KeyButton>().Count()));
 			Assert.Single(App.Ui(() => keyboard.Subviews.OfType<UISegmentedControl>()));
 
@@ -131,7 +131,7 @@ namespace Master4Mobile.Tests
 			App.Ui(() => Key("A").SendActionForControlEvents(UIControlEvent.TouchUpInside));
 			Assert.Equal((1, 0), (Key("A").ToggleState, Key("B").ToggleState));
 
-			App.Ui(() => UIDevice.CurrentDevice.SetValueForKey(Foundation.NSNumber.FromInt32((int)UIDeviceOrientation.Portrait), new Foundation.NSString("orientation")));
+			App.TurnDevice(UIDeviceOrientation.Portrait);
 			Assert.Equal(2, App.Ui(() => keyboard.Subviews.OfType<KeyButton>().Count()));
 		}
 

@@ -119,7 +119,7 @@ namespace Master4Mobile.Tests
 
 			// Its parts stand one under another in its box, in the middle of the screen, and stay so when the device turns
 			var layout = PromptLayout();
-			App.Ui(() => UIDevice.CurrentDevice.SetValueForKey(Foundation.NSNumber.FromInt32((int)UIDeviceOrientation.Portrait), new Foundation.NSString("orientation")));
+			App.TurnDevice(UIDeviceOrientation.Portrait);
 			Assert.Equal(layout, PromptLayout());
 
 			App.Ui(() => LogonPrompt().Password = "right");

@@ -27,11 +27,14 @@ namespace ProxyPortLog.Logging
 
 		private void Add(LogLevel level, string module, int threadId, string format, object[] arguments)
 		{
-			foreach (var constant in Legacy.NotificationMessage.ConstantList ?? new Dictionary<string, string>())
-				format = format.Replace("{" + constant.Key + "}", constant.Value);
-			var text = string.Format(format, arguments);
-			foreach (var constant in Legacy.NotificationMessage.ConstantList ?? new Dictionary<string, string>())
-				text = text.Replace("{" + constant.Key + "}", constant.Value);
+			// The constants are named in the format as in the text that the arguments bring.
+			string Named(string text)
+			{
+				foreach (var constant in Legacy.NotificationMessage.ConstantList ?? new Dictionary<string, string>())
+					text = text.Replace("{" + constant.Key + "}", constant.Value);
+				return text;
+			}
+			var text = Named(string.Format(Named(format), arguments));
 			file.AddLogMessage(level, $"[{threadId}] {module}", text);
 		}
 
