@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
-using System.Threading;
 using CoreGraphics;
 using Foundation;
 using ObjCRuntime;
@@ -16,10 +15,6 @@ using Proxy.NetClient;
 [Register("DataDrivenKeyboardView", true)]
 public class DataDrivenKeyboardView : UIView, IModifierKeyContainer, IUIInputViewAudioFeedback, INativeObject, IDisposable
 {
-	private EventHandler<int> contextButtonActionEvent;
-
-	private EventHandler dismissEvent;
-
 	private bool keyDefinitionsParsed;
 
 	private string resourceName;
@@ -70,76 +65,24 @@ public class DataDrivenKeyboardView : UIView, IModifierKeyContainer, IUIInputVie
 
 	private NSObject orientationObserver;
 
-	public event EventHandler<int> ContextButtonActionEvent
-	{
-		add
-		{
-			object obj = contextButtonActionEvent;
-			EventHandler<int> eventHandler;
-			do
-			{
-				eventHandler = (EventHandler<int>)obj;
-				EventHandler<int> value2 = (EventHandler<int>)Delegate.Combine(eventHandler, value);
-				obj = Interlocked.CompareExchange(ref contextButtonActionEvent, value2, eventHandler);
-			}
-			while (obj != eventHandler);
-		}
-		remove
-		{
-			object obj = contextButtonActionEvent;
-			EventHandler<int> eventHandler;
-			do
-			{
-				eventHandler = (EventHandler<int>)obj;
-				EventHandler<int> value2 = (EventHandler<int>)Delegate.Remove(eventHandler, value);
-				obj = Interlocked.CompareExchange(ref contextButtonActionEvent, value2, eventHandler);
-			}
-			while (obj != eventHandler);
-		}
-	}
+	public event EventHandler<int> ContextButtonActionEvent;
 
-	public event EventHandler DismissEvent
-	{
-		add
-		{
-			object obj = dismissEvent;
-			EventHandler eventHandler;
-			do
-			{
-				eventHandler = (EventHandler)obj;
-				EventHandler value2 = (EventHandler)Delegate.Combine(eventHandler, value);
-				obj = Interlocked.CompareExchange(ref dismissEvent, value2, eventHandler);
-			}
-			while (obj != eventHandler);
-		}
-		remove
-		{
-			object obj = dismissEvent;
-			EventHandler eventHandler;
-			do
-			{
-				eventHandler = (EventHandler)obj;
-				EventHandler value2 = (EventHandler)Delegate.Remove(eventHandler, value);
-				obj = Interlocked.CompareExchange(ref dismissEvent, value2, eventHandler);
-			}
-			while (obj != eventHandler);
-		}
-	}
+	public event EventHandler DismissEvent;
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public DataDrivenKeyboardView(string ResourceName, KeyboardSender KeySender, UIInterfaceOrientation Orientation, bool IsAccessory = false)
 	{
 		DoInit(ResourceName, KeySender);
 		lastDeviceOrientation = UIDeviceOrientation.Unknown;
-		string item = string.Format("{0}/{1}", NSBundle.MainBundle.BundlePath, $"{resourceName}.plist");
-		keyboardSettings = NSDictionary.FromFile(item);
+		string path = string.Format("{0}/{1}", NSBundle.MainBundle.BundlePath, $"{resourceName}.plist");
+		keyboardSettings = NSDictionary.FromFile(path);
 		maxColumn = 0;
-		NSArray nSArray = (NSArray)keyboardSettings.ObjectForKey((NSString)"PageLayoutArray");
-		if (nSArray.Count > 1)
+		NSArray pageLayout = (NSArray)keyboardSettings.ObjectForKey((NSString)"PageLayoutArray");
+		if (pageLayout.Count > 1)
 		{
-			NSNumber nums = nSArray.GetItem<NSNumber>(0u);
-			NSNumber num = nSArray.GetItem<NSNumber>((nSArray.Count > 2) ? 2u : 1u);
-			maxColumn = nums.Int32Value + ((num != null) ? num.Int32Value : 0) - 1;
+			NSNumber firstPageColumns = pageLayout.GetItem<NSNumber>(0u);
+			NSNumber lastPageColumns = pageLayout.GetItem<NSNumber>((pageLayout.Count > 2) ? 2u : 1u);
+			maxColumn = firstPageColumns.Int32Value + ((lastPageColumns != null) ? lastPageColumns.Int32Value : 0) - 1;
 		}
 		maxRow = ((NSNumber)keyboardSettings.ValueForKey((NSString)"MaxRow")).Int32Value;
 		GetKeyPosition(((NSNumber)keyboardSettings.ValueForKey((NSString)"DismissButton")).Int32Value, out var _, out var _);
@@ -155,17 +98,17 @@ public class DataDrivenKeyboardView : UIView, IModifierKeyContainer, IUIInputVie
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	private void OrientationDidChange(NSNotification Notification)
 	{
-		UIDeviceOrientation uIDeviceOrientation = UIDevice.CurrentDevice.Orientation;
-		if (uIDeviceOrientation == UIDeviceOrientation.Portrait || uIDeviceOrientation == UIDeviceOrientation.LandscapeLeft || uIDeviceOrientation == UIDeviceOrientation.LandscapeRight)
+		UIDeviceOrientation orientation = UIDevice.CurrentDevice.Orientation;
+		if (orientation == UIDeviceOrientation.Portrait || orientation == UIDeviceOrientation.LandscapeLeft || orientation == UIDeviceOrientation.LandscapeRight)
 		{
 			Reload();
-			lastDeviceOrientation = uIDeviceOrientation;
+			lastDeviceOrientation = orientation;
 			return;
 		}
-		uIDeviceOrientation = lastDeviceOrientation;
-		if (uIDeviceOrientation != UIDeviceOrientation.Unknown)
+		orientation = lastDeviceOrientation;
+		if (orientation != UIDeviceOrientation.Unknown)
 		{
-			UIDevice.CurrentDevice.SetValueForKey(NSNumber.FromInt32((int)uIDeviceOrientation), new NSString("orientation"));
+			UIDevice.CurrentDevice.SetValueForKey(NSNumber.FromInt32((int)orientation), new NSString("orientation"));
 		}
 	}
 
@@ -267,28 +210,28 @@ public class DataDrivenKeyboardView : UIView, IModifierKeyContainer, IUIInputVie
 		bool shouldAutorotate = true;
 		if (NSBundle.MainBundle.InfoDictionary.ContainsKey((NSString)"UISupportedInterfaceOrientations"))
 		{
-			UIInterfaceOrientationMask num = 0;
+			UIInterfaceOrientationMask supportedOrientations = 0;
 			{
 				foreach (NSString key in NSBundle.MainBundle.InfoDictionary.ObjectForKey((NSString)"UISupportedInterfaceOrientations") as NSArray)
 				{
 					switch (key.ToString())
 					{
 					case "UIInterfaceOrientationPortrait":
-						num |= UIInterfaceOrientationMask.Portrait;
+						supportedOrientations |= UIInterfaceOrientationMask.Portrait;
 						break;
 					case "UIInterfaceOrientationLandscapeLeft":
-						num |= UIInterfaceOrientationMask.LandscapeLeft;
+						supportedOrientations |= UIInterfaceOrientationMask.LandscapeLeft;
 						break;
 					case "UIInterfaceOrientationLandscapeRight":
-						num |= UIInterfaceOrientationMask.LandscapeRight;
+						supportedOrientations |= UIInterfaceOrientationMask.LandscapeRight;
 						break;
 					case "UIInterfaceOrientationPortraitUpsideDown":
-						num |= UIInterfaceOrientationMask.PortraitUpsideDown;
+						supportedOrientations |= UIInterfaceOrientationMask.PortraitUpsideDown;
 						break;
 					}
 				}
 			}
-			shouldAutorotate = (num & UIInterfaceOrientationMask.All) != 0;
+			shouldAutorotate = (supportedOrientations & UIInterfaceOrientationMask.All) != 0;
 		}
 		if (KeySender != null)
 		{
@@ -299,20 +242,20 @@ public class DataDrivenKeyboardView : UIView, IModifierKeyContainer, IUIInputVie
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void Reload()
 	{
-		int num = 0;
+		int index = 0;
 		while (true)
 		{
-			if (num < Subviews.Length)
+			if (index < Subviews.Length)
 			{
-				if (Subviews[num].Handle != contextControl?.Handle)
+				if (Subviews[index].Handle != contextControl?.Handle)
 				{
-					if (Subviews[num].Handle != dismissButton.Handle)
+					if (Subviews[index].Handle != dismissButton.Handle)
 					{
-						Subviews[num].RemoveFromSuperview();
-						num--;
+						Subviews[index].RemoveFromSuperview();
+						index--;
 					}
 				}
-				num++;
+				index++;
 				continue;
 			}
 			break;
@@ -427,11 +370,11 @@ public class DataDrivenKeyboardView : UIView, IModifierKeyContainer, IUIInputVie
 	{
 		if (KeyboardSettings.ObjectForKey((NSString)KeyName) != null)
 		{
-			NSDictionary nSDictionary = (NSDictionary)KeyboardSettings.ObjectForKey((NSString)KeyName);
-			double red = ((NSNumber)nSDictionary.ObjectForKey((NSString)"Red")).DoubleValue;
-			double green = ((NSNumber)nSDictionary.ObjectForKey((NSString)"Green")).DoubleValue;
-			double blue = ((NSNumber)nSDictionary.ObjectForKey((NSString)"Blue")).DoubleValue;
-			double alpha = ((NSNumber)nSDictionary.ObjectForKey((NSString)"Alpha")).DoubleValue;
+			NSDictionary color = (NSDictionary)KeyboardSettings.ObjectForKey((NSString)KeyName);
+			double red = ((NSNumber)color.ObjectForKey((NSString)"Red")).DoubleValue;
+			double green = ((NSNumber)color.ObjectForKey((NSString)"Green")).DoubleValue;
+			double blue = ((NSNumber)color.ObjectForKey((NSString)"Blue")).DoubleValue;
+			double alpha = ((NSNumber)color.ObjectForKey((NSString)"Alpha")).DoubleValue;
 			OutColor = UIColor.FromRGBA((NFloat)red, (NFloat)green, (NFloat)blue, (NFloat)alpha);
 		}
 		else
@@ -482,15 +425,13 @@ public class DataDrivenKeyboardView : UIView, IModifierKeyContainer, IUIInputVie
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	private void NotifyContextButtonActionEvent(int Id)
 	{
-		EventHandler<int> eventHandler = contextButtonActionEvent;
-		eventHandler?.Invoke(this, Id);
+		ContextButtonActionEvent?.Invoke(this, Id);
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	private void NotifyDismissEvent()
 	{
-		EventHandler eventHandler = dismissEvent;
-		eventHandler?.Invoke(this, new EventArgs());
+		DismissEvent?.Invoke(this, new EventArgs());
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -498,9 +439,9 @@ public class DataDrivenKeyboardView : UIView, IModifierKeyContainer, IUIInputVie
 	{
 		if (contextControl != null)
 		{
-			CGSize cGSize = contextControl.SizeThatFits(CGSize.Empty);
-			int num = ((cGSize.Width > base.Bounds.Width) ? ((int)base.Bounds.Width) : ((int)cGSize.Width));
-			contextControl.Center = new CGPoint((float)num / 2f + 10f, (float)(viewHeight + topMargin) + (float)(int)cGSize.Height / 2f + 1f);
+			CGSize size = contextControl.SizeThatFits(CGSize.Empty);
+			int width = ((size.Width > base.Bounds.Width) ? ((int)base.Bounds.Width) : ((int)size.Width));
+			contextControl.Center = new CGPoint(width / 2f + 10f, viewHeight + topMargin + (int)size.Height / 2f + 1f);
 		}
 	}
 
@@ -510,25 +451,24 @@ public class DataDrivenKeyboardView : UIView, IModifierKeyContainer, IUIInputVie
 		if (dismissButton != null)
 		{
 			dismissButton.SizeToFit();
-			int num = ((NSProcessInfo.ProcessInfo.OperatingSystemVersion.Major >= 12) ? ((int)(base.Bounds.Width - dismissButton.Bounds.Width) - 24) : ((int)(base.Bounds.Width - dismissButton.Bounds.Width) / 2));
-			dismissButton.Frame = new CGRect(num, viewHeight + topMargin, dismissButton.Bounds.Width + 24f, dismissButton.Bounds.Height + 10f);
+			int x = ((NSProcessInfo.ProcessInfo.OperatingSystemVersion.Major >= 12) ? ((int)(base.Bounds.Width - dismissButton.Bounds.Width) - 24) : ((int)(base.Bounds.Width - dismissButton.Bounds.Width) / 2));
+			dismissButton.Frame = new CGRect(x, viewHeight + topMargin, dismissButton.Bounds.Width + 24f, dismissButton.Bounds.Height + 10f);
 		}
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	private void UpdateFrameSize()
 	{
-		NSDictionary nSDictionary = (NSDictionary)keyboardSettings.ObjectForKey((NSString)"KeyboardSettings");
+		NSDictionary settings = (NSDictionary)keyboardSettings.ObjectForKey((NSString)"KeyboardSettings");
 		if (UIApplication.SharedApplication != null)
 		{
-			int num = ((nSDictionary.ObjectForKey((NSString)"DismissButton") != null) ? 40 : 0);
-			int num2 = ((keyboardSettings.ObjectForKey((NSString)"ViewHeight") != null) ? ((NSNumber)keyboardSettings.ObjectForKey((NSString)"ViewHeight")).Int32Value : (buttonHeight + buttonSpacingVertical));
-			int num3 = ((keyboardSettings.ObjectForKey((NSString)"HomeIndicatorMargin") != null) ? ((NSNumber)keyboardSettings.ObjectForKey((NSString)"HomeIndicatorMargin")).Int32Value : 0);
+			int dismissButtonHeight = ((settings.ObjectForKey((NSString)"DismissButton") != null) ? 40 : 0);
+			int homeIndicatorHeight = ((keyboardSettings.ObjectForKey((NSString)"HomeIndicatorMargin") != null) ? ((NSNumber)keyboardSettings.ObjectForKey((NSString)"HomeIndicatorMargin")).Int32Value : 0);
 			CGRect frame = Frame;
-			NSDictionary nSDictionary2 = keyboardSettings.ObjectForKey((NSString)"RelativeWidthMultipliers") as NSDictionary;
-			int num4 = ((nSDictionary2 == null) ? (((maxColumn + 1) * buttonWidth + maxColumn * buttonSpacing + leftMargin * 2) * 2) : ((int)((float)((int)nSDictionary2.Values.Cast<NSNumber>().Sum((NSNumber x) => x.Int32Value) * 2 - 1) * UIScreen.MainScreen.Bounds.Width)));
-			frame.Width = (float)num4;
-			frame.Height = (float)(maxRow * (buttonHeight + buttonSpacingVertical) + topMargin + num + num3 - buttonSpacingVertical);
+			NSDictionary widthMultipliers = keyboardSettings.ObjectForKey((NSString)"RelativeWidthMultipliers") as NSDictionary;
+			int width = ((widthMultipliers == null) ? (((maxColumn + 1) * buttonWidth + maxColumn * buttonSpacing + leftMargin * 2) * 2) : ((int)((widthMultipliers.Values.Cast<NSNumber>().Sum((NSNumber x) => x.Int32Value) * 2 - 1) * UIScreen.MainScreen.Bounds.Width)));
+			frame.Width = width;
+			frame.Height = maxRow * (buttonHeight + buttonSpacingVertical) + topMargin + dismissButtonHeight + homeIndicatorHeight - buttonSpacingVertical;
 			Frame = frame;
 			UpdateDismissControlPosition();
 			UpdateContextControlPosition();

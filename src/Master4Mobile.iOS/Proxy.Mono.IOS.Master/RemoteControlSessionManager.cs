@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Threading;
 using Proxy.NetCommon;
 
 namespace Proxy.Mono.IOS.Master;
@@ -13,37 +12,9 @@ public class RemoteControlSessionManager
 
 	private RemoteControlSessionList recentSessions;
 
-	private EventHandler activeListChanged;
-
 	public RemoteControlSessionInfo this[string SessionKey] => recentSessions[SessionKey];
 
-	public event EventHandler ActiveListChanged
-	{
-		add
-		{
-			object obj = activeListChanged;
-			EventHandler eventHandler;
-			do
-			{
-				eventHandler = (EventHandler)obj;
-				EventHandler value2 = (EventHandler)Delegate.Combine(eventHandler, value);
-				obj = Interlocked.CompareExchange(ref activeListChanged, value2, eventHandler);
-			}
-			while (obj != eventHandler);
-		}
-		remove
-		{
-			object obj = activeListChanged;
-			EventHandler eventHandler;
-			do
-			{
-				eventHandler = (EventHandler)obj;
-				EventHandler value2 = (EventHandler)Delegate.Remove(eventHandler, value);
-				obj = Interlocked.CompareExchange(ref activeListChanged, value2, eventHandler);
-			}
-			while (obj != eventHandler);
-		}
-	}
+	public event EventHandler ActiveListChanged;
 
 	public RemoteControlSessionManager()
 	{
@@ -129,7 +100,7 @@ public class RemoteControlSessionManager
 
 	private void NotifyActiveListChanged()
 	{
-		EventHandler eventHandler = activeListChanged;
+		EventHandler eventHandler = ActiveListChanged;
 		eventHandler?.Invoke(this, new EventArgs());
 	}
 
