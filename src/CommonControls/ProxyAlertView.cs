@@ -73,7 +73,7 @@ namespace Proxy.Mono.IOS.CommonControls
 			containerView = new UIView
 			{
 				BackgroundColor = UIColor.White,
-				Frame           = new CoreGraphics.CGRect(0, verticalMargin, 300, 480),
+				Frame           = new CoreGraphics.CGRect(0, verticalMargin, containerViewWidth, 480),
 				Layer =
 				{
 					CornerRadius = 6f
@@ -165,8 +165,7 @@ namespace Proxy.Mono.IOS.CommonControls
 
 				containerView.AddSubview(cancelButton);
 				
-				EventHandler e = OnCancelButtonTouchUpInside;
-				cancelButton.TouchUpInside += e;
+				cancelButton.TouchUpInside += OnCancelButtonTouchUpInside;
 			}
 
 			var length = OtherButtonTitles == null ? 0 : OtherButtonTitles.Length;
@@ -187,10 +186,9 @@ namespace Proxy.Mono.IOS.CommonControls
 
 				containerView.AddSubview(button);
 				
-				EventHandler e1 = delegate {
+				button.TouchUpInside += delegate {
 					NotifyDismissWithButtonIndex(index);
 				};
-				button.TouchUpInside += e1;
 				otherButtons[i] = button;
 			}
 			
@@ -216,7 +214,7 @@ namespace Proxy.Mono.IOS.CommonControls
 				var frame = containerView.Frame;
 				
 				// Size the container view
-				frame.Width  = 300.0f;
+				frame.Width  = containerViewWidth;
 				frame.Height = 2 * verticalPadding;
 				containerView.Frame = frame;
 			
@@ -233,10 +231,10 @@ namespace Proxy.Mono.IOS.CommonControls
 							internalWidth,
 							size.Height);
 					
-					var frame1 = containerView.Frame;
-					frame1.Height += size.Height;
+					frame = containerView.Frame;
+					frame.Height += size.Height;
 	
-					containerView.Frame = frame1;
+					containerView.Frame = frame;
 				}
 				
 				// Size the message
@@ -245,10 +243,10 @@ namespace Proxy.Mono.IOS.CommonControls
 					size = messageLabel.SizeThatFits(new CoreGraphics.CGSize(internalWidth, maximumMessageHeight));
 					messageLabel.Frame = new CoreGraphics.CGRect(horizontalMargin, containerView.Frame.Height, internalWidth, size.Height);
 					
-					var frame1 = containerView.Frame;
-					frame1.Height += size.Height;
+					frame = containerView.Frame;
+					frame.Height += size.Height;
 	
-					containerView.Frame = frame1;
+					containerView.Frame = frame;
 				}
 			
 				if (style == ProxyAlertViewStyle.LoginAndPasswordInput)
@@ -256,18 +254,18 @@ namespace Proxy.Mono.IOS.CommonControls
 					// Size the user name
 					usernameInput.Frame = new CoreGraphics.CGRect(horizontalMargin, containerView.Frame.Height, internalWidth, buttonHeight);
 					
-					var frame1 = containerView.Frame;
-					frame1.Height += buttonHeight;
+					frame = containerView.Frame;
+					frame.Height += buttonHeight;
 	
-					containerView.Frame = frame1;
+					containerView.Frame = frame;
 					
 					// Size the password
 					passwordInput.Frame = new CoreGraphics.CGRect(horizontalMargin, containerView.Frame.Height, internalWidth, buttonHeight);
 					
-					frame1 = containerView.Frame;
-					frame1.Height += buttonHeight;
+					frame = containerView.Frame;
+					frame.Height += buttonHeight;
 	
-					containerView.Frame = frame1;
+					containerView.Frame = frame;
 
 					var rootX = horizontalMargin;
 					var rootY = passwordInput.Frame.Y + passwordInput.Frame.Height + 10;
@@ -276,10 +274,10 @@ namespace Proxy.Mono.IOS.CommonControls
 
 					switchLabel.Frame = new CoreGraphics.CGRect(59, rootY, 201, 21);
 
-					frame1 = containerView.Frame;
-					frame1.Height += switchButton.Frame.Height + 10;
+					frame = containerView.Frame;
+					frame.Height += switchButton.Frame.Height + 10;
 
-					containerView.Frame = frame1;
+					containerView.Frame = frame;
 				}
 				
 				if (CancelButtonTitle != null)
@@ -287,23 +285,22 @@ namespace Proxy.Mono.IOS.CommonControls
 					// Size the cancel button
 					cancelButton.Frame = new CoreGraphics.CGRect(horizontalMargin, containerView.Frame.Height, internalWidth, buttonHeight);
 					
-					var frame1 = containerView.Frame;
-					frame1.Height += buttonHeight;
+					frame = containerView.Frame;
+					frame.Height += buttonHeight;
 	
-					containerView.Frame = frame1;
+					containerView.Frame = frame;
 				}
 
 				// Size the other buttons
 				var length = OtherButtonTitles == null ? 0 : OtherButtonTitles.Length;
 				for (var i = 0; i < length; i++)
 				{
-					var index = i;
-					otherButtons[index].Frame = new CoreGraphics.CGRect(horizontalMargin, containerView.Frame.Height, internalWidth, buttonHeight);
+					otherButtons[i].Frame = new CoreGraphics.CGRect(horizontalMargin, containerView.Frame.Height, internalWidth, buttonHeight);
 					
-					var frame1 = containerView.Frame;
-					frame1.Height += buttonHeight;
+					frame = containerView.Frame;
+					frame.Height += buttonHeight;
 	
-					containerView.Frame = frame1;
+					containerView.Frame = frame;
 				}
 				
 				frame = containerView.Frame;
@@ -460,7 +457,7 @@ namespace Proxy.Mono.IOS.CommonControls
 		{
 			get
 			{
-				return 300.0f - 2 * horizontalMargin;
+				return containerViewWidth - 2 * horizontalMargin;
 			}
 		}
 		
