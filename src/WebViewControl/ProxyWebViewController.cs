@@ -546,7 +546,7 @@ namespace Proxy.Mono.IOS.WebViewControl
 				{
 					Trace.WriteLine($"'({this.GetType().Name}).DidFailNavigation' NSUrlError.Cancelled.");
 				}
-				else if (error.Code == (nint)102) // WKErrorFrameLoadInterruptedByPolicyChange
+				else if (error.Code == 102) // WKErrorFrameLoadInterruptedByPolicyChange
 				{
 					// https://developer.apple.com/documentation/webkit/wkerrorcode/1613062-framloadinterruptedbypolicychang
 					Trace.WriteLine($"'({this.GetType().Name}).DidFailNavigation' WKErrorFrameLoadInterruptedByPolicyChange.");
@@ -589,7 +589,7 @@ If you wish to explore this link anyway, tap Try Again. You may click through wa
 			[Export("webView:didFailProvisionalNavigation:withError:")]
 			public override void DidFailProvisionalNavigation(WKWebView webView, WKNavigation? navigation, NSError error)
 			{
-				if (error.Code == (nint)NSUrlError.Cancelled || error.Code == (nint)102)
+				if (error.Code == (nint)NSUrlError.Cancelled || error.Code == 102)
 				{
 					Trace.WriteLine($"'({this.GetType().Name}).DidFailNavigation' NSUrlError.Cancelled. >( {Controller.TitleLabel.Text} ).");
 				}

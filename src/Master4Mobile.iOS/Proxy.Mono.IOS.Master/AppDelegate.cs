@@ -85,8 +85,8 @@ namespace Proxy.Mono.IOS.Master
 			var nv = vc.SelectedViewController as UINavigationController;
 			if (nv?.TopViewController is RemoteControlScreen)
 				{
-				var svw = (RemoteControlScreen)nv.TopViewController;
-				svw.OnUIApplicationWillEnterForegroundNotification (null);
+				var screen = (RemoteControlScreen)nv.TopViewController;
+				screen.OnUIApplicationWillEnterForegroundNotification (null);
 				}
 			}
 

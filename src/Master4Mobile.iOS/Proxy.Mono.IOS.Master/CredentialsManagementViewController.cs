@@ -38,7 +38,7 @@ namespace Proxy.Mono.IOS.Master
         private void DumpCredentials()
         {
             // Load entries
-            string Entries = Global.RecordKeeper.RecordedEntries;
+            string Entries = Global.Credentials.RecordedEntries;
 
             // Update credentials info
             this.CredentialsDisplay.Text = Entries;

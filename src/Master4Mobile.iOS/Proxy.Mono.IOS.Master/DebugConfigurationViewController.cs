@@ -87,7 +87,7 @@ namespace Proxy.Mono.IOS.Master
 
 				// Add list of generated logs
 				foreach (string fileName in LogFiles)
-                    Global.LogExport.PhotoList.Add(Foundation.NSUrl.FromFilename(fileName));
+                    Global.LogExport.Attachments.Add(Foundation.NSUrl.FromFilename(fileName));
 
                 // Set message and send
                 Global.LogExport.ExportMessage = "LANVEREX Proxy Mobile 4Mobile Logs";
@@ -102,13 +102,13 @@ namespace Proxy.Mono.IOS.Master
 			}
         }
 
-        private void DisplayAlert(string Caption, string Message, string Button1, Action onButton1, string[] Buttons = null)
+        private void DisplayAlert(string Caption, string Message, string ConfirmButton, Action onConfirm, string[] Buttons = null)
         {
             // Build view
             var AlertView = UIAlertController.Create(Caption, Message, UIAlertControllerStyle.Alert);
 
             // Add actions for buttons
-            AlertView.AddAction(UIAlertAction.Create(Button1, UIAlertActionStyle.Default, (alert) => { onButton1(); }));
+            AlertView.AddAction(UIAlertAction.Create(ConfirmButton, UIAlertActionStyle.Default, (alert) => { onConfirm(); }));
             if (Buttons != null && Buttons.Count() >= 1)
             {
                 AlertView.AddAction(UIAlertAction.Create(Buttons[0], UIAlertActionStyle.Default, null));

@@ -22,10 +22,10 @@ namespace Proxy.Mono.IOS.Master
 
 		void DebugTypeEntry_ValueChanged(object sender, EventArgs e)
 		{
-			NotifyDebugModuleEnableStateChanged(DebugTypeEntry.SelectedSegment);
+			NotifyDebugTypeEntryChanged(DebugTypeEntry.SelectedSegment);
 		}
 
-		void NotifyDebugModuleEnableStateChanged(nint NewDebugType)
+		void NotifyDebugTypeEntryChanged(nint NewDebugType)
 		{
 			DebugTypeEntryChanged?.Invoke(this, NewDebugType);
 		}

@@ -25,8 +25,6 @@ namespace Proxy.Mono.IOS.Master
 
 		public static CredentialStore Credentials { get; } = new CredentialStore();
 
-		public static CredentialStore RecordKeeper => Credentials;
-
 		// The logging service's files, and the mobile log's.
 		public static LogFiles Logs { get; } = new LogFiles(() => LogConstants.LOG_PATH, "*" + ProxyPortLog.MobileConstants.LOG_EXTENSION + "-*.log*");
 
@@ -175,14 +173,14 @@ namespace Proxy.Mono.IOS.Master
 	// Hands files to the mail sheet of the device's share activity.
 	public class ActivityEmailController
 	{
-		public List<NSUrl> PhotoList { get; } = new List<NSUrl>();
+		public List<NSUrl> Attachments { get; } = new List<NSUrl>();
 
 		public string ExportMessage { get; set; }
 
 		public void ShowEmailActivityView(string BodyTemplate, string Subject)
 		{
 			var items = new List<NSObject> { new NSString(ExportMessage) };
-			items.AddRange(PhotoList);
+			items.AddRange(Attachments);
 			var activity = new UIActivityViewController(items.ToArray(), null);
 			activity.SetValueForKey(new NSString(Subject), new NSString("subject"));
 			Global.GetViewController().PresentViewController(activity, true, null);

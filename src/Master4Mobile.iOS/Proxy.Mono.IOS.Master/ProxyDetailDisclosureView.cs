@@ -37,8 +37,8 @@ namespace Proxy.Mono.IOS.Master
 				{
 				if (Tapped != null)
 					Tapped (sender, e);
-				UIImage image2 = UIImage.FromBundle ("DisclosureArrow2.png");
-				arrow.Image = image2;
+				UIImage tappedImage = UIImage.FromBundle ("DisclosureArrow2.png");
+				arrow.Image = tappedImage;
 				};
 			AddSubview (detailButton);
 			arrow = new UIImageView (image);

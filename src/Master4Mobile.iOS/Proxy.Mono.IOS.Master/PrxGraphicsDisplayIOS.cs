@@ -309,10 +309,10 @@ namespace Proxy.Mono.IOS.Master
 				if (Shape.mask != null)
 				{
 					var baseMask = Shape.mask;
-					byte[] mask = new byte[Shape.Height * (int)Shape.Width / 8];
+					byte[] mask = new byte[Shape.Height * Shape.Width / 8];
 					for (int y = Shape.Height - 1; y >= 0; y--)
 					{
-						Array.Copy(baseMask[y], 0, mask, (Shape.Height - 1 - y) * (int)Shape.Width / 8, baseMask[y].Length);
+						Array.Copy(baseMask[y], 0, mask, (Shape.Height - 1 - y) * Shape.Width / 8, baseMask[y].Length);
 					}
 					maskImageProvider = new CGDataProvider(mask, 0, mask.Length);
 					maskImage = new CGImage(Shape.Width, Shape.Height, 1, 1, Shape.Width / 8, CGColorSpace.CreateDeviceGray(), CGImageAlphaInfo.None, maskImageProvider, null, false, CGColorRenderingIntent.Default);

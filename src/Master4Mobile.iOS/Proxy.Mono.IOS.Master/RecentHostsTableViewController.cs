@@ -35,9 +35,9 @@ namespace Proxy.Mono.IOS.Master
 
         public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
 		{
-            RemoteControlSessionInfo recentServerCacheEntry = RemoteControlSessionList.RecentHosts.ItemAt((int)indexPath.Row);
+            RemoteControlSessionInfo session = RemoteControlSessionList.RecentHosts.ItemAt((int)indexPath.Row);
 
-            ((MainTabBarController)TabBarController).OpenSessionDirect(recentServerCacheEntry);
+            ((MainTabBarController)TabBarController).OpenSessionDirect(session);
 		}
 
         public override void ViewDidAppear(bool animated)

@@ -56,9 +56,9 @@ namespace Proxy.Mono.IOS.Master
 
         public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
 		{
-			WebConsoleList.WebConsoleParams recentWebConsoleCacheEntry = WebConsoles[(int)indexPath.Row];
+			WebConsoleList.WebConsoleParams webConsole = WebConsoles[(int)indexPath.Row];
 
-            var proxyWebViewController = this.CreateProxyWebViewController(new Uri(recentWebConsoleCacheEntry.Url), forceNoCaching: false);
+            var proxyWebViewController = this.CreateProxyWebViewController(new Uri(webConsole.Url), forceNoCaching: false);
             proxyWebViewController.OnLoaded += delegate {
 
                 NavigationController.ClearCurrentNavBar();

@@ -88,7 +88,7 @@ namespace Proxy.Mono.IOS.Master
             {
                 if (sessionList.ContainsKey(SessionKey))
                 {
-                    return (RemoteControlSessionInfo)sessionList[SessionKey];
+                    return sessionList[SessionKey];
                 }
                 else
                 {

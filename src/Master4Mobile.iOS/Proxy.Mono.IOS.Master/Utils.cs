@@ -1,4 +1,3 @@
-using System.Threading;
 using WebKit;
 
 namespace Proxy.Mono.IOS.Master
@@ -9,14 +8,14 @@ namespace Proxy.Mono.IOS.Master
 		{
 			get
 			{
-				var wvjs = new WKWebView(UIKit.UIScreen.MainScreen.Bounds, new WKWebViewConfiguration());
+				var webView = new WKWebView(UIKit.UIScreen.MainScreen.Bounds, new WKWebViewConfiguration());
 				string userAgent = null;
 				bool done = false;
-				wvjs.EvaluateJavaScript(
+				webView.EvaluateJavaScript(
 					(Foundation.NSString)"navigator.userAgent",
 					(Foundation.NSObject result, Foundation.NSError err) =>
 					{
-						userAgent = (string)(Foundation.NSString)result;
+						userAgent = (Foundation.NSString)result;
 						done = true;
 					}
 				);
