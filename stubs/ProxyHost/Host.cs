@@ -8,6 +8,8 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using Proxy.Mono.ClientSDK.PrxRC;
+using Proxy.Mono.IOS.Master;
+using Proxy.NetClient;
 using SkiaSharp;
 
 namespace ProxyHost
@@ -420,11 +422,11 @@ namespace ProxyHost
 				case MessageType.PointerEvent when Features[(int)Feature.InputControl]:
 					var action = (PointerAction)Fields.ReadByte();
 					int x = Math.Clamp(Fields.ReadInt32(), 0, Width - 1), y = Math.Clamp(Fields.ReadInt32(), 0, Height - 1);
-					int button = Fields.ReadByte();
+					var button = (PointerPopupView.MouseButtons)Fields.ReadByte();
 					MovePointer(x, y);
 					if (action == PointerAction.Release || action == PointerAction.Drag)
 						Paint(new SSP2007Protocol.RECT(Math.Max(0, x - 1), Math.Max(0, y - 1), Math.Min(Width, x + 2), Math.Min(Height, y + 2)),
-							(byte)(button == 1 ? 255 : 0), (byte)(button == 3 ? 255 : 0), (byte)(button == 2 ? 255 : 0));
+							(byte)(button == PointerPopupView.MouseButtons.Left ? 255 : 0), (byte)(button == PointerPopupView.MouseButtons.Middle ? 255 : 0), (byte)(button == PointerPopupView.MouseButtons.Right ? 255 : 0));
 					return;
 				case MessageType.KeyEvent when Features[(int)Feature.InputControl]:
 					ushort code = Fields.ReadUInt16();
@@ -434,7 +436,7 @@ namespace ProxyHost
 						return;
 					}
 					keysDown.Add(code);
-					bool shift = keysDown.Contains(0x10) || (modifierKeys & 2) != 0;
+					bool shift = keysDown.Contains(0x10) || (modifierKeys & (byte)KeyboardSender.ModifierValues.LeftShift) != 0;
 					if (code == 0x08 && typed.Length > 0)
 						typed.Length--;
 					else if (code >= 'A' && code <= 'Z')
