@@ -26,10 +26,10 @@ namespace Proxy.Mono.IOS.Master
         public bool HasPointer { get; private set; }
 
         // The layer of the user's pointer (trackpad mode), moved over the host's screen.
-        public CALayer MainLayer { get; } = new CALayer();
+        public CALayer PointerLayer { get; } = new CALayer();
 
         // Where the user's pointer is, in view points.
-        public CGPoint MousePointerLocation => MainLayer.Position;
+        public CGPoint MousePointerLocation => PointerLayer.Position;
 
         public double MousePointerX => MapMouseCoordinateToRemote(MousePointerLocation).x;
 
@@ -37,7 +37,7 @@ namespace Proxy.Mono.IOS.Master
 
         public void MoveToPoint(CGPoint Location)
         {
-            MainLayer.Position = Location;
+            PointerLayer.Position = Location;
         }
 
         // A point of the view in host pixels.

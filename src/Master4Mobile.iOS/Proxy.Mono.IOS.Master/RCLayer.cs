@@ -108,7 +108,7 @@ namespace Proxy.Mono.IOS.Master
             RenderDisplay(new List<CGRect> { region });
             CurrentPointerPosition = NewPointerPosition;
             var currentScreenSpacePointerPosition = new CGPoint(CurrentPointerPosition.X * Frame.Width / offscreen.Width, CurrentPointerPosition.Y * Frame.Height / offscreen.Height);
-            MainLayer.Position = currentScreenSpacePointerPosition;
+            PointerLayer.Position = currentScreenSpacePointerPosition;
         }
 	    
         private void GenerateBlackImage()

@@ -420,7 +420,7 @@ namespace Proxy.Mono.IOS.Master
                 Double moveLocationX = lastPointerTouchLocation.X / display.Scale;
                 Double moveLocationY = lastPointerTouchLocation.Y / display.Scale;
 
-                rcLayer.MainLayer.Position = new CGPoint(rcLayer.MainLayer.Position.X + moveLocationX, rcLayer.MainLayer.Position.Y + moveLocationY);
+                rcLayer.PointerLayer.Position = new CGPoint(rcLayer.PointerLayer.Position.X + moveLocationX, rcLayer.PointerLayer.Position.Y + moveLocationY);
                 pan.SetTranslation(new CGPoint(0, 0), this);
 
                 hostMouseTracker.Center = rcLayer.MousePointerLocation;
