@@ -1,6 +1,7 @@
 // Stand-in for iOS (CoreGraphics): geometry, colours, images and bitmap contexts with real pixels,
 // drawn through SkiaSharp. Contexts use the top-left origin of UIKit's flipped drawing.
 using System;
+using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using SkiaSharp;
 
@@ -224,8 +225,22 @@ namespace CoreGraphics
 		SKColor stroke = SKColors.Black;
 		float lineWidth = 1;
 		SKPath path = new SKPath();
+		readonly Stack<(SKColor, SKColor, float)> states = new Stack<(SKColor, SKColor, float)>();
 
 		protected CGContext() { }
+
+		// The graphics state: clip and transform (the canvas's) and the colours and line width.
+		public void SaveState()
+		{
+			canvas.Save();
+			states.Push((fill, stroke, lineWidth));
+		}
+
+		public void RestoreState()
+		{
+			canvas.Restore();
+			(fill, stroke, lineWidth) = states.Pop();
+		}
 
 		public void ScaleCTM(nfloat sx, nfloat sy) => canvas.Scale((float)sx, (float)sy);
 

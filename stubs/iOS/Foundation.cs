@@ -291,6 +291,7 @@ namespace Foundation
 		{
 			public NSString Name;
 			public NSObject Sender;
+			public NSObject Target;
 			public Action<NSNotification> Handler;
 		}
 
@@ -312,13 +313,14 @@ namespace Foundation
 			var method = observer.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
 				.First(m => m.GetCustomAttribute<ExportAttribute>()?.Selector == aSelector.Name);
 			lock (observers)
-				observers.Add(new Observer { Name = aName, Sender = anObject, Handler = n => method.Invoke(observer, new object[] { n }) });
+				observers.Add(new Observer { Target = observer, Name = aName, Sender = anObject, Handler = n => method.Invoke(observer, new object[] { n }) });
 		}
 
+		// Takes a token of AddObserver off, or every registration of an observer.
 		public void RemoveObserver(NSObject observer)
 		{
 			lock (observers)
-				observers.RemoveAll(o => o == observer);
+				observers.RemoveAll(o => o == observer || o.Target == observer);
 		}
 
 		public void PostNotificationName(string aName, NSObject anObject, NSDictionary aUserInfo = null)

@@ -66,7 +66,7 @@ namespace UIKit
 
 	public enum UIBarButtonSystemItem { Done, Edit = 2 }
 
-	public enum UIGestureRecognizerState { Began = 1, Changed, Ended }
+	public enum UIGestureRecognizerState { Began = 1, Changed, Ended, Cancelled }
 
 	public enum UITableViewRowAnimation { Fade }
 

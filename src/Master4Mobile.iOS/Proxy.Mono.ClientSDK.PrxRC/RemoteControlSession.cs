@@ -55,11 +55,19 @@ namespace Proxy.Mono.ClientSDK.PrxRC
 		// The user's credentials, when the host asked for them.
 		public void SendCredentials(string Username, string Password)
 		{
-			Wire.Write(stream, MessageType.Hello, w =>
+			try
 			{
-				w.Write(Username ?? "");
-				w.Write(Password ?? "");
-			});
+				Wire.Write(stream, MessageType.Hello, w =>
+				{
+					w.Write(Username ?? "");
+					w.Write(Password ?? "");
+				});
+			}
+			catch (Exception ex) when (ex is IOException || ex is ObjectDisposedException)
+			{
+				// the host has closed the connection meanwhile
+				ConnectFailed?.Invoke(this, new ErrorEventArgs { ErrorCode = ErrorConnect, Message = ex.Message });
+			}
 		}
 
 		public void Disconnect()
@@ -97,6 +105,7 @@ namespace Proxy.Mono.ClientSDK.PrxRC
 			}
 			catch (Exception ex) when (ex is SocketException || ex is IOException)
 			{
+				client.Close();
 				State = ConnectState.Disconnected;
 				ConnectFailed?.Invoke(this, new ErrorEventArgs { ErrorCode = ErrorConnect, Message = ex.Message });
 				return;

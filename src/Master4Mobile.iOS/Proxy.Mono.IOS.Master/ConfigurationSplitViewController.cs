@@ -12,7 +12,7 @@ namespace Proxy.Mono.IOS.Master
 			base.ViewDidLoad();
 
 			// Setup for open master view - if not collapsed (small screen)
-			this.PreferredPrimaryColumnWidthFraction = (float)this.View.Frame.Width / 3f;
+			this.PreferredPrimaryColumnWidthFraction = 1f / 3f;
 			this.ShowsSecondaryOnlyButton = false;
 
 			// Setup split view delegate

@@ -163,6 +163,15 @@ public class DataDrivenKeyboardView : UIView, IModifierKeyContainer, IUIInputVie
 		base.LayoutSubviews();
 	}
 
+	protected override void Dispose(bool disposing)
+	{
+		if (orientationObserver != null)
+		{
+			NSNotificationCenter.DefaultCenter.RemoveObserver(orientationObserver);
+		}
+		base.Dispose(disposing);
+	}
+
 	public override bool Hidden
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -34,9 +34,9 @@ public partial class PlaybackControlsView
 		Hidden = !IsActive;
 		}
 
-	/// <summary>Shows the position as minutes and seconds.</summary>
+	/// <summary>Shows the position as minutes and seconds, from an hour on with the hours before them.</summary>
 	private void UpdateSliderText (double Position)
 		{
-		PositionDisplay.Text = System.TimeSpan.FromSeconds (Position).ToString (@"m\:ss\.f");
+		PositionDisplay.Text = System.TimeSpan.FromSeconds (Position).ToString (Position >= 3600 ? @"h\:mm\:ss\.f" : @"m\:ss\.f");
 		}
 	}

@@ -189,6 +189,8 @@ public partial class PlaybackControlsView : UIView
 	private void PlaybackSliderTouchCancelAction (NSObject sender)
 		{
 		userIsChangingSlider = false;
+		if (currentState != UIStateEnum.SliderDragging)
+			return;
 		UpdateState (savedState);
 
 		// Notify our parent that the drag operation has been canceled.
@@ -220,6 +222,8 @@ public partial class PlaybackControlsView : UIView
 	private void PlaybackSliderTouchUpInsideAction (NSObject sender)
 		{
 		userIsChangingSlider = false;
+		if (currentState != UIStateEnum.SliderDragging)
+			return;
 		UpdateState (savedState);
 
 		// Notify our parent that a new value has been chosen.
@@ -231,6 +235,8 @@ public partial class PlaybackControlsView : UIView
 	private void PlaybackSliderTouchUpOutsideAction (NSObject sender)
 		{
 		userIsChangingSlider = false;
+		if (currentState != UIStateEnum.SliderDragging)
+			return;
 		UpdateState (savedState);
 
 		// Notify our parent that the drag operation has been canceled.

@@ -85,9 +85,10 @@ namespace Proxy.Mono.IOS.Master
 		
 		public void SetDisplayBitmap(byte[] RawImageData, SSP2007Protocol.RECT Rect, BitmapFormatEnum BitmapFormat)
 		{
-			CGDataProvider provider = new CGDataProvider(RawImageData, 0, RawImageData.Length);
+			using CGDataProvider provider = new CGDataProvider(RawImageData, 0, RawImageData.Length);
+			using CGColorSpace colorSpace = CGColorSpace.CreateDeviceRGB();
 			CGImage sourceImage = new CGImage(Rect.Width, Rect.Height, 8, 32,
-				Rect.Width * 4, CGColorSpace.CreateDeviceRGB(), (CGBitmapFlags.ByteOrder32Little | CGBitmapFlags.PremultipliedFirst), provider, null, false, CGColorRenderingIntent.Default);
+				Rect.Width * 4, colorSpace, (CGBitmapFlags.ByteOrder32Little | CGBitmapFlags.PremultipliedFirst), provider, null, false, CGColorRenderingIntent.Default);
 			using (sourceImage)
 			{
 				CGRect targetRect = new CGRect(Rect.left, Rect.top, Rect.Width, Rect.Height);
@@ -106,6 +107,7 @@ namespace Proxy.Mono.IOS.Master
 			CGRect clipping = new CGRect(ScreenBoundsRectangle.left, ScreenBoundsRectangle.top,
 				ScreenBoundsRectangle.Width, ScreenBoundsRectangle.Height);
 			this.context.ClearRect(new CGRect(0, 0, context.Width, context.Height));
+			context.SaveState();
 			context.ClipToRect(clipping);
 			context.SetFillColor(backgroundColor);
 			context.FillRect(clipping);
@@ -118,6 +120,7 @@ namespace Proxy.Mono.IOS.Master
 			{
 				context.ClearRect(new CGRect(item.left, item.top, item.Width, item.Height));
 			}
+			context.RestoreState();
 			rcSurface?.RenderDisplay(new List<CGRect>(new []
 			{
 				clipping

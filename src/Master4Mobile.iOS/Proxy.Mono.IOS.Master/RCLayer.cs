@@ -36,6 +36,8 @@ namespace Proxy.Mono.IOS.Master
                     context.DrawImage(new CGRect(CurrentPointerPosition.X - pointerHotPoint.X, CurrentPointerPosition.Y - pointerHotPoint.Y, maskImage.Width, maskImage.Height), maskImage);
                     context.DrawImage(new CGRect(CurrentPointerPosition.X - pointerHotPoint.X, CurrentPointerPosition.Y - pointerHotPoint.Y, maskImage.Width, maskImage.Height), cursorImageNoMask);
                 }
+                else if (blackImage != null)
+                    context.DrawImage(new CGRect(CurrentPointerPosition.X - pointerHotPoint.X, CurrentPointerPosition.Y - pointerHotPoint.Y, blackImage.Width, blackImage.Height), blackImage);
                 return;
             }
             if (HasPointer)
@@ -82,7 +84,7 @@ namespace Proxy.Mono.IOS.Master
         public void ClearPointer()
         {
             HasPointer = false;
-            InternalRender(new CGRect(CurrentPointerPosition.X, CurrentPointerPosition.Y, cursorImageNoMask.Width, cursorImageNoMask.Height));
+            RenderDisplay(new List<CGRect> { new CGRect(CurrentPointerPosition.X - pointerHotPoint.X, CurrentPointerPosition.Y - pointerHotPoint.Y, cursorImageNoMask.Width, cursorImageNoMask.Height) });
         }
 	    
         private void InternalRender(CGRect Rect)

@@ -51,6 +51,7 @@ namespace Proxy.Mono.IOS.Master
             NavigationController.TopViewController.Title = "Hosts";
 
             //Add an event notification so that we can refresh the table
+            NSNotificationCenter.DefaultCenter.RemoveObserver(this);
             NSNotificationCenter.DefaultCenter.AddObserver(this, new ObjCRuntime.Selector("ApplicationBecameActiveAction:"), new NSString("ApplicationBecameActive"), null);            
         }
         #endregion

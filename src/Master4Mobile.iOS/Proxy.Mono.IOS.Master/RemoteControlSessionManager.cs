@@ -95,6 +95,7 @@ public class RemoteControlSessionManager
 
 	private void ActiveRemoteControlSessionListItemsRemoved(object sender, List<RemoteControlSessionInfo> ItemsRemoved)
 	{
+		ItemsRemoved?.ForEach(itemsRemoved => itemsRemoved.RemoveStatusChangedHandler(RemoteControlSessionStatusChanged));
 		NotifyActiveListChanged();
 	}
 

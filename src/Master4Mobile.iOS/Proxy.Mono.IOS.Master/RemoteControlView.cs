@@ -150,7 +150,8 @@ namespace Proxy.Mono.IOS.Master
                     clickAndDragGesture.Enabled = true;
                     AddGestureRecognizer(clickAndDragGesture);
                     panForMouseMovementGesture.Enabled = true;
-                    AddGestureRecognizer(panForMouseMovementGesture);
+                    if (pointerMode == PointerModeEnum.Trackpad)
+                        AddGestureRecognizer(panForMouseMovementGesture);
                     hostMouseTracker.Hidden = false;
                 }
             }
@@ -282,7 +283,7 @@ namespace Proxy.Mono.IOS.Master
         {
             if (!viewOnlyMode)
             {
-                if (sender.State != UIGestureRecognizerState.Ended)
+                if (sender.State != UIGestureRecognizerState.Ended && sender.State != UIGestureRecognizerState.Cancelled)
                 {
                     lastPointerTouchLocation = sender.LocationInView(this);
 

@@ -8,7 +8,7 @@ namespace Proxy.Mono.IOS.Master
 		{
 			get
 			{
-				var webView = new WKWebView(UIKit.UIScreen.MainScreen.Bounds, new WKWebViewConfiguration());
+				using var webView = new WKWebView(UIKit.UIScreen.MainScreen.Bounds, new WKWebViewConfiguration());
 				string userAgent = null;
 				bool done = false;
 				webView.EvaluateJavaScript(
