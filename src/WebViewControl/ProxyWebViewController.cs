@@ -143,7 +143,7 @@ namespace Proxy.Mono.IOS.WebViewControl
 					WebView.Reload();
 				} while ((!WebView.IsLoading) && RefreshTryCount < RefreshTimeout);
 
-				if (RefreshTryCount >= RefreshTimeout)
+				if (!WebView.IsLoading)
 				{
 					ShowError("There was a problem refreshing this page's data.", ActAsAuthDialog);
 				}
@@ -324,7 +324,7 @@ namespace Proxy.Mono.IOS.WebViewControl
 				}
 
 				// Ignore navigation requests which do not load a new page.
-				if ((Controller.WebView.Url?.AbsoluteUrl == Url.AbsoluteUrl) || ((Controller.WebView.Url?.Path != null) && Controller.WebView.Url.Path == Url.Path))
+				if ((Controller.WebView.Url?.AbsoluteUrl == Url.AbsoluteUrl) || ((Controller.WebView.Url?.Path != null) && Controller.WebView.Url.Host == Url.Host && Controller.WebView.Url.Path == Url.Path))
 				{
 					action(WKNavigationActionPolicy.Allow);
 
