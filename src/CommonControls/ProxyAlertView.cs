@@ -44,6 +44,7 @@ namespace Proxy.Mono.IOS.CommonControls
 		UIViewController parentViewController;
 		
 		bool firstLayout;
+		NSObject orientationObserver;
 		public event DismissWithButtonIndexHandler DismissWithButtonIndex;
 
 		public delegate void DismissWithButtonIndexHandler(
@@ -199,7 +200,7 @@ namespace Proxy.Mono.IOS.CommonControls
 			this.OtherButtonTitles = OtherButtonTitles;
 			
 			// Register for orientation change notifications
-			NSNotificationCenter.DefaultCenter.AddObserver(
+			orientationObserver = NSNotificationCenter.DefaultCenter.AddObserver(
 					UIDevice.OrientationDidChangeNotification,
 					OrientationDidChange);
 		}
@@ -270,7 +271,7 @@ namespace Proxy.Mono.IOS.CommonControls
 					var rootX = horizontalMargin;
 					var rootY = passwordInput.Frame.Y + passwordInput.Frame.Height + 10;
 						
-					switchButton.Frame = new CoreGraphics.CGRect(new CoreGraphics.CGPoint(rootX, rootY), switchLabel.Bounds.Size);
+					switchButton.Frame = new CoreGraphics.CGRect(new CoreGraphics.CGPoint(rootX, rootY), switchButton.Bounds.Size);
 
 					switchLabel.Frame = new CoreGraphics.CGRect(59, rootY, 201, 21);
 
@@ -426,6 +427,7 @@ namespace Proxy.Mono.IOS.CommonControls
 			var window = UIApplication.SharedApplication.KeyWindow;
 			Frame = window.Bounds;
 			window.AddSubview(this);
+			orientationObserver ??= NSNotificationCenter.DefaultCenter.AddObserver(UIDevice.OrientationDidChangeNotification, OrientationDidChange);
 			
 			UpdateFirstResponder();
 		}
